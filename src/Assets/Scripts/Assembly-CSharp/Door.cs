@@ -1,0 +1,386 @@
+using UnityEngine;
+
+public class Door : MonoBehaviour
+{
+
+	public bool isOpening;
+
+	public bool isClosing;
+
+	public bool isOpen;
+
+	private float closeTimer = 5f;
+
+	public float max = 3.5f;
+
+	private bool paused;
+
+	public float closeSpeed = 5f;
+
+	private float openTime = 6f;
+
+	public bool inaccessible;
+
+	public bool isLocked;
+
+	public int lockType;
+
+	public bool wasLocked;
+
+	public float min;
+
+	public int parts = 2;
+
+	public Transform door;
+
+	public GameObject mainDoor;
+
+	private Door[] script;
+
+	private PC1 playerScr;
+
+	public bool onTheSide;
+
+	public bool oneSide;
+
+	public bool sideUnlocked;
+
+	public Material UnlockedMat;
+
+	public Material LockedMat;
+
+	private bool isVent;
+
+	public bool FightToOpen;
+
+	public Warden KillToOpen1;
+
+	public Orc KillToOpen2;
+
+	public bool CeilingVent;
+
+	public Renderer DoorRend;
+
+	public string OpenDirection = "Up";
+
+	private void Start()
+	{
+		script = mainDoor.GetComponentsInChildren<Door>();
+		float range = max - min;
+		if (OpenDirection == "Up")
+		{
+			min = door.transform.position.y;
+		}
+		else if (OpenDirection == "Right" || OpenDirection == "Left")
+		{
+			min = door.transform.localPosition.x;
+		}
+		if (OpenDirection != "Left")
+		{
+			max = min + range;
+		}
+		else
+		{
+			max = min - range;
+		}
+		playerScr = GameObject.Find("Player").GetComponent<PC1>();
+		if (base.transform.root.gameObject.name == "Vent Cover")
+		{
+			isVent = true;
+			openTime = 4f;
+		}
+		if (mainDoor == base.gameObject)
+		{
+			Door[] componentsInChildren = transform.GetComponentsInChildren<Door>();
+			foreach (Door part in componentsInChildren)
+			{
+				part.OpenDirection = OpenDirection;
+				part.min = min;
+				part.max = max;
+			}
+		}
+		if (DoorRend == null && base.gameObject.GetComponent<Renderer>() != null)
+		{
+			DoorRend = base.gameObject.GetComponent<Renderer>();
+		}
+	}
+
+	private void Update()
+	{
+		if (DoorRend != null && wasLocked && !isLocked && !(DoorRend.material == UnlockedMat))
+		{
+			DoorRend.material = UnlockedMat;
+		}
+		if (!isOpen)
+		{
+			closeTimer = openTime;
+		}
+		if (isOpening)
+		{
+			if (!paused)
+			{
+				if (OpenDirection == "Up")
+				{
+					door.Translate(Vector3.up * closeSpeed * Time.deltaTime);
+				}
+				else if (OpenDirection == "Right")
+				{
+					door.Translate(mainDoor.transform.right * closeSpeed * Time.deltaTime);
+				}
+				else if (OpenDirection == "Left")
+				{
+					door.Translate(mainDoor.transform.right * -1f * closeSpeed * Time.deltaTime);
+				}
+				if ((OpenDirection == "Up" && door.position.y >= max) || (OpenDirection == "Right" && door.localPosition.x >= max) || (OpenDirection == "Left" && door.localPosition.x <= max))
+				{
+					mainDoor.GetComponent<Door>().isOpen = true;
+					mainDoor.GetComponent<Door>().isOpening = true;
+					for (int i = 0; i < parts; i++)
+					{
+						script[i].isOpen = true;
+						script[i].isOpening = false;
+					}
+					isOpen = true;
+					isOpening = false;
+				}
+			}
+		}
+		else if (isClosing)
+		{
+			if (!paused)
+			{
+				if (OpenDirection == "Up")
+				{
+					door.Translate(Vector3.up * (0f - closeSpeed) * Time.deltaTime);
+				}
+				else if (OpenDirection == "Right")
+				{
+					door.Translate(mainDoor.transform.right * (0f - closeSpeed) * Time.deltaTime);
+				}
+				else if (OpenDirection == "Left")
+				{
+					door.Translate(mainDoor.transform.right * 1f * closeSpeed * Time.deltaTime);
+				}
+				if ((OpenDirection == "Up" && door.position.y <= min) || (OpenDirection == "Right" && door.localPosition.x <= min) || (OpenDirection == "Left" && door.localPosition.x >= min))
+				{
+					mainDoor.GetComponent<Door>().isOpen = false;
+					mainDoor.GetComponent<Door>().isClosing = false;
+					for (int i = 0; i < parts; i++)
+					{
+						script[i].isOpen = false;
+						script[i].isClosing = false;
+					}
+					isOpen = false;
+					isClosing = false;
+				}
+			}
+		}
+		else if (isOpen)
+		{
+			closeTimer -= 1f * Time.deltaTime;
+			if (closeTimer <= 0f)
+			{
+				if (!isVent)
+				{
+					playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[7]);
+				}
+				else
+				{
+					playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[9]);
+				}
+				closeTimer = openTime;
+				mainDoor.GetComponent<Door>().isOpen = false;
+				mainDoor.GetComponent<Door>().isClosing = true;
+				for (int i = 0; i < parts; i++)
+				{
+					script[i].isOpen = false;
+					script[i].isClosing = true;
+				}
+				isOpen = false;
+				isClosing = true;
+			}
+		}
+		if (!FightToOpen)
+		{
+			return;
+		}
+		if (KillToOpen1 == null && KillToOpen2 == null)
+		{
+			Unlock();
+		}
+		else if (KillToOpen1 != null || KillToOpen2 != null)
+		{
+			if (KillToOpen2 == null && KillToOpen1.health <= 0f)
+			{
+				Unlock();
+			}
+			else if (KillToOpen2 != null)
+			{
+				if (KillToOpen1 == null && KillToOpen2.health <= 0f)
+				{
+					Unlock();
+				}
+				else if (KillToOpen1 != null && KillToOpen2 != null && KillToOpen1.health <= 0f && KillToOpen2.health <= 0f)
+				{
+					Unlock();
+				}
+			}
+		}
+	}
+
+	private void OnTriggerEnter()
+	{
+		if (!isClosing)
+		{
+			return;
+		}
+		Door[] componentsInChildren = mainDoor.GetComponentsInChildren<Door>();
+		mainDoor.GetComponent<Door>().isOpening = true;
+		mainDoor.GetComponent<Door>().isClosing = false;
+		for (int i = 0; i < parts; i++)
+		{
+			componentsInChildren[i].isOpening = true;
+			componentsInChildren[i].isClosing = false;
+		}
+	}
+
+	public void Lock()
+	{
+		Door[] componentsInChildren = mainDoor.GetComponentsInChildren<Door>();
+		mainDoor.GetComponent<Door>().isLocked = true;
+		mainDoor.GetComponent<Door>().lockType = 8;
+		if (LockedMat != null)
+		{
+			DoorRend.material = LockedMat;
+		}
+		for (int i = 0; i < parts; i++)
+		{
+			componentsInChildren[i].isLocked = true;
+			componentsInChildren[i].lockType = 8;
+			if (componentsInChildren[i].LockedMat != null)
+			{
+				componentsInChildren[i].DoorRend.material = componentsInChildren[i].LockedMat;
+			}
+		}
+	}
+
+	public void Unlock()
+	{
+		Door[] componentsInChildren = mainDoor.GetComponentsInChildren<Door>();
+		mainDoor.GetComponent<Door>().isLocked = false;
+		if (UnlockedMat != null)
+		{
+			DoorRend.material = UnlockedMat;
+		}
+		for (int i = 0; i < parts; i++)
+		{
+			componentsInChildren[i].isLocked = false;
+			componentsInChildren[i].FightToOpen = false;
+			if (componentsInChildren[i].UnlockedMat != null)
+			{
+				componentsInChildren[i].DoorRend.material = componentsInChildren[i].UnlockedMat;
+			}
+		}
+	}
+
+	public void Use()
+	{
+		if (CeilingVent)
+		{
+			playerScr.DestroyVent(base.transform.root.gameObject, playerScr.aimNode.forward);
+			return;
+		}
+		Door[] componentsInChildren = mainDoor.GetComponentsInChildren<Door>();
+		if (oneSide && !sideUnlocked)
+		{
+			if (onTheSide)
+			{
+				sideUnlocked = true;
+				mainDoor.GetComponent<Door>().sideUnlocked = true;
+				for (int i = 0; i < parts; i++)
+				{
+					componentsInChildren[i].sideUnlocked = true;
+				}
+				playerScr.makeWords(5f, 3);
+			}
+			else if (!sideUnlocked)
+			{
+				playerScr.makeWords(5f, 6);
+			}
+		}
+		if (oneSide && !sideUnlocked && !isOpen && !isOpening)
+		{
+			playerScr.MakeNoise(playerScr.transform.position, false, 0.5f, playerScr.sounds[31]);
+		}
+		if (!isOpen && !isOpening)
+		{
+			if (!oneSide || (oneSide && sideUnlocked))
+			{
+				mainDoor.GetComponent<Door>().isOpening = true;
+				mainDoor.GetComponent<Door>().isClosing = false;
+				if (!isVent)
+				{
+					playerScr.MakeNoise(base.transform.position, true, 0.5f, playerScr.sounds[8]);
+				}
+				else
+				{
+					playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[9]);
+				}
+				for (int j = 0; j < componentsInChildren.Length - 1; j++)
+				{
+					componentsInChildren[j].isOpening = true;
+					componentsInChildren[j].isClosing = false;
+				}
+			}
+		}
+		else if (!isOpen && isOpening)
+		{
+			mainDoor.GetComponent<Door>().isOpening = false;
+			mainDoor.GetComponent<Door>().isClosing = true;
+			if (!isVent)
+			{
+				playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[7]);
+			}
+			else
+			{
+				playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[9]);
+			}
+			for (int k = 0; k < parts; k++)
+			{
+				componentsInChildren[k].isOpening = false;
+				componentsInChildren[k].isClosing = true;
+			}
+		}
+		else if (isOpen)
+		{
+			mainDoor.GetComponent<Door>().isOpening = false;
+			mainDoor.GetComponent<Door>().isClosing = true;
+			mainDoor.GetComponent<Door>().isOpen = false;
+			if (!isVent)
+			{
+				playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[7]);
+			}
+			else
+			{
+				playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[9]);
+			}
+			for (int l = 0; l < parts; l++)
+			{
+				componentsInChildren[l].isOpening = false;
+				componentsInChildren[l].isClosing = true;
+				componentsInChildren[l].isOpen = false;
+			}
+		}
+	}
+
+	public void OnTheSide(bool isTrue)
+	{
+		onTheSide = isTrue;
+		Door[] componentsInChildren = mainDoor.GetComponentsInChildren<Door>();
+		mainDoor.GetComponent<Door>().onTheSide = isTrue;
+		for (int i = 0; i < parts; i++)
+		{
+			componentsInChildren[i].onTheSide = isTrue;
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class DoorTrigger : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+
+	private void OnTriggerEnter(Collider hit)
+	{
+		Door component = base.transform.root.gameObject.GetComponent<Door>();
+		if (hit.gameObject.GetComponent<PC1>() != null)
+		{
+			component.OnTheSide(true);
+		}
+	}
+
+	private void OnTriggerExit(Collider hit)
+	{
+		Door component = base.transform.root.gameObject.GetComponent<Door>();
+		if (hit.gameObject.GetComponent<PC1>() != null)
+		{
+			component.OnTheSide(false);
+		}
+	}
+}

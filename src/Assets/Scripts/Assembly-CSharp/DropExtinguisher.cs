@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class DropExtinguisher : MonoBehaviour
+{
+	public GameObject Target;
+
+	private void Start()
+	{
+	}
+
+	private void OnTriggerEnter()
+	{
+		Target.SetActive(true);
+		Object.Destroy(base.gameObject);
+	}
+}

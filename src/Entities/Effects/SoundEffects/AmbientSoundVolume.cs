@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AmbientSoundVolume : MonoBehaviour {
+	
+	public float vol = 1;
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class FirewallUnlock : MonoBehaviour {
+	PC1 pcscr;
+	public FireWall wallscr;
+
+	// Use this for initialization
+	void Start () {
+		
+		pcscr = GameObject.Find("Player").GetComponent<PC1>();
+		
+	}
+	
+	void OnTriggerEnter(Collider hit){
+		
+	}
+}

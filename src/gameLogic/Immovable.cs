@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class Immovable : MonoBehaviour {
+
+	
+	public bool isLifted;
+	
+	void Start () {
+			
+	}
+	
+	void Update () {
+
+	
+	}
+	
+}
