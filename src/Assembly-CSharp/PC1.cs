@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityStandardAssets.ImageEffects;
 
 public partial class PC1 : MonoBehaviour

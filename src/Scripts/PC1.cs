@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using SimpleJSON;
 using Steamworks;
 public partial class PC1 : MonoBehaviour
 {
@@ -573,7 +572,7 @@ public partial class PC1 : MonoBehaviour
 		}
 	}
 
-	public void MakeNoise(Vector3 spot, bool is3D, float volume, AudioClip theSound, bool isToilet)
+	public void MakeNoise(Vector3 spot, bool is3D, float volume, AudioClip theSound, bool isToilet = false)
 	{
 		if (!isToilet) {
 			if (is3D) {

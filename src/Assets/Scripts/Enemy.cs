@@ -36,6 +36,11 @@ public class Enemy : MonoBehaviour {
 	public GameObject PointHolder = null;
 	public GameObject StartHold = null;
 	
+	//flinchType of GetHit: a player's blow staggers a little, a kick a lot
+	public static class DamageType {
+		public const int PLAYER = 1, KICK = 2;
+	}
+	
 	// Use this for initialization
 	void Start () {
 		pcscr = GameObject.Find("Player").GetComponent<PC1>();

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class MainMenuControl : MonoBehaviour {
-	public MainMenuVariables pcscr;
+	public PC1 pcscr;
 	public GameObject MainMenu;
 	public GameObject Title;
 	public GameObject QuitMenu;
@@ -1273,5 +1273,30 @@ public class MainMenuControl : MonoBehaviour {
 			recentlyClicked = 1;
 			lastSelected = SelectedLevel;
 		}
+	}
+	public GameObject Backing;
+	public GameObject SolidBacking;
+	public GameObject SolidBackingClassic;
+	public GameObject EdsDeadMenu;
+	public GameObject TutorialCompleteMenu;
+	public void LoadDelay() {
+		PauseMenu.SetActive(false);
+		LoadingScreen.SetActive(true);
+		if(pcscr.theme == 1){
+			SolidBacking.SetActive(true);
+		}else{
+			SolidBackingClassic.SetActive(true);
+		}
+	}
+	public void OpenEdsDead() {
+		PauseMenu.SetActive(false);
+		Backing.SetActive(true);
+		EdsDeadMenu.SetActive(true);
+	}
+	public void OpenTutorialCompleteMenu() {
+		PauseMenu.SetActive(false);
+		Backing.SetActive(true);
+		TutorialCompleteMenu.SetActive(true);
+		pcscr.menu = 9;
 	}
 }

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+//a score popup: the texts that show the points
+public class ScorePopup : MonoBehaviour {
+	public Text[] ScoreHolders;
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts a fresh engine with the host's scenes, a fresh prefs file, and the output captured.
+public abstract class SceneTest : IDisposable
+{
+	protected readonly List<string> Output = new List<string>();
+	readonly string prefs = Path.GetTempFileName();
+
+	protected SceneTest()
+	{
+		EngineHost.Reset();
+		File.Delete(prefs);
+		EngineHost.PrefsPath = prefs;
+		EngineHost.Output = Output.Add;
+		Scenes.RegisterAll();
+	}
+
+	public void Dispose()
+	{
+		File.Delete(prefs);
+	}
+
+	protected static GameObject Find(string name)
+	{
+		return EngineHost.AllObjects.FirstOrDefault(go => go.name == name);
+	}
+
+	protected static T Find<T>() where T : Component
+	{
+		return EngineHost.AllObjects.Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
+	}
+
+	protected static void Press(params KeyCode[] keys)
+	{
+		EngineHost.Hold(keys);
+		EngineHost.Step();
+		EngineHost.Hold();
+	}
+}
