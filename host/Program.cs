@@ -27,7 +27,7 @@ public static class Program
 		return 0;
 	}
 
-	// One line of input: keys held for a frame, a wait, or a click.
+	// One line of input: keys held for a frame, a wait, a click, or an IMGUI button pressed by its label.
 	public static void Feed(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -42,10 +42,19 @@ public static class Program
 			Frame();
 			return;
 		}
+		if (words.Length >= 2 && words[0] == "gui")
+		{
+			EngineHost.PressGuiButton(line.Trim().Substring(4).Trim());
+			Frame();
+			return;
+		}
 		var keys = new List<KeyCode>();
+		Controllers(words);
 		foreach (string w in words)
 		{
 			int eq = w.IndexOf('=');
+			if (w.Contains(':'))
+				continue;
 			if (eq > 0)
 				EngineHost.SetAxis(w.Substring(0, eq).Replace('_', ' '), float.Parse(w.Substring(eq + 1), CultureInfo.InvariantCulture));
 			else
@@ -55,9 +64,28 @@ public static class Program
 		Frame();
 	}
 
+	// SteamVR controllers (R right, L left): `R:Trigger`, `R:Grip` held this line, `R:Pad=x,y` the thumb on the touchpad.
+	static void Controllers(string[] words)
+	{
+		foreach (char side in "RL")
+		{
+			var device = SteamVR_Controller.Input(side == 'R' ? Scenes.RightHand : Scenes.LeftHand);
+			string pad = words.FirstOrDefault(w => w.StartsWith(side + ":Pad="));
+			device.SetPress(Valve.VR.EVRButtonId.k_EButton_SteamVR_Trigger, words.Contains(side + ":Trigger"));
+			device.SetPress(Valve.VR.EVRButtonId.k_EButton_Grip, words.Contains(side + ":Grip"));
+			device.SetTouch(Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad, pad != null);
+			if (pad != null)
+			{
+				string[] xy = pad.Substring(6).Split(',');
+				device.SetAxis(Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad, new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
+			}
+		}
+	}
+
 	static void Wait(float seconds)
 	{
 		EngineHost.Hold();
+		Controllers(new string[0]);
 		for (float t = 0; t < seconds && EngineHost.MissingScene == null; t += EngineHost.FrameTime)
 			Frame();
 	}

@@ -9,7 +9,12 @@ public static partial class Scenes
 	public static void RegisterAll()
 	{
 		EngineHost.RegisterScene("LogoScreen", Logo);
+		EngineHost.RegisterScene("Main Menu", MainMenuScene);
+		EngineHost.RegisterScene("Old Main Menu", OldMainMenu);
+		foreach (string level in MenuLevels)
+			EngineHost.RegisterScene(level, Level);
 		EngineHost.RegisterScene("Level_1", Level);
+		EngineHost.RegisterScene("Arena", Arena);
 	}
 
 	// A UI button click: calls Method on the first active object holding component Type.

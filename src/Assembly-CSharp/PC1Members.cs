@@ -193,35 +193,47 @@ public partial class PC1 : MonoBehaviour
 		}
 	}
 
-	// While the kick is powered, the first thing within kickReach along the aim takes the kick.
+	// While the kick is powered, the active kick collider (whose Melee does the damage) reaches out along the aim
+	// to kickReach, or to the first thing in the way.
 	public void KickCast()
 	{
 		RaycastHit hit;
+		float reach = kickReach;
 		if (Physics.Raycast(aimNode.position, aimNode.forward, out hit, kickReach, GunMask))
 		{
-			if (hit.rigidbody != null)
-			{
-				hit.rigidbody.AddForceAtPosition(aimNode.forward * 2500f, hit.point);
-			}
-			Enemy enemy = hit.transform.root.gameObject.GetComponent<Enemy>();
-			if (enemy != null)
-			{
-				float damage = hit.collider.gameObject.tag == "Head" ? 60f : 20f;
-				enemy.GetHit(damage, damage * 1.5f, true, hit.collider, hit.point, aimNode.forward, 250f, Enemy.DamageType.KICK);
-				MakeNoise(transform.position, false, 1f, sounds[6]);
-			}
-			else if (hit.transform.root.gameObject.name == "Vent Cover")
-			{
-				DestroyVent(hit.transform.root.gameObject, aimNode.forward);
-			}
-			else
-			{
-				MakeNoise(transform.position, false, 1f, sounds[3]);
-			}
-			isKickPowered = false;
-			isKicking = false;
-			kickReach = 0f;
+			reach = hit.distance;
 		}
+		(KickCol1.activeSelf ? KickCol1 : KickCol2).transform.position = aimNode.position + aimNode.forward * reach;
+	}
+
+	// Animation events of the kick, stomp and swing clips: the hit is live from StartDamage to StopDamage.
+	public void StartDamage()
+	{
+		isKickPowered = true;
+		KickCol1.GetComponent<Melee>().isKickPowered = true;
+		KickCol2.GetComponent<Melee>().isKickPowered = true;
+	}
+
+	public void StopDamage()
+	{
+		isKickPowered = false;
+		isKicking = false;
+		isBlackJacking = false;
+		kickReach = 0f;
+		KickCol1.GetComponent<Melee>().isKickPowered = false;
+		KickCol2.GetComponent<Melee>().isKickPowered = false;
+	}
+
+	// Animation events of the reloads: the pistol's fills the clip from the ammo, each shotgun load adds a shell.
+	public void FillClip()
+	{
+		clip[weapon] = System.Math.Min(clipSize[weapon], ammo[weapon]);
+	}
+
+	public void LoadShell()
+	{
+		shellRend.enabled = true;
+		clip[weapon]++;
 	}
 
 	// A powered blackjack swing: from behind on a "Knockout" collider it knocks out, else it hurts.

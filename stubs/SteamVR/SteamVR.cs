@@ -56,6 +56,11 @@ public class SteamVR_Controller {
 
 	static Device[] devices = new Device[16];
 
+	// Host side: every controller back at rest (a fresh session).
+	public static void Reset() {
+		devices = new Device[16];
+	}
+
 	public static Device Input(int deviceIndex) {
 		if (devices[deviceIndex] == null) {
 			devices[deviceIndex] = new Device((uint)deviceIndex);

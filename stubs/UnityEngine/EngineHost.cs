@@ -83,6 +83,7 @@ namespace UnityEngine
 			nextHeld.Clear();
 			nextAxes.Clear();
 			Event.current = null;
+			GUI.pressed = null;
 			PlayerPrefs.Values = null;
 			Screen.lockCursor = false;
 			OpenedUrls.Clear();
@@ -100,6 +101,12 @@ namespace UnityEngine
 		public static void SetAxis(string name, float value)
 		{
 			nextAxes[name] = value;
+		}
+
+		// An IMGUI button click: GUI.Button with this label returns true once during the next frame's OnGUI.
+		public static void PressGuiButton(string label)
+		{
+			GUI.pressed = label;
 		}
 
 		// Frames for that much game time; stops early once MissingScene is set.
@@ -143,6 +150,9 @@ namespace UnityEngine
 				if (IsLive(c))
 					c.EngineTick(Time.deltaTime);
 			Send("OnGUI");
+			if (GUI.pressed != null)
+				Say("[host] no button \"" + GUI.pressed + "\"");
+			GUI.pressed = null;
 			foreach (Camera cam in Live<Camera>())
 				if (IsLive(cam))
 					Render(cam);

@@ -1,5 +1,5 @@
-// Stands in for the Unity engine (UnityEngine): immediate-mode GUI. Nothing is drawn and no button is ever clicked;
-// the colour and skin hold what the scripts set.
+// Stands in for the Unity engine (UnityEngine): immediate-mode GUI. Nothing is drawn; a button is clicked only when
+// the host presses its label (EngineHost.PressGuiButton); the colour and skin hold what the scripts set.
 namespace UnityEngine
 {
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
@@ -23,7 +23,16 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text) { }
 
-		public static bool Button(Rect position, string text) { return false; }
+		// The label the host pressed for this frame's OnGUI: the first button drawn with it returns true, once.
+		internal static string pressed;
+
+		public static bool Button(Rect position, string text)
+		{
+			if (pressed == null || text != pressed)
+				return false;
+			pressed = null;
+			return true;
+		}
 
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode = ScaleMode.StretchToFill, bool alphaBlend = true) { }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 
-//a trigger: entering it lets the Cull enemies be culled when they can, and brings the UnCull ones back
+//a trigger: entering it lets the Cull enemies be culled when they can, and brings the culled UnCull ones back
+//(a full AI also registers itself there: it is kept from culling)
 public class CullAI : MonoBehaviour {
 	public Enemy[] Cull;
 	public Enemy[] UnCull;
@@ -12,8 +13,10 @@ public class CullAI : MonoBehaviour {
 			}
 		}
 		for (int i = 0; i < UnCull.Length; i++) {
-			if (UnCull[i] != null) {
+			if (UnCull[i] != null && UnCull[i].GetComponent<SimpleAI>() != null) {
 				UnCull[i].GetComponent<SimpleAI>().Uncull();
+			} else if (UnCull[i] != null) {
+				UnCull[i].CanCull = false;
 			}
 		}
 	}

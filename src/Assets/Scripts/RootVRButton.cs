@@ -1,16 +1,11 @@
 using UnityEngine;
+using UnityEngine.Events;
 
-//a VR menu button, pressed by shooting it: runs the menu action named Function (TypeLetter gets Letter)
+//a VR menu button, pressed by shooting it: runs the menu action wired to it
 public class RootVRButton : MonoBehaviour {
-	public VRMenu Menu;
-	public string Function;
-	public string Letter;
+	public UnityEvent OnPress = new UnityEvent();
 
 	public void MainFunction () {
-		if (Function == "TypeLetter") {
-			Menu.TypeLetter(Letter);
-		} else {
-			typeof(VRMenu).GetMethod(Function).Invoke(Menu, null);
-		}
+		OnPress.Invoke();
 	}
 }

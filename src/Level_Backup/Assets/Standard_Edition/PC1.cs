@@ -1637,7 +1637,7 @@ public partial class PC1 : MonoBehaviour
 					}
 					else
 					{
-						if (pcanim.GetComponent<Animation>().IsPlaying("Reload1") ||
+						if (pcanim.GetComponent<Animation>().IsPlaying("ReloadPistol") ||
 							pcanim.GetComponent<Animation>().IsPlaying("Reload2") ||
 							pcanim.GetComponent<Animation>().IsPlaying("Reload3"))
 						{

@@ -71,7 +71,7 @@ public class WaveMaster : MonoBehaviour {
 	public Transform[] DroneTransitL;
 	
 	
-	void Start () {
+	void Awake () {
 	pcscr = GameObject.Find("Player").GetComponent<PC2>();
 	SetTransitNodes();
 	}

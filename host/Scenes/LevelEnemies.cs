@@ -1,0 +1,240 @@
+// The level's enemies, east of the player's start behind a wall, each in a cell of its own (100 m apart, walls
+// between): a Warden on a patrol route, an Orc, a GridBug, the HammerBoss, the Wraith, a Symlink, an
+// ExtinguisherMimic, and a culled Warden with its cull triggers. Each cell wakes when the player comes in.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	const int EnemyLayer = 10;
+	static Transform enemyPrefabs;
+	static Dictionary<string, Object> common;
+
+	static void LevelEnemies(GameObject player)
+	{
+		Obj("PlayerNodeLow", player.transform, new Vector3(0f, -0.6f, 0f));
+		Obj("Enemy Floor", null, new Vector3(600f, -0.5f, 0f)).AddComponent<BoxCollider>().size = new Vector3(820f, 1f, 200f);
+		for (int i = 0; i < 10; i++)
+			Obj("Enemy Wall", null, new Vector3(150f + 100f * i, 10f, 0f)).AddComponent<BoxCollider>().size = new Vector3(1f, 20f, 200f);
+		enemyPrefabs = Obj("Enemy Prefabs").transform;
+		enemyPrefabs.gameObject.SetActive(false);
+		common = new Dictionary<string, Object>();
+		common["PointHolder"] = Obj("PointHolder", enemyPrefabs);
+		common["StartHold"] = common["PointHolder"];
+		common["NavPrefab"] = Add<NavMeshAgent>("NavAgent", enemyPrefabs).gameObject;
+		common["Sound2D"] = SoundPrefab("EnemySound2D", enemyPrefabs);
+		common["Sound3D"] = SoundPrefab("EnemySound3D", enemyPrefabs);
+		GameObject navTemp = Obj("EnemyNavTemp", enemyPrefabs);
+		navTemp.AddComponent<Destroy>().timer = 10f;
+		common["navTemp"] = navTemp;
+		common["Icon"] = Add<Renderer>("Icon", Obj("KOIcon", enemyPrefabs).transform).transform.parent.gameObject;
+		common["lanternAttack"] = common["ProjectileAttack"] = common["Fireball"] = common["waveAttack"] = Shot("Enemy Shot");
+
+		Warden warden = WardenAt(new Vector3(300f, 1f, -10f), null);
+		warden.selfPrefab = WardenAt(Vector3.zero, enemyPrefabs).gameObject;
+		warden.route = Route(new Vector3(300f, 1f, -10f), new Vector3(300f, 1f, 10f));
+		warden.GuardPostTime = new[] { 0f, 1f };
+		warden.lanternSpawn.localPosition = new Vector3(0f, 0.6f, 1f);
+		Obj("Cover", null, new Vector3(300f, 1.5f, 20f)).AddComponent<BoxCollider>().size = new Vector3(4f, 3f, 1f);
+		GameObject vent = Obj("Vent Cover", null, new Vector3(300f, 1f, 30f));
+		Obj("vent", vent.transform).AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 0.2f);
+		Obj("frame", vent.transform).AddComponent<Door>().enabled = false;
+		Transform broken = Obj("ventCoverBroken", vent.transform).transform;
+		GameObject chunk = Obj("Chunk", broken);
+		chunk.AddComponent<Rigidbody>().isKinematic = true;
+		chunk.AddComponent<Renderer>().enabled = false;
+
+		Orc orc = OrcAt(new Vector3(400f, 1f, -10f));
+		GridBug bug = GridBugAt(new Vector3(500f, 1f, -10f));
+		Warden culled = WardenAt(new Vector3(1000f, 1f, -10f), null);
+		culled.name = "Culled Warden";
+		culled.selfPrefab = warden.selfPrefab;
+		culled.route = Route(new Vector3(1000f, 1f, -10f), new Vector3(1000f, 1f, 10f));
+		Enemy cullable = culled.GetComponent<Enemy>();
+		cullable.CullWhenPossible = cullable.setTriggers = true;
+		cullable.CullTriggers = new[] { CullTrigger("AI Cull Trigger", new Vector3(970f, 1f, 20f)) };
+		cullable.UnCullTriggers = new[] { CullTrigger("AI Uncull Trigger", new Vector3(970f, 1f, -20f)) };
+		GameObject bot = Obj("SimpleBot", enemyPrefabs);
+		bot.layer = EnemyLayer;
+		bot.AddComponent<CharacterController>();
+		Wire(bot.AddComponent<Enemy>());
+		bot.AddComponent<SimpleAI>();
+		cullable.SimpleBot = bot;
+
+		Cell(300f, warden.gameObject);
+		Cell(1000f, culled.gameObject);
+		Cell(400f, orc.gameObject);
+		Cell(500f, bug.gameObject);
+	}
+
+	static CullAI CullTrigger(string name, Vector3 position)
+	{
+		GameObject go = Obj(name, null, position);
+		go.AddComponent<BoxCollider>().isTrigger = true;
+		CullAI cull = go.AddComponent<CullAI>();
+		cull.Cull = new Enemy[2];
+		cull.UnCull = new Enemy[2];
+		return cull;
+	}
+
+	// A cell's enemies wait inactive until the player comes through its door (x - 40): a culling trigger wakes them.
+	static void Cell(float x, params GameObject[] enemies)
+	{
+		GameObject door = Obj("Cell Door", null, new Vector3(x - 40f, 1f, 0f));
+		door.AddComponent<BoxCollider>().isTrigger = true;
+		door.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+		door.AddComponent<GameobjectCull>().UnCull = enemies;
+		door.GetComponent<GameobjectCull>().Cull = new GameObject[0];
+		foreach (GameObject e in enemies)
+			e.SetActive(false);
+	}
+
+	// A hostile projectile (lantern, cauldron, fireball, wave): flies forward, casting a sphere from its node.
+	static GameObject Shot(string name)
+	{
+		Projectile shot = Add<Projectile>(name, enemyPrefabs);
+		shot.sphereNode = shot.transform;
+		shot.radius = 0.2f;
+		shot.MeanMask = ~(1 << EnemyLayer);
+		shot.FriendlyMask = 1 << EnemyLayer;
+		shot.gameObject.AddComponent<Destroy>().timer = 10f;
+		return shot.gameObject;
+	}
+
+	static Transform[] Route(params Vector3[] points)
+	{
+		Transform[] route = new Transform[points.Length];
+		for (int i = 0; i < points.Length; i++)
+			route[i] = Obj("Route Point", null, points[i]).transform;
+		return route;
+	}
+
+	// An enemy's body on the enemy layer: CharacterController, Enemy, Animation with these clips ("Name:length:Event@time..."),
+	// and the script T, wired as the inspector would (see Wire).
+	static T Foe<T>(string name, Vector3 position, Transform parent, params string[] clips) where T : MonoBehaviour
+	{
+		GameObject go = Obj(name, parent, position);
+		go.layer = EnemyLayer;
+		go.AddComponent<CharacterController>().radius = 0.4f;
+		Animation anim = go.AddComponent<Animation>();
+		foreach (string c in clips)
+		{
+			string[] parts = c.Split(':');
+			AnimationClip clip = new AnimationClip(parts[0], float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));
+			for (int i = 2; i < parts.Length; i++)
+			{
+				string[] evt = parts[i].Split('@');
+				clip.AddEvent(new AnimationEvent { functionName = evt[0], time = float.Parse(evt[1], System.Globalization.CultureInfo.InvariantCulture) });
+			}
+			anim.AddClip(clip, parts[0]);
+		}
+		Wire(go.AddComponent<Enemy>());
+		T script = go.AddComponent<T>();
+		Wire(script);
+		return script;
+	}
+
+	static readonly HashSet<string> setInStart = new HashSet<string> { "Player", "lowPlayer", "highPlayer", "lowCoverCheck", "LastSeen", "StaggerHold" };
+
+	// As the inspector would: each unset Transform a child named after its field (at head height; "Pointer"s look at the
+	// player), empty arrays (as Unity serializes them), UI objects and texts, renderers, materials, clips, the shared prefabs by field name, and the masks (the
+	// enemies on their layer; sight sees all else; the rest on the default layer).
+	static void Wire(MonoBehaviour s)
+	{
+		Transform t = s.transform;
+		foreach (FieldInfo f in s.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			Object value = f.GetValue(s) as Object;
+			Object given;
+			if (f.FieldType == typeof(LayerMask))
+				f.SetValue(s, (LayerMask)(f.Name == "EnemyMask" ? 1 << EnemyLayer : f.Name == "coverAndPlayerMask" ? ~(1 << EnemyLayer) : f.Name == "PlayerMask" ? 1 << 8 : 1));
+			else if (f.FieldType == typeof(AudioClip[]) && (f.GetValue(s) == null || ((AudioClip[])f.GetValue(s)).Length == 0))
+			{
+				AudioClip[] clips = new AudioClip[12];
+				for (int i = 0; i < clips.Length; i++)
+					clips[i] = new AudioClip(s.GetType().Name + i, 1f);
+				f.SetValue(s, clips);
+			}
+			else if (f.FieldType.IsArray && f.GetValue(s) == null)
+				f.SetValue(s, System.Array.CreateInstance(f.FieldType.GetElementType(), 0));
+			else if (value != null)
+				continue;
+			else if (common.TryGetValue(f.Name, out given))
+				f.SetValue(s, given);
+			else if (f.FieldType == typeof(Transform) && !setInStart.Contains(f.Name))
+			{
+				GameObject child = Obj(f.Name, t, new Vector3(0f, 0.6f, 0f));
+				if (f.Name.StartsWith("Pointer"))
+					child.AddComponent<LookAtPC>();
+				f.SetValue(s, child.transform);
+			}
+			else if (f.FieldType == typeof(GameObject) && (f.Name == "DetectCanvas" || f.Name == "RingIcon" || f.Name == "Exclamation" || f.Name == "PlayerCollider"))
+				f.SetValue(s, Obj(f.Name, t));
+			else if (f.FieldType == typeof(Image) || f.FieldType == typeof(Text) || f.FieldType == typeof(RectTransform) || f.FieldType == typeof(Renderer))
+				f.SetValue(s, typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(f.FieldType).Invoke(Obj(f.Name, t), null));
+			else if (f.FieldType == typeof(Material))
+				f.SetValue(s, new Material(new Shader()) { name = f.Name });
+			else if (f.FieldType == typeof(AudioClip))
+				f.SetValue(s, new AudioClip(f.Name, 1f));
+		}
+	}
+
+	// A weapon's hitbox in front of the body: a kinematic trigger with EnemyMelee.
+	static EnemyMelee Weapon(Transform body, string name)
+	{
+		GameObject w = Obj(name, body, new Vector3(0f, 0f, 1.2f));
+		w.AddComponent<BoxCollider>().isTrigger = true;
+		w.GetComponent<BoxCollider>().size = new Vector3(1f, 2f, 1.6f);
+		w.AddComponent<Rigidbody>().isKinematic = true;
+		return w.AddComponent<EnemyMelee>();
+	}
+
+	// A prop that drops as physics (sword, lantern).
+	static GameObject Prop(string name, Transform parent)
+	{
+		GameObject go = Obj(name, parent, new Vector3(0f, 0.2f, 0.5f));
+		go.AddComponent<Renderer>();
+		go.AddComponent<MeshCollider>().enabled = false;
+		go.AddComponent<Rigidbody>().isKinematic = true;
+		return go;
+	}
+
+	// The Grave Warden: float, patrol, discover, the sword combo (StartDamage from the art) and the lantern throw
+	// (FireLantern), the search spin (StartRot, RotSpeed) and death (DropStuff, FinishDeath).
+	static Warden WardenAt(Vector3 position, Transform parent)
+	{
+		Warden w = Foe<Warden>("Warden", position, parent, "Walk:1", "Run:1", "Float:2", "FloatSlow:2",
+			"Thrust:1:StartDamage@0.3", "Chop:1.3:StartDamage@0.4", "Sweep:1.1:StartDamage@0.3", "Lantern:1:FireLantern@0.5",
+			"EndOfRoute:2.4:StartRot@0.1:RotSpeed@0.6:RotSpeed@1:RotSpeed@1.4:RotSpeed@1.8:RotSpeed@2.2", "LostHim:1",
+			"Discover:0.5:NoticeAlert@0.3", "Die:2:DropStuff@0.5:FinishDeath@1.9");
+		foreach (string c in new[] { "Walk", "Run", "Float", "FloatSlow" })
+			w.GetComponent<Animation>()[c].clip.wrapMode = WrapMode.Loop;
+		w.walkSpeed = 2f;
+		w.melscr1 = Weapon(w.transform, "Sword Hitbox");
+		w.Sword = Prop("Sword", w.melscr1.transform);
+		w.Lantern = Prop("Lantern", w.transform);
+		w.DroppedMaterial = new Material(new Shader());
+		w.route = new Transform[0];
+		w.GuardPostTime = new float[0];
+		return w;
+	}
+
+	static Orc OrcAt(Vector3 position)
+	{
+		Orc o = Foe<Orc>("Orc", position, null, "Walk:1");
+		o.route = Route(position, position + new Vector3(0f, 0f, 20f));
+		o.GuardPostTime = new float[2];
+		o.melscr1 = Weapon(o.transform, "Blade Hitbox");
+		return o;
+	}
+
+	static GridBug GridBugAt(Vector3 position)
+	{
+		GridBug g = Foe<GridBug>("GridBug", position, null, "Walk:1");
+		g.route = Route(position, position + new Vector3(0f, 0f, 20f));
+		g.GuardPostTime = new float[2];
+		return g;
+	}
+}

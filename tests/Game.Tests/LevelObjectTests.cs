@@ -1,0 +1,288 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// L1-L10: the level objects in the host's level scene, reached by the player's keys.
+public class LevelObjectTests : SceneTest
+{
+	PC1 pc;
+	KeyCode ahead, back;
+
+	// The level with the player at a station, aiming +z (or -z); ahead/back are the keys that walk that way.
+	void At(float x, float z, bool turned = false, Action setup = null)
+	{
+		EngineHost.LoadScene("Level_1");
+		pc = Find("Player").GetComponent<PC1>();
+		Vector3 aim = pc.aimNode.forward;
+		bool forward = Math.Abs(aim.x) > 0.5f;
+		ahead = forward ? KeyCode.W : KeyCode.A;
+		back = forward ? KeyCode.S : KeyCode.D;
+		pc.transform.position = new Vector3(x, 1.02f, z);
+		pc.transform.eulerAngles = new Vector3(0f, (turned ? 180f : 0f) - (float)(Math.Atan2(aim.x, aim.z) * 180.0 / Math.PI), 0f);
+		setup?.Invoke();
+		EngineHost.Step();
+	}
+
+	void Walk(float seconds, KeyCode key = KeyCode.None)
+	{
+		EngineHost.Hold(key == KeyCode.None ? ahead : key);
+		EngineHost.Run(seconds);
+		EngineHost.Hold();
+	}
+
+	static Door DoorOf(string name)
+	{
+		return Find(name).GetComponent<Door>();
+	}
+
+	static bool Heard(string sound, AudioClip clip)
+	{
+		return EngineHost.AllObjects.Any(go => go.name == sound + "(Clone)" && go.GetComponent<AudioSource>().clip == clip);
+	}
+
+	[Fact]
+	public void DoorOpensOnUseThenClosesItselfAndReopensOnEntry()
+	{
+		At(-20f, 40.9f);
+		Door door = DoorOf("Door");
+		Transform panel = Find("Door Panel").transform;
+		Press(KeyCode.F);
+		Assert.True(door.isOpening);
+		Assert.True(Heard("Sound3D", pc.sounds[8]));
+		EngineHost.Run(1f);
+		Assert.True(door.isOpen);
+		Assert.InRange(panel.position.y, 5f, 5.2f);
+		EngineHost.Run(5.8f);
+		Assert.True(door.isClosing);
+		Assert.True(Heard("Sound3D", pc.sounds[7]));
+		Walk(0.1f);
+		Assert.True(door.isOpening);
+	}
+
+	[Fact]
+	public void LockedDoorsOpenWithTheirKeyOrWhenTheirWardenDies()
+	{
+		At(-30f, 40.9f);
+		Door door = DoorOf("Locked Door");
+		Press(KeyCode.F);
+		Assert.Equal(2, pc.message);
+		Assert.True(door.isLocked && !door.isOpening);
+		Walk(1f, back);
+		Assert.True(pc.keys[3]);
+		Assert.Null(Find("Key"));
+		Walk(0.5f);
+		Press(KeyCode.F);
+		Assert.Equal(3, pc.message);
+		Assert.True(!door.isLocked && door.isOpening);
+
+		At(-50f, 40.9f);
+		Door fight = DoorOf("Fight Door");
+		Press(KeyCode.F);
+		Assert.True(fight.isLocked && !fight.isOpening);
+		Find("Door Warden").GetComponent<Warden>().health = 0f;
+		EngineHost.Step();
+		Assert.False(fight.isLocked || fight.FightToOpen);
+		Press(KeyCode.F);
+		Assert.True(fight.isOpening);
+	}
+
+	[Fact]
+	public void OneSidedDoorOpensOnlyFromItsSide()
+	{
+		At(-40f, 40.9f);
+		Press(KeyCode.F);
+		Assert.Equal(6, pc.message);
+		Assert.False(DoorOf("One Side Door").isOpening);
+
+		At(-40f, 46f, true);
+		Door door = DoorOf("One Side Door");
+		Assert.True(door.onTheSide);
+		Press(KeyCode.F);
+		Assert.Equal(3, pc.message);
+		Assert.True(door.sideUnlocked && door.isOpening);
+	}
+
+	[Fact]
+	public void VentCoverSlidesForFourSecondsAndWallVentBreaks()
+	{
+		At(-60f, 40.9f);
+		Door vent = Find("Vent Cover").GetComponent<Door>();
+		Press(KeyCode.F);
+		Assert.True(vent.isOpening);
+		Assert.True(Heard("Sound3D", pc.sounds[9]));
+		EngineHost.Run(4.1f);
+		Assert.True(vent.isOpen);
+		EngineHost.Run(0.2f);
+		Assert.True(vent.isClosing);
+
+		At(-63f, 40.9f);
+		Transform chunks = Find("ventCoverBroken").transform;
+		Press(KeyCode.F);
+		Assert.Null(chunks.parent);
+		Assert.False(Find("vent").activeSelf);
+		Assert.Null(Find("frame").GetComponent<Door>());
+		Assert.All(chunks.GetComponentsInChildren<Rigidbody>(), r => Assert.False(r.isKinematic));
+	}
+
+	[Fact]
+	public void CloseAndLockDoorShutsTheDoorBehindThePlayer()
+	{
+		At(-20f, 40.9f);
+		Door door = DoorOf("Door");
+		Press(KeyCode.F);
+		Walk(2.7f);
+		Assert.Null(Find("Close Door Trigger"));
+		Assert.False(door.isOpen);
+		Assert.True(Heard("Sound3D", pc.sounds[7]));
+		Assert.All(door.GetComponentsInChildren<Door>(), d => Assert.True(d.oneSide));
+	}
+
+	[Fact]
+	public void ElevatorRideSavesTheLevelGrantsItsAchievementAndLoadsTheNext()
+	{
+		At(-70f, 40.4f, false, () => { Find("Player").GetComponent<PC1>().IsSteamBuild = true; PlayerPrefs.SetInt("SetGameplay", 1); });
+		Animation doors = Find("Elevator Doors").GetComponent<Animation>();
+		Elevator ride = Find("Elevator Trigger").GetComponent<Elevator>();
+		EngineHost.Run(1.2f);
+		Assert.True(doors.IsPlaying("StayClosed"));
+		Assert.Equal(20f, ride.timer);
+		Press(KeyCode.F);
+		Assert.True(doors.IsPlaying("Open"));
+		EngineHost.Run(1.1f);
+		Assert.True(doors.IsPlaying("Close"));
+		Assert.InRange(ride.timer, 3.5f, 4f);
+		EngineHost.Run(4f);
+		Assert.Equal(2, pc.CurrentLevel);
+		Assert.Equal(2, PlayerPrefs.GetInt("SetDetections"));
+		Assert.Equal(2, PlayerPrefs.GetInt("LatestLevel"));
+		Assert.Equal(1, PlayerPrefs.GetInt("StartWords"));
+		Assert.Contains(Output, l => l.StartsWith("Level2Achieve - Achieved"));
+		EngineHost.Run(2.5f);
+		Assert.Equal("Level_5", EngineHost.CurrentScene);
+	}
+
+	[Fact]
+	public void ElevatorWaitsForItsBossAndForShellsWords()
+	{
+		At(-80f, 40.4f);
+		Elevator ride = Find("Boss Elevator Trigger").GetComponent<Elevator>();
+		Press(KeyCode.F);
+		EngineHost.Run(1.2f);
+		Assert.Equal(20f, ride.timer);
+		Find("Elevator Boss").GetComponent<HammerBoss>().health = 0f;
+		Walk(0.5f, back);
+		Walk(0.5f);
+		Assert.InRange(ride.timer, 3.5f, 4f);
+
+		At(-70f, 40.4f);
+		Press(KeyCode.F);
+		EngineHost.Run(5.2f);
+		Assert.Equal(1, pc.CurrentLevel);
+		Assert.True(pc.isShellTalking && pc.SetByElevator);
+		for (int i = 0; i < 4 && pc.isShellTalking; i++)
+		{
+			Press(KeyCode.Space);
+			EngineHost.Run(0.1f);
+		}
+		Assert.False(pc.isShellTalking);
+		Assert.Equal(2, pc.CurrentLevel);
+	}
+
+	[Fact]
+	public void PickupsHealArmAndGrantClearance()
+	{
+		At(-90f, 40f, false, () => Find("Player").GetComponent<PC1>().health = 50f);
+		Walk(1.9f);
+		Assert.Equal(75f, pc.health);
+		Assert.True(pc.hasPistol && pc.hasShotgun);
+		Assert.Equal(new[] { 32, 16 }, pc.ammo.Skip(2));
+		Assert.Equal(1, pc.Clearance);
+		Assert.Equal("Clearance", pc.thePickup);
+		Assert.True(new[] { "Health Pack", "Pistol Pickup", "Shotgun Shells", "Clearance Card" }.All(n => Find(n) == null));
+	}
+
+	[Fact]
+	public void FullHealthWastesThePackAndAHeldKeysPickupBobsThenGoes()
+	{
+		At(-90f, 40f);
+		Walk(0.4f);
+		Assert.Equal(100f, pc.health);
+		Assert.Null(Find("Health Pack"));
+		Assert.NotEqual(1f, Find("Key").transform.position.y);
+		pc.keys[3] = true;
+		EngineHost.Step();
+		Assert.Null(Find("Key"));
+	}
+
+	[Fact]
+	public void CheckPointSavesAndKillPlanesTeleportOrKill()
+	{
+		At(-20f, -29.45f);
+		Walk(1.2f);
+		Assert.Null(Find("CheckPoint"));
+		Assert.Equal(24, PlayerPrefs.GetInt("PistolAmmo"));
+		Assert.Same(Find("Spawn2").transform, Find("KillPlane").GetComponent<KillPlane>().Destination);
+		Assert.InRange((pc.transform.position - Find("Teleport Destination").transform.position).magnitude, 0f, 1f);
+		Assert.True(Find("Far Room").GetComponent<Renderer>().enabled);
+		Assert.Contains("Unculled", Output);
+
+		At(-25f, -29.45f);
+		Walk(0.5f);
+		Assert.True(pc.health <= 0f);
+		Assert.Equal(1, PlayerPrefs.GetInt("HasDied"));
+	}
+
+	[Fact]
+	public void CorridorTriggersMessageMusicSoundFallAchievementExtinguisherAndPush()
+	{
+		At(-30f, -29.45f);
+		Walk(1.9f);
+		Assert.Equal(12, pc.message);
+		Assert.Equal("Find the elevator", pc.specialMessage);
+		Assert.True(pc.LoopMusic.isPlaying && pc.LoopMusic.clip.name == "Tension");
+		Assert.True(Heard("Sound2D", pc.sounds[26]));
+		Assert.InRange(pc.FallDamp, 0.2f, 0.99f);
+		Walk(2f);
+		Assert.InRange(pc.FallDamp, 0.99f, 1f);
+		Assert.Null(Find("Fall Slow"));
+		Assert.Null(Find("Achievement Trigger"));
+		Assert.True(Find("Dropped Extinguisher").activeSelf);
+		Assert.True(pc.staggering);
+		Assert.Same(Find("Push Direction").transform, pc.staggerHold);
+		Assert.True(Heard("Sound2D", pc.sounds[34]));
+		Assert.Null(Find("Push Trigger"));
+	}
+
+	[Fact]
+	public void FirewallLetsTheClearedPlayerThrough()
+	{
+		At(-60f, -33f);
+		Walk(2.7f);
+		GameObject firewall = Find("Firewall");
+		Assert.Equal(1, pc.Clearance);
+		Assert.Equal(5, pc.message);
+		Assert.False(firewall.GetComponent<MeshCollider>().enabled);
+		Assert.Equal("Granted", firewall.GetComponent<Renderer>().sharedMaterial.name);
+		Assert.Null(Find("Firewall Hum"));
+		Assert.Contains(EngineHost.AllObjects, go => go.name == "Firewall Sound(Clone)" && go.GetComponent<AudioSource>().clip.name == "Granted");
+		EngineHost.Run(0.3f);
+		Assert.Null(Find("Firewall Wall"));
+	}
+
+	[Fact]
+	public void FirewallTurnsBackTooLowAClearanceThroughItsInertUnlockTrigger()
+	{
+		At(-60f, -30.7f);
+		Walk(1.6f);
+		Assert.NotNull(Find("Firewall Unlock"));
+		Assert.Equal(4, pc.message);
+		Assert.Equal(1, pc.reqClearance);
+		Assert.True(Find("Firewall").GetComponent<MeshCollider>().enabled);
+		Assert.True(pc.staggering);
+		Assert.Same(Find("Firewall Push").transform, pc.staggerHold);
+		Assert.True(Find("Firewall Wall").GetComponent<Renderer>().enabled);
+		Walk(1f, back);
+		Assert.False(Find("Firewall Wall").GetComponent<Renderer>().enabled);
+	}
+}

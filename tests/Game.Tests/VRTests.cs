@@ -1,0 +1,399 @@
+using System.Linq;
+using UnityEngine;
+using Valve.VR;
+using Xunit;
+
+// V1-V9: the VR wave game in the host's arena (PC2 and its SteamVR controllers, VRMenu, WaveMaster and its enemies).
+public class VRTests : SceneTest
+{
+	const EVRButtonId TriggerButton = EVRButtonId.k_EButton_SteamVR_Trigger, Pad = EVRButtonId.k_EButton_SteamVR_Touchpad;
+	PC2 pc;
+	VRMenu menu;
+	WaveMaster wm;
+	SteamVR_Controller.Device R { get { return SteamVR_Controller.Input(Scenes.RightHand); } }
+
+	void Arena()
+	{
+		SteamVR_Controller.Reset();
+		EngineHost.LoadScene("Arena");
+		EngineHost.Step();
+		pc = Find<PC2>();
+		menu = Find<VRMenu>();
+		wm = Find<WaveMaster>();
+	}
+
+	// The right trigger pulled for a frame (aimed at a point first: the controller's tracked pose), then let go.
+	void Shoot(Vector3 at)
+	{
+		pc.HandR.LookAt(at);
+		R.SetPress(TriggerButton, true);
+		EngineHost.Step();
+		R.SetPress(TriggerButton, false);
+		EngineHost.Step();
+	}
+
+	void ShootButton(string name)
+	{
+		Shoot(Find(name).transform.position);
+		EngineHost.Run(0.25f);
+	}
+
+	void Thumb(float x, float y)
+	{
+		R.SetTouch(Pad, true);
+		R.SetAxis(Pad, new Vector2(x, y));
+		EngineHost.Step();
+		R.SetTouch(Pad, false);
+		EngineHost.Step();
+	}
+
+	// An enemy from the wave's prefab, dropped in as WaveMaster.Spawn does (from 2 m up, not 200) or placed.
+	GameObject Spawn(GameObject prefab, Vector3 at)
+	{
+		return (GameObject)Object.Instantiate(prefab, at, Quaternion.Euler(0f, 180f, 0f));
+	}
+
+	static GameObject Live(string name)
+	{
+		return EngineHost.AllObjects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+	}
+
+	[Fact]
+	public void ArenaStartsAndRuns10Seconds()
+	{
+		Arena();
+		EngineHost.Run(10f);
+		Assert.Equal("Arena", EngineHost.CurrentScene);
+		Assert.Equal(3f, pc.health);
+		Assert.True(menu.MainMenu.activeSelf);
+	}
+
+	[Fact]
+	public void V1_WheelPicksShotTypesHeatOverheatsAndTheLaserChargesAndFires()
+	{
+		Arena();
+		Vector3 floor = new Vector3(0.3f, 0f, 4f);
+		Thumb(0f, 1f);
+		Assert.Equal(2, pc.shotTypeR);
+		Assert.Equal("Heavy", pc.WheelR.GetComponent<UnityEngine.UI.Image>().sprite.name);
+		Assert.Contains((ushort)1500, R.HapticPulses);
+		Shoot(floor);
+		Assert.True(pc.GunHeatR >= 100f);
+		Assert.True(pc.GunAnimR.IsPlaying("StartOverheat"));
+		Assert.True(pc.HeatHudR.activeSelf);
+		Assert.InRange(pc.LaserEndR.position.y, -0.01f, 0.01f);
+		EngineHost.Run(1f);
+		Assert.Equal(0f, pc.GunHeatR);
+		Thumb(0f, -1f);
+		Assert.Equal(4, pc.shotTypeR);
+		Assert.False(pc.LaserSightR.activeSelf);
+		pc.HandR.LookAt(floor);
+		R.SetPress(TriggerButton, true);
+		EngineHost.Run(0.5f);
+		Assert.Equal(0f, pc.GunHeatR);
+		Assert.NotNull(Live("ChargeLaser(Clone)"));
+		EngineHost.Run(0.7f);
+		R.SetPress(TriggerButton, false);
+		Assert.True(pc.GunHeatR >= 100f);
+		Assert.Contains((ushort)3800, R.HapticPulses);
+	}
+
+	[Fact]
+	public void V1_OverheatBlocksFiringUntilItCoolsAndRapidFireShootsLasers()
+	{
+		Arena();
+		for (int i = 0; i < 20; i++)
+			Shoot(new Vector3(0.3f, 0f, 4f));
+		Assert.Equal(100f, pc.GunHeatR, 1);
+		EngineHost.Run(1f);
+		float heat = pc.GunHeatR;
+		Shoot(new Vector3(0.3f, 0f, 4f));
+		Assert.True(pc.GunHeatR < heat);
+		Assert.True(pc.GunAnimR.IsPlaying("OverheatFire"));
+		EngineHost.Run(2f);
+		Assert.Equal(0f, pc.GunHeatR);
+		Thumb(1f, 0f);
+		Assert.Equal(3, pc.shotTypeR);
+		pc.HandR.LookAt(new Vector3(0.3f, 20f, 5f));
+		R.SetPress(TriggerButton, true);
+		EngineHost.Run(0.5f);
+		R.SetPress(TriggerButton, false);
+		Assert.InRange(EngineHost.AllObjects.Count(go => go.name == "PlayerLaser(Clone)"), 3, 6);
+	}
+
+	[Fact]
+	public void V2_ShieldBehindTheBackHitsBreakTheGlassAndHeadshotsScoreCrits()
+	{
+		Arena();
+		menu.StartGame();
+		wm.enabled = false;
+		EngineHost.Run(3f);
+		pc.HandR.position = pc.BehindTheBack.position;
+		EngineHost.Step();
+		Assert.True(pc.ShieldR.activeSelf);
+		Assert.False(pc.GunR.activeSelf);
+		pc.HandR.localPosition = new Vector3(0.3f, 1.2f, 0.2f);
+		EngineHost.Step();
+		pc.HandR.position = pc.BehindTheBack.position;
+		EngineHost.Step();
+		Assert.True(pc.GunR.activeSelf);
+
+		pc.GetHit(1, 1);
+		Assert.True(pc.Glass1.activeSelf);
+		pc.GetHit(1, 1);
+		Assert.True(pc.Glass2.activeSelf);
+		Assert.False(pc.Glass1.activeSelf);
+
+		GameObject guard = Spawn(wm.Guard, new Vector3(0.3f, 0f, 6f));
+		guard.GetComponent<Guard>().action = 2;
+		EngineHost.Step();
+		pc.HandR.localPosition = new Vector3(0.3f, 1.2f, 0.2f);
+		Shoot(guard.GetComponent<Guard>().HeadCol.position);
+		Assert.Equal(1, pc.Crits);
+		Assert.Equal(20, pc.Score);
+		Assert.Equal(80f, guard.GetComponent<Guard>().health);
+		GameObject popup = pc.DDOSCanvas.transform.Find("CritPopup").gameObject;
+		Assert.Equal("+20", popup.GetComponent<ScorePopup>().ScoreHolders[0].text);
+	}
+
+	[Fact]
+	public void V3_ShotButtonsRunTheirMenuAction()
+	{
+		Arena();
+		ShootButton("Dogs");
+		Assert.Equal(0, PlayerPrefs.GetInt("SpawnDogs"));
+		Assert.False(menu.SpawnDogs.isOn);
+		ShootButton("Start");
+		Assert.True(pc.IsFighing);
+		Assert.False(menu.MainMenu.activeSelf);
+		Assert.True(menu.HealthScore.activeSelf);
+		Assert.True(wm.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void V4_GameOverWithAHighScoreTakesInitialsIntoTheLeaderboard()
+	{
+		PlayerPrefs.SetInt("LocalHighScore0", 1000);
+		PlayerPrefs.SetString("ScoreName0", "TOP");
+		PlayerPrefs.SetInt("LocalHighScore1", 300);
+		PlayerPrefs.SetString("ScoreName1", "OLD");
+		Arena();
+		Assert.Equal("TOP", menu.ScoreNames[0].text);
+		Assert.Equal("---", menu.ScoreNames[2].text);
+		ShootButton("Start");
+		EngineHost.Run(0.5f);
+		Assert.Equal("000000", menu.KeyboardScoreText.text);
+		Assert.Equal("WAVE 1", menu.NewWaveText.text);
+		pc.Score = 420;
+		pc.Crits = 7;
+		EngineHost.Step();
+		Assert.Equal("420", menu.KeyboardScoreText.text);
+		for (int i = 0; i < 3; i++)
+			pc.GetHit(1, 1);
+		EngineHost.Step();
+		Assert.True(menu.Keyboard.activeSelf);
+		Assert.False(menu.HealthScore.activeSelf);
+		Assert.Equal("420", menu.ActualKeyboardScoreText.text);
+		foreach (string key in new[] { "A", "B", "C", "Submit" })
+			ShootButton(key);
+		Assert.Equal("ABC", PlayerPrefs.GetString("ScoreName1"));
+		Assert.Equal("420", menu.HighScores[1].text);
+		Assert.Equal("7", menu.ScoreCrits[1].text);
+		Assert.Equal("OLD", menu.ScoreNames[2].text);
+		Assert.True(menu.MainMenu.activeSelf);
+		Assert.Equal(2f, pc.bloomscr.bloomIntensity);
+	}
+
+	[Fact]
+	public void V4_OneEnemyTypeStaysOnOptionsAreSavedAndLinksOpenOnce()
+	{
+		Arena();
+		menu.ToggleGuards();
+		menu.ToggleDogs();
+		menu.ToggleDrones();
+		Assert.Equal(new[] { 0, 0, 1 }, new[] { "SpawnGuards", "SpawnDogs", "SpawnDrones" }.Select(k => PlayerPrefs.GetInt(k)));
+		Assert.True(menu.SpawnDrones.isOn);
+		Assert.Equal(0, PlayerPrefs.GetInt("LoggingScores"));
+		Assert.True(menu.NotLoggingScores.activeSelf);
+		menu.ToggleGripShield();
+		menu.ToggleScorePopups();
+		Arena();
+		Assert.False(menu.SpawnGuards.isOn);
+		Assert.True(pc.ShieldNeedsGrip);
+		Assert.False(pc.UsePopups);
+		menu.OpenTwitter();
+		menu.OpenTwitter();
+		menu.OpenSoundcloud();
+		Assert.Equal(2, EngineHost.OpenedUrls.Count);
+		menu.QuitGame();
+		Assert.True(EngineHost.QuitRequested);
+	}
+
+	[Fact]
+	public void V4_NoHighScoreWithoutLoggingOrBelowTheBoard()
+	{
+		Arena();
+		menu.ToggleGuards();
+		menu.StartGame();
+		pc.Score = 900;
+		pc.GetHit(3, 1);
+		EngineHost.Step();
+		Assert.True(menu.GameOver.activeSelf);
+		Assert.False(menu.Keyboard.activeSelf);
+		Assert.Equal(0, PlayerPrefs.GetInt("LocalHighScore0"));
+		menu.CloseGameOverScreen();
+		Assert.True(menu.MainMenu.activeSelf);
+	}
+
+	[Fact]
+	public void V5_WavesSpawnFromTheTableWithDelaysAndEndWhenTheirEnemiesAreGone()
+	{
+		Arena();
+		wm.isTesting = true;
+		wm.TestingWave = 2;
+		menu.StartGame();
+		Assert.Equal("Left", wm.RunToNodesL[0].GetComponent<EnemyNode>().Side);
+		Assert.Equal(wm.RunToNodesR[0].GetComponent<EnemyNode>(), wm.RunToNodeCenter.GetComponent<EnemyNode>().OutNeighbor);
+		EngineHost.Run(4.1f);
+		Assert.True(menu.NewWave.activeSelf);
+		Assert.Equal(3, wm.WaveMembers.Length);
+		Assert.True(wm.WaveMembers[0].activeSelf);
+		Assert.False(wm.WaveMembers[1].activeSelf);
+		Assert.NotNull(Live("SpawnUnfreezer(Clone)"));
+		Assert.Equal(wm.RunToNodesR[2], wm.WaveMembers[1].GetComponent<Guard>().formationNode);
+		Assert.Equal("Drone", wm.WaveMembers[2].name);
+		EngineHost.Run(1f);
+		Assert.True(wm.WaveMembers[1].activeSelf);
+		foreach (GameObject member in wm.WaveMembers)
+		{
+			Enemy enemy = member.GetComponent<Enemy>();
+			enemy.GetHit(500, 0, false, member.GetComponentInChildren<Collider>(), member.transform.position, Vector3.forward, 10, 1);
+		}
+		Assert.Equal(300, pc.Score);
+		EngineHost.Run(1f);
+		Assert.Equal(3, wm.CurrentWave);
+	}
+
+	[Fact]
+	public void V6_GuardFallsInTakesItsNodeShootsAndLosesHelmetThenDies()
+	{
+		Arena();
+		menu.StartGame();
+		wm.enabled = false;
+		Guard guard = Spawn(wm.HelmetGuard, wm.RunToNodeCenter.position + new Vector3(0f, 2f, 1f)).GetComponent<Guard>();
+		guard.formationNode = wm.RunToNodeCenter;
+		guard.action = -2;
+		EngineHost.Run(1.6f);
+		Assert.Equal(2, guard.action);
+		EnemyNode node = wm.RunToNodeCenter.GetComponent<EnemyNode>();
+		Assert.True(node.IsOccupied);
+		Assert.Equal(guard.GetComponent<Enemy>(), node.CurrEnemy);
+		EngineHost.Run(2.2f);
+		Assert.Equal(2f, pc.health);
+		Thumb(0f, 1f);
+		Shoot(guard.HelmetCol.position);
+		Assert.False(guard.isHelmeted);
+		Assert.Null(guard.HelmetCol.parent);
+		EngineHost.Run(1f);
+		Shoot(guard.HeadCol.position);
+		Assert.True(guard == null);
+		Transform pelvis = EngineHost.AllObjects.First(go => go.GetComponent<OutGuard>() != null).transform;
+		Assert.True(pelvis.GetComponent<OutGuard>().isDead);
+		Assert.False(node.IsOccupied);
+		Assert.Equal(200, pc.Score);
+	}
+
+	[Fact]
+	public void V6_GuardPatrolsItsRouteBackAndForth()
+	{
+		Arena();
+		menu.StartGame();
+		wm.enabled = false;
+		Guard guard = Spawn(wm.Guard, new Vector3(0f, 0f, 10f)).GetComponent<Guard>();
+		guard.route = new[] { wm.RunToNodesL[0], wm.RunToNodesR[0] };
+		guard.currentPoint = 1;
+		EngineHost.Run(3f);
+		Assert.Equal(0, guard.currentPoint);
+		Assert.Equal(2, guard.routeDir);
+		Assert.InRange(guard.transform.position.x, 2f, 3.5f);
+	}
+
+	[Fact]
+	public void V7_DogDropsInChasesAndBitesThenDies()
+	{
+		Arena();
+		menu.StartGame();
+		wm.enabled = false;
+		Dog dog = Spawn(wm.Dog, wm.SpawnNodeCenter.position + Vector3.up * 2f).GetComponent<Dog>();
+		dog.formationNode = wm.RunToNodeCenter;
+		dog.action = -2;
+		EngineHost.Run(2.5f);
+		Assert.Equal(2, dog.action);
+		EngineHost.Run(4f);
+		Assert.True(pc.health < 3f);
+		Assert.InRange(dog.distance, 0f, 4f);
+		dog.GetComponent<Enemy>().GetHit(150, 0, false, dog.HeadCol.GetComponent<Collider>(), dog.HeadCol.position, Vector3.forward, 10, 1);
+		EngineHost.Step();
+		Assert.True(dog == null);
+		Assert.True(EngineHost.AllObjects.First(go => go.GetComponent<OutGuard>() != null).GetComponent<OutGuard>().isDead);
+		Assert.Equal(100, pc.Score);
+	}
+
+	[Fact]
+	public void V8_DroneFliesInHoversAndFiresDropsShrapnelAndExplodes()
+	{
+		Arena();
+		menu.StartGame();
+		wm.enabled = false;
+		Drone drone = Spawn(wm.Drone, wm.DroneTransitR[0].position + Vector3.forward * 3f).GetComponent<Drone>();
+		drone.MoveToFromSpawn = wm.DroneTransitR[0];
+		drone.CombatNodes = wm.DroneFightNodes1;
+		drone.FormationNode = wm.DroneFightNodes1[0];
+		drone.action = 0;
+		EngineHost.Run(1f);
+		Assert.Equal(1, drone.action);
+		for (int i = 0; i < 80 && Live("ChargeEffect(Clone)") == null; i++)
+			EngineHost.Run(0.1f);
+		Assert.Equal(2, drone.action);
+		EngineHost.Run(2f);
+		Assert.True(pc.health < 3f || Live("DroneShot(Clone)") != null);
+		Thumb(0f, 1f);
+		Shoot(drone.transform.position);
+		Assert.Equal(60f, drone.health);
+		Assert.True(drone.Shrapnel.activeSelf);
+		Assert.Null(drone.Shrapnel.transform.parent);
+		drone.GetComponent<Enemy>().GetHit(100, 0, false, drone.GetComponent<Collider>(), drone.transform.position, Vector3.forward, 10, 1);
+		EngineHost.Step();
+		Assert.True(drone == null);
+		Assert.NotNull(Live("Explosion"));
+		Assert.Equal(100, pc.Score);
+	}
+
+	[Fact]
+	public void V9_MusicPlaysItsPlaylistStopsAndSoundsFollowTheOptions()
+	{
+		Arena();
+		menu.StartGame();
+		wm.enabled = false;
+		Assert.Equal(1, PlayerPrefs.GetInt("HasPlayedBefore"));
+		Assert.True(pc.MusicPlayer.isPlaying);
+		EngineHost.Run(3.1f);
+		Assert.NotEqual(pc.Songs[0], pc.MusicPlayer.clip);
+		menu.ToggleMusic();
+		Assert.False(pc.MusicPlayer.enabled);
+		Assert.False(pc.MusicOn);
+		menu.ToggleMusic();
+		Assert.True(pc.MusicPlayer.enabled);
+		Assert.True(pc.MusicPlayer.isPlaying);
+		pc.MakeNoise(Vector3.zero, true, 0.5f, pc.sounds[3], false);
+		EngineHost.Step();
+		GameObject sound = GameObject.FindGameObjectsWithTag("SoundEffect").Single();
+		Assert.Equal(0.35f, sound.GetComponent<AudioSource>().volume, 3);
+		Assert.Equal(0.5f, sound.GetComponent<SoundEffectVolume>().vol);
+		menu.ToggleSoundEffects();
+		Assert.False(pc.AmbientPlayer.enabled);
+		EngineHost.Run(2.1f);
+		pc.MakeNoise(Vector3.zero, true, 0.5f, pc.sounds[3], false);
+		Assert.Empty(GameObject.FindGameObjectsWithTag("SoundEffect"));
+	}
+}
