@@ -34,12 +34,15 @@ public static partial class Scenes
 
 		Warden warden = WardenAt(new Vector3(300f, 1f, -10f), null);
 		warden.selfPrefab = WardenAt(Vector3.zero, enemyPrefabs).gameObject;
+		warden.selfPrefab.GetComponent<Warden>().action = 6;
 		warden.route = Route(new Vector3(300f, 1f, -10f), new Vector3(300f, 1f, 10f));
 		warden.GuardPostTime = new[] { 0f, 1f };
 		warden.lanternSpawn.localPosition = new Vector3(0f, 0.6f, 1f);
-		Obj("Cover", null, new Vector3(300f, 1.5f, 20f)).AddComponent<BoxCollider>().size = new Vector3(4f, 3f, 1f);
+		Obj("Cover", null, new Vector3(306f, 1.5f, 20f)).AddComponent<BoxCollider>().size = new Vector3(4f, 3f, 1f);
 		GameObject vent = Obj("Vent Cover", null, new Vector3(300f, 1f, 30f));
-		Obj("vent", vent.transform).AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 0.2f);
+		GameObject plate = Obj("vent", vent.transform);
+		plate.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 0.2f);
+		plate.AddComponent<Rigidbody>().isKinematic = true;
 		Obj("frame", vent.transform).AddComponent<Door>().enabled = false;
 		Transform broken = Obj("ventCoverBroken", vent.transform).transform;
 		GameObject chunk = Obj("Chunk", broken);
@@ -63,7 +66,30 @@ public static partial class Scenes
 		bot.AddComponent<SimpleAI>();
 		cullable.SimpleBot = bot;
 
+		HammerBoss boss = HammerBossAt(new Vector3(600f, 1f, 0f));
+		Wraith wraith = WraithAt(new Vector3(700f, 1f, 0f));
+		Symlink symlink = Foe<Symlink>("Symlink", new Vector3(800f, 1f, 0f), null, "Scream:1:SummonGuard@0.2:Scream@0.5", "Die:1:Destroy@0.9");
+		symlink.gameObject.AddComponent<Navigate>().Nodes = Route(new Vector3(800f, 1f, 12f), new Vector3(810f, 1f, 12f), new Vector3(790f, 1f, 14f));
+		foreach (Transform node in symlink.GetComponent<Navigate>().Nodes)
+		{
+			node.gameObject.layer = 12;
+			node.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+		}
+		symlink.navMask = 1 << 12;
+		symlink.SummonedGuard = warden.selfPrefab;
+		ExtinguisherMimic mimic = Foe<ExtinguisherMimic>("Mimic", new Vector3(900f, 1f, 0f), null, "JumpDown:0.5", "Run:1");
+		mimic.GetComponent<Animation>()["Run"].clip.wrapMode = WrapMode.Loop;
+		mimic.mimicExplosion = Obj("Mimic Explosion", enemyPrefabs);
+		mimic.mimicExplosion.AddComponent<Destroy>().timer = 3f;
+		mimic.bodyCol = Obj("Body", mimic.transform).AddComponent<MeshCollider>();
+		mimic.bodyCol.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		mimic.limbsRender.enabled = false;
+
 		Cell(300f, warden.gameObject);
+		Cell(600f, boss.gameObject);
+		Cell(700f, wraith.gameObject);
+		Cell(800f, symlink.gameObject);
+		Cell(900f, mimic.gameObject);
 		Cell(1000f, culled.gameObject);
 		Cell(400f, orc.gameObject);
 		Cell(500f, bug.gameObject);
@@ -149,7 +175,7 @@ public static partial class Scenes
 			Object value = f.GetValue(s) as Object;
 			Object given;
 			if (f.FieldType == typeof(LayerMask))
-				f.SetValue(s, (LayerMask)(f.Name == "EnemyMask" ? 1 << EnemyLayer : f.Name == "coverAndPlayerMask" ? ~(1 << EnemyLayer) : f.Name == "PlayerMask" ? 1 << 8 : 1));
+				f.SetValue(s, (LayerMask)(f.Name == "EnemyMask" ? 1 << EnemyLayer : f.Name == "coverAndPlayerMask" || f.Name == "shotMask" ? ~(1 << EnemyLayer) : f.Name == "PlayerMask" ? 1 << 8 : 1));
 			else if (f.FieldType == typeof(AudioClip[]) && (f.GetValue(s) == null || ((AudioClip[])f.GetValue(s)).Length == 0))
 			{
 				AudioClip[] clips = new AudioClip[12];
@@ -221,12 +247,53 @@ public static partial class Scenes
 		return w;
 	}
 
+	// The Blind Sentinel, asleep ("Waiting") until woken ("WakeUp" calls Woken), with the elevator its death opens.
+	static HammerBoss HammerBossAt(Vector3 position)
+	{
+		HammerBoss b = Foe<HammerBoss>("HammerBoss", position, null, "WakeUp:1:Woken@0.9", "Die:2");
+		b.gameObject.AddComponent<Navigate>().Nodes = Route(position + new Vector3(-10f, 0f, 0f), position + new Vector3(10f, 0f, 0f));
+		b.melscr1 = Weapon(b.transform, "Hammer Hitbox");
+		b.melscr2 = Weapon(b.transform, "Hammer Head Hitbox");
+		b.RingEffect = b.StepRingEffect = Obj("Ring Effect", enemyPrefabs);
+		b.RingEffect.AddComponent<Destroy>().timer = 1f;
+		b.Elv1 = Obj("Elevator Closed", null, position + new Vector3(0f, 0f, 30f));
+		b.Elv2 = Obj("Elevator Open", null, position + new Vector3(0f, 0f, 30f));
+		b.Elv2.AddComponent<Animation>();
+		b.Elv2.SetActive(false);
+		return b;
+	}
+
+	// Maxwell's Daemon: asleep until Enemy.WakeUp; its death ("Die" calls DestroyWraith) unlocks its door.
+	static Wraith WraithAt(Vector3 position)
+	{
+		Wraith w = Foe<Wraith>("Wraith", position, null, "LungeSwing:1", "Die:1:DestroyWraith@0.9");
+		w.shield = Obj("Shield", w.transform);
+		w.shield.tag = "Shield";
+		w.melscr1 = Weapon(w.transform, "Scythe Hitbox");
+		w.melscr2 = Weapon(w.transform, "Scythe Blade Hitbox");
+		Door door = Obj("Wraith Door", null, position + new Vector3(0f, 1f, 30f)).AddComponent<Door>();
+		door.enabled = false;
+		door.mainDoor = door.gameObject;
+		door.parts = 1;
+		door.isLocked = true;
+		w.DeathDoors = new[] { door.gameObject };
+		return w;
+	}
+
 	static Orc OrcAt(Vector3 position)
 	{
 		Orc o = Foe<Orc>("Orc", position, null, "Walk:1");
 		o.route = Route(position, position + new Vector3(0f, 0f, 20f));
 		o.GuardPostTime = new float[2];
 		o.melscr1 = Weapon(o.transform, "Blade Hitbox");
+		o.WeaponCol.gameObject.AddComponent<MeshCollider>().enabled = false;
+		o.PelvisCol.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		o.HeadCol.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+		o.HeadCol.gameObject.tag = "Knockout";
+		StealthChallenge challenge = Obj("Stealth Challenge").AddComponent<StealthChallenge>();
+		challenge.Orcs = new[] { o };
+		o.isStealthChallenge = true;
+		o.StealthMaster = challenge;
 		return o;
 	}
 

@@ -28,6 +28,7 @@ public static partial class Scenes
 			d.oneSide = true;
 		LoBox("Door Side", oneSide.transform, new Vector3(0f, -0.5f, 2.5f), new Vector3(3f, 2f, 1.5f), true).AddComponent<DoorTrigger>();
 		Door fight = LoDoor("Fight Door", -50f);
+		// The warden (and the elevator's boss below): bodies whose AI stays off; the door reads its health.
 		GameObject warden = LoBox("Door Warden", null, new Vector3(-53f, 1f, 46f), Vector3.one, false);
 		Warden wardenScr = warden.AddComponent<Warden>();
 		wardenScr.enabled = false;
@@ -64,7 +65,6 @@ public static partial class Scenes
 		// waits for its boss.
 		Elevator elevator = LoElevator("Elevator", -70f, null);
 		elevator.wordsFirst = true;
-		elevator.wordGroupSet = 1;
 		GameObject boss = Obj("Elevator Boss", null, new Vector3(-83f, 1f, 48f));
 		HammerBoss bossScr = boss.AddComponent<HammerBoss>();
 		bossScr.enabled = false;
@@ -128,8 +128,9 @@ public static partial class Scenes
 		LoTrigger("Firewall Unlock", -60f, -29f).AddComponent<FirewallUnlock>().wallscr = fire;
 		LoPickup("Firewall Card", new Vector3(-60f, 1f, -31.5f), 5, 0, 1);
 
-		// L8 breakables (an Enemy passes hits to them): a vase shattering into debris, a floor tile crumbling in stages.
+		// L8 breakables (an Enemy passes hits to them; kinematic bodies for the kick's trigger): a vase shattering into debris, a floor tile crumbling in stages.
 		GameObject vase = LoBox("Vase", null, new Vector3(-70f, 1.7f, -27f), new Vector3(0.6f, 0.6f, 0.6f), false);
+		vase.AddComponent<Rigidbody>().isKinematic = true;
 		vase.AddComponent<Enemy>();
 		Breakable shatter = vase.AddComponent<Breakable>();
 		shatter.Replacement = Obj("Vase Debris", prefabs);
@@ -140,6 +141,7 @@ public static partial class Scenes
 			piece.AddComponent<Rigidbody>().useGravity = false;
 		}
 		GameObject tile = LoBox("TileBig", null, new Vector3(-73f, 1.7f, -27f), new Vector3(1f, 1f, 0.2f), false);
+		tile.AddComponent<Rigidbody>().isKinematic = true;
 		tile.AddComponent<Enemy>();
 		Breakable crumble = tile.AddComponent<Breakable>();
 		crumble.BreakType = 2;
@@ -158,11 +160,11 @@ public static partial class Scenes
 		Interact interact = toilet.AddComponent<Interact>();
 		interact.useSound = new AudioClip("Flush", 2f);
 		interact.Anim = Anim("Toilet Anim", toilet.transform, "interact").gameObject;
-		LoBox("Shelf", null, new Vector3(-85f, 0.7f, -28f), new Vector3(1f, 1.4f, 1f), false);
-		GameObject plant = LoBox("Plant", null, new Vector3(-85f, 1.6f, -28f), new Vector3(0.4f, 0.4f, 0.4f), false);
+		LoBox("Shelf", null, new Vector3(-85f, 0.7f, -27.6f), new Vector3(1f, 1.4f, 0.4f), false);
+		GameObject plant = LoBox("Plant", null, new Vector3(-85f, 1.6f, -27.6f), new Vector3(0.4f, 0.4f, 0.4f), false);
 		plant.layer = 16;
 		plant.AddComponent<Rigidbody>();
-		DroppedObjectAlertTrigger alert = LoBox("Plant Alert", null, new Vector3(-85f, 0.5f, -29.5f), new Vector3(3f, 1f, 2f), true).AddComponent<DroppedObjectAlertTrigger>();
+		DroppedObjectAlertTrigger alert = LoBox("Plant Alert", null, new Vector3(-85f, 0.5f, -29f), new Vector3(3f, 1f, 2.4f), true).AddComponent<DroppedObjectAlertTrigger>();
 		alert.AlertZone = alert.transform;
 		alert.AlertSpot = alert.transform;
 		GameObject listener = LoBox("Listening Guard", null, new Vector3(-85f, 1f, -10f), Vector3.one, false);
@@ -190,7 +192,7 @@ public static partial class Scenes
 		LoBox("End Wall", end.transform, new Vector3(0f, 0f, 5f), new Vector3(4f, 2f, 0.2f), false);
 		Animation endAnim = end.AddComponent<Animation>();
 		AnimationClip endClip = LoClip(endAnim, "EndScene", 3f, "FinishScene");
-		string[] endEvents = { "GuardFire1", "GuardFire2", "GuardDeathSound1", "GuardDeathSound2" };
+		string[] endEvents = { "GuardFire1", "GuardDeathSound1", "GuardFire2", "GuardDeathSound2" };
 		for (int i = 0; i < 4; i++)
 			endClip.AddEvent(new AnimationEvent { functionName = endEvents[i], time = 0.5f * (i + 1) });
 		endAnim.Play("EndScene");

@@ -285,4 +285,91 @@ public class LevelObjectTests : SceneTest
 		Walk(1f, back);
 		Assert.False(Find("Firewall Wall").GetComponent<Renderer>().enabled);
 	}
+
+	[Fact]
+	public void KickShattersTheVaseAndCrumblesTheTileInStages()
+	{
+		At(-70f, -27.9f);
+		Press(KeyCode.LeftShift);
+		EngineHost.Run(0.6f);
+		Assert.Null(Find("Vase"));
+		Assert.All(Find("Vase Debris(Clone)").GetComponentsInChildren<Rigidbody>(), r => Assert.NotEqual(Vector3.zero, r.velocity));
+
+		At(-73f, -27.8f);
+		Press(KeyCode.LeftShift);
+		EngineHost.Run(0.6f);
+		Assert.False(Find("Tile Whole").activeSelf);
+		Assert.True(Find("Tile Stage2").activeSelf);
+		Assert.Null(Find("TileBig").GetComponent<BoxCollider>());
+		EngineHost.Run(2.7f);
+		Assert.True(Find("Tile Stage0").activeSelf);
+		Assert.Null(Find("TileBig").GetComponent<Breakable>());
+		Assert.True(Heard("Sound3D", pc.sounds[27]) && Heard("Sound3D", pc.sounds[28]));
+	}
+
+	[Fact]
+	public void ToiletFlushesOnceTurretWatchesAndADroppedPlantIsHeard()
+	{
+		At(-80f, -28.5f);
+		Press(KeyCode.F);
+		Assert.True(Find("Toilet Anim").GetComponent<Animation>().IsPlaying("interact"));
+		Assert.Null(Find("Toilet").GetComponent<Interact>());
+		Assert.Contains(EngineHost.AllObjects, go => go.name == "ToiletNoises(Clone)" && go.GetComponent<AudioSource>().clip.name == "Flush");
+		Assert.InRange(Find("Turret").transform.eulerAngles.y, 179f, 181f);
+
+		At(-85f, -30.1f);
+		Press(KeyCode.F);
+		Assert.True(pc.isCarrying);
+		Press(KeyCode.Mouse1);
+		EngineHost.Run(0.8f);
+		Assert.True(Find("Listening Guard").GetComponent<Enemy>().newSound);
+		Assert.NotNull(Find("NavTemp(Clone)"));
+	}
+
+	[Fact]
+	public void IntroStandsEdUpAndHandsOverAndTheOverlayEndsTheOpening()
+	{
+		At(0f, 0f);
+		Animation ed = Find("Ed").GetComponent<Animation>();
+		Assert.True(ed.IsPlaying("Crouched"));
+		EngineHost.Run(2.2f);
+		Assert.True(ed.IsPlaying("StandUp"));
+		EngineHost.Run(1f);
+		Assert.False(Find("Ed").activeSelf);
+		Assert.False(pc.talkAtStart);
+		Assert.True(pc.ArmRRend.enabled && pc.guiCam.activeSelf && pc.AmbientMusic.isPlaying);
+		Assert.Equal("MainCamera", pc.PauseBlur.gameObject.tag);
+
+		FadeOutMaterial overlay = Find("Intro Overlay").GetComponent<FadeOutMaterial>();
+		pc.OpeningSequence = true;
+		pc.DisableHUD();
+		overlay.fadingOut = overlay.enabled = true;
+		EngineHost.Run(1f);
+		Assert.InRange(overlay.partSyst.color.a, 0.4f, 0.6f);
+		EngineHost.Run(2.1f);
+		Assert.Null(Find("Intro Overlay"));
+		Assert.False(pc.OpeningSequence);
+		Assert.True(pc.HUDMaster.activeSelf);
+	}
+
+	[Fact]
+	public void EndSceneGuardsFireThenTheCameraReturnsAndTheTutorialEndPauses()
+	{
+		At(-50f, -63.45f);
+		Walk(0.3f);
+		Assert.True(Find("End Scene").activeSelf);
+		EngineHost.Run(1.1f);
+		Assert.NotNull(Find("Enemy Line(Clone)"));
+		Assert.NotNull(Find("End Hit Ring(Clone)"));
+		Assert.True(Heard("Sound2D", Find("End Scene").GetComponent<EndScene>().Sounds[1]));
+		EngineHost.Run(2f);
+		Assert.Null(Find("End Scene"));
+		Assert.True(pc.HUDMaster.activeSelf);
+
+		At(-90f, -29.45f);
+		Walk(0.4f);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(pc.isPaused && pc.GUIscr.TutorialCompleteMenu.activeSelf);
+		Assert.Null(Find("EndTrigger"));
+	}
 }
