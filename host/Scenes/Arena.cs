@@ -1,5 +1,5 @@
 // The host's VR arena, built in code: the player PC2 with its two SteamVR controllers, VRMenu with its buttons,
-// toggles and texts, WaveMaster with its formation nodes, and the prefabs it spawns (guards, dogs, drones).
+// toggles and texts, WaveMaster with its formation nodes, and the prefabs it spawns (guards, dogs, drones); a vent cover on the right.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -48,6 +48,8 @@ public static partial class Scenes
 		for (int i = 1; i <= 8; i++)
 			typeof(WaveMaster).GetField("DroneFightNodes" + i).SetValue(wm, Nodes(wave, "DroneFight" + i, 4, 2f * i - 9f, 3f, 12f));
 		wm.Guard = GuardPrefab("Guard", 1, false);
+		// The prefab a downed guard wakes as (OutGuard.Respawn): a copy, as a prefab's reference to itself would become the clone.
+		wm.Guard.GetComponent<Guard>().selfPrefab = GuardPrefab("Guard", 1, false);
 		wm.ShotgunGuard = GuardPrefab("ShotgunGuard", 3, false);
 		wm.HelmetGuard = GuardPrefab("HelmetGuard", 1, true);
 		wm.HelmetShotgunGuard = GuardPrefab("HelmetShotgunGuard", 3, true);
@@ -56,6 +58,7 @@ public static partial class Scenes
 		wm.Drone = DronePrefab();
 		wm.SpawnUnfreezer = Prefab("SpawnUnfreezer");
 		wm.SpawnUnfreezer.AddComponent<ActivateAfterDelay>();
+		VentCover(new Vector3(6f, 1f, 0.2f)).transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 	}
 
 	// Transforms in a row along x (from x, a step of x a node) at height y and depth z.

@@ -1,12 +1,16 @@
-// The level scene: the player PC1 with its HUD and menu, and the level objects and enemies joined to it.
+// The level scene: the player PC1 with its HUD and menu, and the level objects and enemies joined to it; the floor is the
+// level geometry that the settings' colour preview tints (PC1.LevelGeo).
 using UnityEngine;
 
 public static partial class Scenes
 {
 	static void Level()
 	{
-		Obj("Floor", null, new Vector3(0f, -0.5f, 0f)).AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+		GameObject floor = Obj("Floor", null, new Vector3(0f, -0.5f, 0f));
+		floor.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+		floor.AddComponent<Renderer>();
 		GameObject player = Player();
+		player.GetComponent<PC1>().LevelGeo = floor;
 		LevelObjects(player);
 		LevelEnemies(player);
 		LevelEffects();

@@ -39,15 +39,7 @@ public static partial class Scenes
 		warden.GuardPostTime = new[] { 0f, 1f };
 		warden.lanternSpawn.localPosition = new Vector3(0f, 0.6f, 1f);
 		Obj("Cover", null, new Vector3(306f, 1.5f, 20f)).AddComponent<BoxCollider>().size = new Vector3(4f, 3f, 1f);
-		GameObject vent = Obj("Vent Cover", null, new Vector3(300f, 1f, 30f));
-		GameObject plate = Obj("vent", vent.transform);
-		plate.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 0.2f);
-		plate.AddComponent<Rigidbody>().isKinematic = true;
-		Obj("frame", vent.transform).AddComponent<Door>().enabled = false;
-		Transform broken = Obj("ventCoverBroken", vent.transform).transform;
-		GameObject chunk = Obj("Chunk", broken);
-		chunk.AddComponent<Rigidbody>().isKinematic = true;
-		chunk.AddComponent<Renderer>().enabled = false;
+		VentCover(new Vector3(300f, 1f, 30f));
 
 		Orc orc = OrcAt(new Vector3(400f, 1f, -10f));
 		GridBug bug = GridBugAt(new Vector3(500f, 1f, -10f));
@@ -95,6 +87,21 @@ public static partial class Scenes
 		Cell(500f, bug.gameObject);
 	}
 
+	// A breakable vent cover: its plate "vent", its "frame" (a Door), and the hidden chunks of "ventCoverBroken".
+	static GameObject VentCover(Vector3 position)
+	{
+		GameObject vent = Obj("Vent Cover", null, position);
+		GameObject plate = Obj("vent", vent.transform);
+		plate.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 0.2f);
+		plate.AddComponent<Rigidbody>().isKinematic = true;
+		Obj("frame", vent.transform).AddComponent<Door>().enabled = false;
+		Transform broken = Obj("ventCoverBroken", vent.transform).transform;
+		GameObject chunk = Obj("Chunk", broken);
+		chunk.AddComponent<Rigidbody>().isKinematic = true;
+		chunk.AddComponent<Renderer>().enabled = false;
+		return vent;
+	}
+
 	static CullAI CullTrigger(string name, Vector3 position)
 	{
 		GameObject go = Obj(name, null, position);
@@ -117,16 +124,15 @@ public static partial class Scenes
 			e.SetActive(false);
 	}
 
-	// A hostile projectile (lantern, cauldron, fireball, wave): flies forward, casting a sphere from its node.
+	// A hostile shot (lantern, cauldron, fireball, wave): an engine-only mover flying forward (Move), gone after 3 s (Destroy).
+	// It holds the game's Projectile, whose damage the enemies set on easy; disabled, as Projectile follows only PC2.
 	static GameObject Shot(string name)
 	{
-		Projectile shot = Add<Projectile>(name, enemyPrefabs);
-		shot.sphereNode = shot.transform;
-		shot.radius = 0.2f;
-		shot.MeanMask = ~(1 << EnemyLayer);
-		shot.FriendlyMask = 1 << EnemyLayer;
-		shot.gameObject.AddComponent<Destroy>().timer = 10f;
-		return shot.gameObject;
+		GameObject shot = Obj(name, enemyPrefabs);
+		shot.AddComponent<Projectile>().enabled = false;
+		shot.AddComponent<Move>().speed = 12f;
+		shot.AddComponent<Destroy>().timer = 3f;
+		return shot;
 	}
 
 	static Transform[] Route(params Vector3[] points)
@@ -207,12 +213,12 @@ public static partial class Scenes
 		}
 	}
 
-	// A weapon's hitbox in front of the body: a kinematic trigger with EnemyMelee.
+	// A weapon's hitbox in front of the body at waist height: a kinematic trigger with EnemyMelee.
 	static EnemyMelee Weapon(Transform body, string name)
 	{
 		GameObject w = Obj(name, body, new Vector3(0f, 0f, 1.2f));
 		w.AddComponent<BoxCollider>().isTrigger = true;
-		w.GetComponent<BoxCollider>().size = new Vector3(1f, 2f, 1.6f);
+		w.GetComponent<BoxCollider>().size = new Vector3(1f, 0.6f, 1.6f);
 		w.AddComponent<Rigidbody>().isKinematic = true;
 		return w.AddComponent<EnemyMelee>();
 	}
@@ -238,6 +244,12 @@ public static partial class Scenes
 		foreach (string c in new[] { "Walk", "Run", "Float", "FloatSlow" })
 			w.GetComponent<Animation>()[c].clip.wrapMode = WrapMode.Loop;
 		w.walkSpeed = 2f;
+		// The head, a bone's sphere tagged "Head" a little forward of the body.
+		w.Head.localPosition = new Vector3(0f, 0.6f, 0.35f);
+		w.Head.gameObject.tag = "Head";
+		w.Head.gameObject.layer = EnemyLayer;
+		w.Head.gameObject.AddComponent<SphereCollider>().radius = 0.25f;
+		w.Head.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		w.melscr1 = Weapon(w.transform, "Sword Hitbox");
 		w.Sword = Prop("Sword", w.melscr1.transform);
 		w.Lantern = Prop("Lantern", w.transform);
@@ -288,7 +300,10 @@ public static partial class Scenes
 		o.melscr1 = Weapon(o.transform, "Blade Hitbox");
 		o.WeaponCol.gameObject.AddComponent<MeshCollider>().enabled = false;
 		o.PelvisCol.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		// The knockout spot: a bone's box at the back of the head.
 		o.HeadCol.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+		o.HeadCol.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, -0.35f);
+		o.HeadCol.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		o.HeadCol.gameObject.tag = "Knockout";
 		StealthChallenge challenge = Obj("Stealth Challenge").AddComponent<StealthChallenge>();
 		challenge.Orcs = new[] { o };

@@ -1,5 +1,5 @@
 // The menus: "Main Menu" (MainMenuControl with PC1 as the settings holder its pcscr names), the older IMGUI
-// MainMenu ("Old Main Menu"), and MenuControl, MainMenuControl's whole uGUI canvas (a level's PC1.GUIscr may use it too).
+// MainMenu ("Old Main Menu"), and MenuControl, MainMenuControl's whole uGUI canvas (a level's PC1.GUIscr is one too).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -39,9 +39,9 @@ public static partial class Scenes
 
 	// The menu canvas: every panel, tab, slider, toggle and text MainMenuControl names, placed per MenuLayout,
 	// panels off but the logo; 10 levels with their stats; colour swatches "0".."3"; music and sounds.
-	static MainMenuControl MenuControl(string name)
+	static MainMenuControl MenuControl(string name, Transform under = null)
 	{
-		GameObject canvas = Obj(name);
+		GameObject canvas = Obj(name, under);
 		MainMenuControl menu = canvas.AddComponent<MainMenuControl>();
 		var parentOf = new Dictionary<string, string>();
 		foreach (string line in MenuLayout)
@@ -104,12 +104,13 @@ public static partial class Scenes
 	}
 
 	// The newer main menu: the menu canvas over the menu's level geometry (the player stands on it), and the player PC1
-	// as the settings holder, its HUD and its own in-level menu off; its bind pop-up is the main menu's, which PC1 closes
-	// once it binds a key.
+	// as the settings holder, with no level load delay, its HUD and its own in-level menu off; its bind pop-up is the main
+	// menu's, which PC1 closes once it binds a key.
 	static void MainMenuScene()
 	{
 		MainMenuControl menu = MenuControl("Menu Canvas");
 		menu.pcscr = Player().GetComponent<PC1>();
+		menu.pcscr.loadDelay = 0f;
 		menu.pcscr.GUIscr.gameObject.SetActive(false);
 		menu.pcscr.GUIscr.BindPopUp = menu.BindPopUp;
 		menu.pcscr.HUDMaster.SetActive(false);

@@ -27,6 +27,7 @@ public static partial class Scenes
 		player.AddComponent<CharacterController>();
 		PC1 pc = player.AddComponent<PC1>();
 		pc.CurrentLevel = 1;
+		pc.loadDelay = 0.5f; // the loading screen's time (PC1 counts it down, then starts the level)
 		pc.fov = 70f;
 		pc.GunMask = ~(1 << 8 | 1 << 23);
 		pc.EnemyMask = 1 << 10;
@@ -116,6 +117,7 @@ public static partial class Scenes
 			k.transform.localRotation = pc.look.localRotation;
 			k.SetActive(false);
 		}
+		pc.KickCol2.GetComponent<Melee>().meleeType = 2;
 		pc.DodgeHolder = Obj("DodgeHolder", p);
 
 		// Music and sounds.
@@ -203,9 +205,13 @@ public static partial class Scenes
 		foreach (GameObject go in new[] { pc.tooltipWindow, pc.enemyWindow, pc.BossMeter, pc.LevelHeader, pc.ChapterHeader, pc.FadeFromBlack, pc.FadeToBlack, pc.Credits, pc.TELVILIOLogo, pc.BELLAVANLogo, pc.ROOTLogo })
 			go.SetActive(false);
 
-		// The in-game menu (GUIscr) under ConfigMaster, with the key texts of the bindings tab.
+		// The in-game menu (GUIscr): the menu canvas under ConfigMaster, as a level shows it (the pause menu's panel on, no logo),
+		// with the key texts of the bindings.
 		pc.ConfigMaster = Obj("ConfigMaster", p);
-		pc.GUIscr = Menu(pc.ConfigMaster.transform, pc);
+		pc.GUIscr = MenuControl("Menu", pc.ConfigMaster.transform);
+		pc.GUIscr.pcscr = pc;
+		pc.GUIscr.LogoScreen.SetActive(false);
+		pc.GUIscr.MainMenu.SetActive(true);
 		for (int i = 0; i < 25; i++)
 			pc.KeyText[i] = Add<Text>("KeyText" + i, pc.GUIscr.SettingsMenu.transform);
 		pc.blackTheme = Obj("BlackTheme", pc.ConfigMaster.transform);
@@ -228,37 +234,6 @@ public static partial class Scenes
 		go.AddComponent<AudioSource>();
 		go.AddComponent<Destroy>();
 		return go;
-	}
-
-	// The menu controller (MainMenuControl) with the screens and popups it switches.
-	static MainMenuControl Menu(Transform parent, PC1 pc)
-	{
-		MainMenuControl menu = Add<MainMenuControl>("Menu", parent);
-		Transform t = menu.transform;
-		menu.pcscr = pc;
-		menu.MusicLoop = menu.gameObject.AddComponent<AudioSource>();
-		menu.logoSound = new AudioClip("Logo", 2f);
-		menu.menuMusic = new AudioClip("MenuMusic", 60f);
-		menu.MainMenu = Obj("MainMenu", t);
-		menu.Title = Obj("Title", t);
-		menu.QuitMenu = Obj("QuitMenu", t);
-		menu.SettingsMenu = Obj("SettingsMenu", t);
-		menu.PauseMenu = Obj("PauseMenu", t);
-		menu.LoadingScreen = Obj("LoadingScreen", t);
-		menu.LogoScreen = Obj("LogoScreen", t);
-		menu.WaitingScreen = Obj("WaitingScreen", t);
-		menu.Backing = Obj("Backing", t);
-		menu.SolidBacking = Obj("SolidBacking", t);
-		menu.SolidBackingClassic = Obj("SolidBackingClassic", t);
-		menu.EdsDeadMenu = Obj("EdsDeadMenu", t);
-		menu.TutorialCompleteMenu = Obj("TutorialCompleteMenu", t);
-		menu.BindPopUp = Obj("BindPopUp", t);
-		menu.SaveChangesPopUp = Obj("SaveChangesPopUp", t);
-		menu.SaveColorsPopUp = Obj("SaveColorsPopUp", t);
-		menu.ColorTab = Obj("ColorTab", t);
-		foreach (GameObject go in new[] { menu.MainMenu, menu.Title, menu.QuitMenu, menu.SettingsMenu, menu.PauseMenu, menu.LoadingScreen, menu.WaitingScreen, menu.Backing, menu.SolidBacking, menu.SolidBackingClassic, menu.EdsDeadMenu, menu.TutorialCompleteMenu, menu.BindPopUp, menu.SaveChangesPopUp, menu.SaveColorsPopUp, menu.ColorTab })
-			go.SetActive(false);
-		return menu;
 	}
 }
 

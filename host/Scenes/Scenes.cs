@@ -13,7 +13,6 @@ public static partial class Scenes
 		EngineHost.RegisterScene("Old Main Menu", OldMainMenu);
 		foreach (string level in MenuLevels)
 			EngineHost.RegisterScene(level, Level);
-		EngineHost.RegisterScene("Level_1", Level);
 		EngineHost.RegisterScene("Arena", Arena);
 	}
 

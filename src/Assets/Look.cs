@@ -22,9 +22,9 @@ public class Look : MonoBehaviour {
 			return;
 		}
 		RotationX += Input.GetAxis("Mouse X") * SensX;
-		RotationY -= Input.GetAxis("Mouse Y") * SensY * Inversion;
+		RotationY += Input.GetAxis("Mouse Y") * SensY * Inversion;
 		RotationY = ClampAngle(RotationY, MinY, MaxY);
-		transform.localRotation = OriginalRotation * Quaternion.AngleAxis(RotationX, Vector3.up) * Quaternion.AngleAxis(RotationY, Vector3.right);
+		transform.localRotation = OriginalRotation * Quaternion.AngleAxis(RotationX, Vector3.up) * Quaternion.AngleAxis(-RotationY, Vector3.right);
 	}
 
 	static float ClampAngle (float angle, float min, float max) {

@@ -76,13 +76,13 @@ public class Projectile : MonoBehaviour {
 
 		
 		
-		if (pcscr != null && pcscr.health <= 0 && !isPlayerLaser){
+		if (pcscr.health <= 0 && !isPlayerLaser){
 			Destroy(gameObject);
 		}
 		
 
 		
-		if (pcscr != null && pcscr.IsFighing == false && ButtonDelay > 0){
+		if (pcscr.IsFighing == false && ButtonDelay > 0){
 			ButtonDelay -= 1 * Time.deltaTime;
 		}
 		
@@ -386,7 +386,7 @@ public class Projectile : MonoBehaviour {
 	
 	void GeometryCast(){
 		
-		if (pcscr != null && pcscr.IsFighing == false && shotAButton == false && ButtonDelay <= 0){
+		if (pcscr.IsFighing == false && shotAButton == false && ButtonDelay <= 0){
 			ButtonFire();
 		}
 		
@@ -687,7 +687,7 @@ public class Projectile : MonoBehaviour {
 			GameObject b = Instantiate(HitEffect, hitpoint, transform.rotation) as GameObject;
 		}
 		
-		if (!isPlayerLaser && pcscr != null){
+		if (!isPlayerLaser){
 			pcscr.MakeNoise(hit.point, true, 1, pcscr.sounds[13], false);
 		}
 		
@@ -725,7 +725,7 @@ public class Projectile : MonoBehaviour {
 					
 					vcb.transform.parent = null;
 					
-					if (pcscr != null) pcscr.MakeNoise(vent.transform.position, true, 0.18f, pcscr.sounds[36], false);
+					pcscr.MakeNoise(vent.transform.position, true, 0.18f, pcscr.sounds[36], false);
 					
 					if (vent.transform.FindChild("vent") != null){
 						vent.transform.FindChild("vent").gameObject.SetActive(false);

@@ -66,7 +66,7 @@ namespace UnityEngine
 			build();
 		}
 
-		// A fresh world for tests: no objects, time 0, timeScale 1, input cleared, PlayerPrefs emptied (the prefs
+		// A fresh world for tests: no objects, time 0, timeScale 1, Random seeded alike, input cleared, PlayerPrefs emptied (the prefs
 		// file is read again on first use), Output null.
 		public static void Reset()
 		{
@@ -77,6 +77,7 @@ namespace UnityEngine
 			pendingLoad = CurrentScene = MissingScene = null;
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
 			Time.timeScale = 1f;
+			Random.rng = new System.Random(0);
 			Input.held.Clear();
 			Input.heldBefore.Clear();
 			Input.axes.Clear();

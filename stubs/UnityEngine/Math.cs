@@ -232,7 +232,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static readonly System.Random rng = new System.Random();
+		internal static System.Random rng = new System.Random();
 
 		// max exclusive (or min when max <= min), as Unity's int Range
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }

@@ -82,8 +82,8 @@ namespace UnityEngine
 			Vector3 d = p - Closest(p);
 			if (d.sqrMagnitude > 1e-4f) return d.normalized;
 			Vector3 q = Quaternion.Inverse(rot) * (p - c);
-			int k = 0;
-			for (int i = 1; i < 3; i++) if (Math.Abs(Axis(q, i)) - Axis(half, i) > Math.Abs(Axis(q, k)) - Axis(half, k)) k = i;
+			int k = 1; // on an edge or corner, the top or bottom face (what things rest on)
+			for (int i = 0; i < 3; i++) if (Math.Abs(Axis(q, i)) - Axis(half, i) > Math.Abs(Axis(q, k)) - Axis(half, k) + 1e-4f) k = i;
 			return rot * (Unit(k) * Math.Sign(Axis(q, k)));
 		}
 

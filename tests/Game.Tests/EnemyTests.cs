@@ -1,11 +1,14 @@
 using System.Linq;
 using UnityEngine;
+using Valve.VR;
 using Xunit;
 
-// A1-A13: the stealth enemies in the level scene, each in its cell east of the start, run through the host's frames.
+// A1-A13: the stealth enemies in the level scene, each in its cell east of the start, run through the host's frames;
+// OutGuard (A10) and Projectile (A12) in the VR arena, where PC2 is.
 public class EnemyTests : SceneTest
 {
 	static PC1 pc { get { return Find<PC1>(); } }
+	static SteamVR_Controller.Device R { get { return SteamVR_Controller.Input(Scenes.RightHand); } }
 
 	static T Get<T>(string name) where T : Component
 	{
@@ -27,11 +30,27 @@ public class EnemyTests : SceneTest
 	// Loads the level and comes into the cell at x through its door (waking its enemies), then stands at (x + dx, z).
 	static void Enter(float x, float dx, float z)
 	{
-		EngineHost.LoadScene("Level_1");
-		EngineHost.Step();
+		LoadLevel();
 		PlacePlayer(x - 40f, 0f);
 		EngineHost.Step();
 		PlacePlayer(x + dx, z);
+	}
+
+	// The mouse moved for a frame: turns the player (Mouse X, degrees / 400) and pitches his view (Mouse Y).
+	static void Mouse(float x, float y)
+	{
+		EngineHost.SetAxis("Mouse X", x);
+		EngineHost.SetAxis("Mouse Y", y);
+		EngineHost.Step();
+		EngineHost.SetAxis("Mouse X", 0f);
+		EngineHost.SetAxis("Mouse Y", 0f);
+	}
+
+	// The Melee key pressed, and the kick's time.
+	static void Kick()
+	{
+		Press(KeyCode.LeftShift);
+		EngineHost.Run(0.6f);
 	}
 
 	[Fact]
@@ -182,33 +201,66 @@ public class EnemyTests : SceneTest
 		Assert.NotNull(Find("Enemy Shot(Clone)"));
 	}
 
+	// A11: the player's kicks through his keys and the Kick/Stomp clips' events. With the view pitched to Look.RotationY
+	// -45 or less (the game's stomp angle) the Melee key stomps (KickCol2, meleeType 2): from behind, on the Orc's
+	// "Knockout" box, it knocks the Orc out. A kick (KickCol1, meleeType 1) on the Warden's "Head" takes 60 health and 90
+	// stamina (a first kick, pitched up into the air, leaves KickCol1 up where it reached, off the Warden's body).
+	[Fact]
+	public void A11_StompKnocksOutTheOrcFromBehindAndAKickHurtsTheWardensHead()
+	{
+		Enter(400f, 0f, -14f);
+		Orc o = Get<Orc>("Orc");
+		Mouse(-0.225f, -0.12f); // faces +z, behind the Orc; RotationY -48
+		EngineHost.Run(0.2f);
+		PlacePlayer(400f, o.transform.position.z - 1.5f);
+		Kick();
+		Assert.True(pc.KickCol2.activeSelf);
+		Assert.False(o.isConscious);
+		Assert.Equal(235f, o.health);
+
+		PlacePlayer(260f, 0f);
+		EngineHost.Step();
+		PlacePlayer(300f, 0f);
+		Mouse(0.45f, 0.22f); // faces -z, the Warden coming; RotationY 40
+		Kick();
+		Mouse(0f, -0.1f); // level
+		Warden w = Get<Warden>("Warden");
+		PlacePlayer(300f, w.transform.position.z + 2.4f);
+		Kick();
+		Assert.True(pc.KickCol1.activeSelf);
+		Assert.Equal(340f, w.health);
+		Assert.Equal(10f, w.stamina);
+	}
+
+	// A11's vent: the kick's collider, at its first reach (low, 2 m ahead), breaks a vent cover (DieHardAchieve).
 	[Fact]
 	public void KickBreaksAVentCover()
 	{
-		Enter(300f, -2.4f, 30f);
-		EngineHost.Step();
-		pc.KickCol1.SetActive(true);
-		pc.kickReach = 1.5f;
-		pc.KickCast();
-		pc.StartDamage();
-		EngineHost.Run(0.1f);
+		Enter(300f, -2f, 30f);
+		Kick();
 		Assert.Contains(Output, l => l.StartsWith("DieHardAchieve"));
 		Assert.False(Mine("vent").activeSelf);
 	}
 
+	// The lantern (FireLantern, the Lantern clip's event), thrown at a player seen farther than 10 m: the level's shot flies
+	// on (12 m/s) and is gone after its 3 s; on easy it carries the Warden's easy damage.
 	[Fact]
-	public void WardenLanternFliesAndBreaksAVentCover()
+	public void WardenThrowsItsLanternAtAFarPlayerAndItFliesAndExpires()
 	{
-		Enter(300f, 0f, -40f);
-		Warden w = Get<Warden>("Warden");
-		EngineHost.Run(0.1f);
-		w.FireLantern();
-		Transform lantern = Find("Enemy Shot(Clone)").transform;
-		EngineHost.Step();
-		Assert.True(lantern.position.z > -8.9f);
-		EngineHost.Run(2.5f);
-		Assert.False(Mine("vent").activeSelf);
-		Assert.Null(Mine("ventCoverBroken").transform.parent);
+		Enter(300f, 0f, 22f);
+		pc.GameDifficulty = 1;
+		GameObject lantern = null;
+		for (int i = 0; i < 600 && lantern == null; i++)
+		{
+			EngineHost.Step();
+			lantern = Find("Enemy Shot(Clone)");
+		}
+		Assert.Equal(15f, lantern.GetComponent<Projectile>().damage);
+		float z = lantern.transform.position.z;
+		EngineHost.Run(0.5f);
+		Assert.InRange(lantern.transform.position.z - z, 5.5f, 6.1f);
+		EngineHost.Run(2.6f);
+		Assert.True(lantern == null);
 	}
 
 	[Fact]
@@ -280,5 +332,139 @@ public class EnemyTests : SceneTest
 		EngineHost.Run(2f);
 		Assert.True(m == null);
 		Assert.Equal(60f, pc.health);
+	}
+
+	// The VR arena in a fight (the wave spawner off), past PC2's first 3 s (no shield before).
+	static PC2 Fight()
+	{
+		SteamVR_Controller.Reset();
+		EngineHost.LoadScene("Arena");
+		EngineHost.Step();
+		Find<VRMenu>().StartGame();
+		Find<WaveMaster>().enabled = false;
+		EngineHost.Run(3f);
+		return Find<PC2>();
+	}
+
+	// A wave guard dropped in at x (facing the player) to the formation node (x, 0, 15), or standing in a fight at (x, 0, 6).
+	static Guard Guard(float x, bool dropIn)
+	{
+		WaveMaster wm = Find<WaveMaster>();
+		Guard g = ((GameObject)Object.Instantiate(wm.Guard, new Vector3(x, dropIn ? 2f : 0f, dropIn ? 16f : 6f), Quaternion.Euler(0f, 180f, 0f))).GetComponent<Guard>();
+		g.formationNode = wm.RunToNodeCenter;
+		g.action = dropIn ? -2 : 2;
+		EngineHost.Step();
+		return g;
+	}
+
+	// The right trigger pulled for frames, aimed at a point (the controller's tracked pose).
+	static void Shoot(PC2 pc, Vector3 at, float seconds = 0f)
+	{
+		pc.HandR.LookAt(at);
+		R.SetPress(EVRButtonId.k_EButton_SteamVR_Trigger, true);
+		EngineHost.Run(seconds);
+		EngineHost.Step();
+		R.SetPress(EVRButtonId.k_EButton_SteamVR_Trigger, false);
+		EngineHost.Step();
+	}
+
+	// A knock-out blow (a stamina loss past the guard's, as a melee hit deals) leaving the health given.
+	static OutGuard KnockOut(Guard g, float health)
+	{
+		g.GetComponent<Enemy>().GetHit(100f - health, 3000f, false, g.Spine2Col.GetComponent<Collider>(), g.transform.position, Vector3.forward, 10f, 1);
+		return g.PelvisCol.GetComponent<OutGuard>();
+	}
+
+	static Guard Woken()
+	{
+		return EngineHost.AllObjects.Select(go => go.GetComponent<Guard>()).FirstOrDefault(g => g != null && g.gameObject.activeInHierarchy);
+	}
+
+	// A10: a knocked-out guard lies as a ragdoll whose PelvisCol holds OutGuard, counting down from 90 s; the player's
+	// pistol shot on the body (10) wakes it: a new Guard, fighting, with the body's health less the shot.
+	[Fact]
+	public void A10_KnockedOutGuardCountsDownAndAShotWakesIt()
+	{
+		PC2 pc = Fight();
+		Guard g = Guard(0.3f, false);
+		Transform spine = g.Spine2Col;
+		OutGuard body = KnockOut(g, 100f);
+		EngineHost.Run(1f);
+		Assert.True(g == null);
+		Assert.InRange(body.timer, 88.9f, 89.1f);
+		Assert.False(body.isDead);
+		Shoot(pc, spine.position);
+		Assert.True(body == null);
+		Guard woken = Woken();
+		Assert.Equal(2, woken.action);
+		Assert.Equal(90f, woken.health);
+		Assert.Equal(95f, woken.stamina);
+	}
+
+	// A10's rules: a lethal shot on a downed guard kills it (its Enemy removed, no guard back, the OutGuard gone after
+	// 5 s); at the end of the countdown one gets up searching (stamina 30). The countdown is run from 1 s: the game's 90 s
+	// outlast the 10 s Destroy that Guard.Ragdoll puts on the body.
+	[Fact]
+	public void A10_ALethalHitKillsTheDownedGuardAndTheCountdownsEndWakesIt()
+	{
+		PC2 pc = Fight();
+		Guard g = Guard(0.3f, false);
+		Transform spine = g.Spine2Col;
+		OutGuard body = KnockOut(g, 10f);
+		EngineHost.Step();
+		Shoot(pc, spine.position);
+		Assert.Equal(0f, body.health);
+		Assert.Null(body.GetComponent<Enemy>());
+		Assert.Null(Woken());
+		EngineHost.Run(5f);
+		Assert.True(body == null);
+
+		body = KnockOut(Guard(-3f, false), 60f);
+		body.timer = 1f;
+		EngineHost.Run(1.1f);
+		Guard woken = Woken();
+		Assert.Equal(60f, woken.health);
+		Assert.Equal(30f, woken.stamina, 0);
+		Assert.Equal(6, woken.action);
+	}
+
+	// A12: a guard's shot (Projectile) flies at the player, who holds his right shield up (the hand put behind the back,
+	// then forward, turned at the guard): it bounces off the "Shield" (a 2000 pulse) along the hand into the guard.
+	[Fact]
+	public void A12_GuardShotBouncesOffTheShieldIntoTheGuard()
+	{
+		PC2 pc = Fight();
+		pc.HandR.position = pc.BehindTheBack.position;
+		EngineHost.Step();
+		pc.HandR.localPosition = new Vector3(0f, 1.05f, 0.5f);
+		Guard g = Guard(0f, true);
+		for (int i = 0; i < 360 && g.health == 100f; i++)
+		{
+			pc.HandR.LookAt(g.Spine2Col.position);
+			EngineHost.Step();
+		}
+		Assert.Equal(80f, g.health);
+		Assert.Equal(3f, pc.health);
+		Assert.Contains((ushort)2000, R.HapticPulses);
+	}
+
+	// A12's vent: the player's lasers (the wheel's right: rapid fire) break the vent cover on his right: the plate hidden, the
+	// chunks loosed (their holder unparented, falling, shown), the frame's Door removed.
+	[Fact]
+	public void A12_PlayerLasersBreakAVentCover()
+	{
+		PC2 pc = Fight();
+		R.SetTouch(EVRButtonId.k_EButton_SteamVR_Touchpad, true);
+		R.SetAxis(EVRButtonId.k_EButton_SteamVR_Touchpad, new Vector2(1f, 0f));
+		EngineHost.Step();
+		R.SetTouch(EVRButtonId.k_EButton_SteamVR_Touchpad, false);
+		Shoot(pc, Find("vent").transform.position, 0.3f);
+		EngineHost.Run(0.3f);
+		Assert.False(Find("vent").activeSelf);
+		Transform chunk = Find("Chunk").transform;
+		Assert.Null(chunk.parent.parent);
+		Assert.False(chunk.GetComponent<Rigidbody>().isKinematic);
+		Assert.True(chunk.GetComponent<Renderer>().enabled);
+		Assert.Null(Find("frame").GetComponent<Door>());
 	}
 }

@@ -9,19 +9,20 @@ public class LevelObjectTests : SceneTest
 	PC1 pc;
 	KeyCode ahead, back;
 
-	// The level with the player at a station, aiming +z (or -z); ahead/back are the keys that walk that way.
+	// The level with the player at a station from its first frame (setup then too), aiming +z (or -z), run past its load;
+	// ahead/back are the keys that walk that way.
 	void At(float x, float z, bool turned = false, Action setup = null)
 	{
-		EngineHost.LoadScene("Level_1");
-		pc = Find("Player").GetComponent<PC1>();
-		Vector3 aim = pc.aimNode.forward;
-		bool forward = Math.Abs(aim.x) > 0.5f;
-		ahead = forward ? KeyCode.W : KeyCode.A;
-		back = forward ? KeyCode.S : KeyCode.D;
-		pc.transform.position = new Vector3(x, 1.02f, z);
-		pc.transform.eulerAngles = new Vector3(0f, (turned ? 180f : 0f) - (float)(Math.Atan2(aim.x, aim.z) * 180.0 / Math.PI), 0f);
-		setup?.Invoke();
-		EngineHost.Step();
+		pc = LoadLevel("Level_1", () => {
+			Transform player = Find("Player").transform;
+			Vector3 aim = Find("AimNode").transform.forward;
+			bool forward = Math.Abs(aim.x) > 0.5f;
+			ahead = forward ? KeyCode.W : KeyCode.A;
+			back = forward ? KeyCode.S : KeyCode.D;
+			player.position = new Vector3(x, 1.02f, z);
+			player.eulerAngles = new Vector3(0f, (turned ? 180f : 0f) - (float)(Math.Atan2(aim.x, aim.z) * 180.0 / Math.PI), 0f);
+			setup?.Invoke();
+		});
 	}
 
 	void Walk(float seconds, KeyCode key = KeyCode.None)
@@ -317,7 +318,8 @@ public class LevelObjectTests : SceneTest
 		Assert.Contains(EngineHost.AllObjects, go => go.name == "ToiletNoises(Clone)" && go.GetComponent<AudioSource>().clip.name == "Flush");
 		Assert.InRange(Find("Turret").transform.eulerAngles.y, 179f, 181f);
 
-		At(-85f, -30.1f);
+		// The plant, flush with its shelf's edges, sinks through it in the stand-in's physics during the load: 1 cm off them.
+		At(-85f, -30.1f, false);
 		Press(KeyCode.F);
 		Assert.True(pc.isCarrying);
 		Press(KeyCode.Mouse1);
@@ -332,7 +334,7 @@ public class LevelObjectTests : SceneTest
 		At(0f, 0f);
 		Animation ed = Find("Ed").GetComponent<Animation>();
 		Assert.True(ed.IsPlaying("Crouched"));
-		EngineHost.Run(2.2f);
+		EngineHost.Run(1.7f);
 		Assert.True(ed.IsPlaying("StandUp"));
 		EngineHost.Run(1f);
 		Assert.False(Find("Ed").activeSelf);

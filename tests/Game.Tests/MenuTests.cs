@@ -212,24 +212,26 @@ public class MenuTests : SceneTest
 		EngineHost.Step();
 		PC1 pc = Find("Player").GetComponent<PC1>();
 		MainMenuControl gui = pc.GUIscr;
-		Assert.True(gui.LoadingScreen.activeSelf);
-		gui.BindKey(2);
-		Assert.True(gui.BindPopUp.activeSelf);
+		Assert.True(gui.LoadingScreen.activeInHierarchy && gui.SolidBackingClassic.activeSelf && !gui.PauseMenu.activeSelf);
+		EngineHost.Run(0.5f);
+		Assert.False(gui.LoadingScreen.activeSelf || gui.SolidBackingClassic.activeSelf || pc.ConfigMaster.activeSelf);
+		Press(KeyCode.Escape);
+		Assert.True(gui.PauseMenu.activeInHierarchy);
+		Click("OpenSettingsMenu");
+		Click("BindKey", "2");
+		Assert.True(gui.BindPopUp.activeInHierarchy);
 		Press(KeyCode.K);
 		Assert.False(gui.BindPopUp.activeSelf);
 		GameObject.Find("EndTrigger").GetComponent<EndTutorial>().EndTut();
-		Assert.True(gui.TutorialCompleteMenu.activeSelf && gui.Backing.activeSelf);
+		Assert.True(gui.TutorialCompleteMenu.activeInHierarchy && gui.Backing.activeSelf);
 		Assert.Equal(9, pc.menu);
-		gui.OpenMainMenu();
-		EngineHost.Step();
+		Click("OpenMainMenu");
 		Assert.Equal("Main Menu", EngineHost.CurrentScene);
 
-		EngineHost.LoadScene("Level_1");
-		EngineHost.Step();
-		pc = Find("Player").GetComponent<PC1>();
+		pc = LoadLevel();
 		pc.health = 0f;
 		EngineHost.Run(2.1f);
-		Assert.True(pc.GUIscr.EdsDeadMenu.activeSelf && !pc.GUIscr.PauseMenu.activeSelf);
+		Assert.True(pc.GUIscr.EdsDeadMenu.activeInHierarchy && !pc.GUIscr.PauseMenu.activeSelf);
 	}
 
 	[Fact]

@@ -37,6 +37,18 @@ public abstract class SceneTest : IDisposable
 		return EngineHost.AllObjects.Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
 	}
 
+	// Loads a level (setup run on its objects before the first frame) and runs its frames past the player's load delay
+	// (the loading screen), to the player in control.
+	protected static PC1 LoadLevel(string scene = "Level_1", Action setup = null)
+	{
+		EngineHost.LoadScene(scene);
+		PC1 pc = Find<PC1>();
+		setup?.Invoke();
+		while (pc.loadDelay > 0f)
+			EngineHost.Step();
+		return pc;
+	}
+
 	protected static void Press(params KeyCode[] keys)
 	{
 		EngineHost.Hold(keys);
