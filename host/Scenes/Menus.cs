@@ -8,10 +8,11 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	// The scenes the menus load, each built as the level: the new game, MainMenuControl's and the older menu's level
-	// names, and the tutorials.
+	// The scenes the menus and the player's loads ask for, each built as the level: the new game, MainMenuControl's and
+	// the older menu's level names, the checkpoints' and the elevators' scenes, and the tutorials.
 	static readonly string[] MenuLevels = {
 		"PreLevel1", "Level_1", "Level_2", "Level_3", "Level_4", "Level_5", "Level_6", "Level_7", "Level_8", "Level_9", "Boss",
+		"Level_7Point1", "Level_8Point1", "Level_8Point2", "PreBoss", "Epilogue",
 		"Level1", "Level2", "Level3", "Level4", "Level5", "Level6", "Level7", "Level8", "Level9",
 		"Movement", "Simple Sneak", "Harder Sneak", "Knockout", "Shooting", "Bathroom",
 	};
