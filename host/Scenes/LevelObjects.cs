@@ -107,7 +107,7 @@ public static partial class Scenes
 		push.GetComponent<PushPlayerTrigger>().StaggerDir.eulerAngles = new Vector3(0f, 180f, 0f);
 
 		// L7 firewall: the barrier (root: renderer, mesh collider), its sensor with FireWall, the flickering wall; an unlock
-		// trigger before it; a clearance card beside the approach.
+		// trigger behind it; a clearance card beside the approach.
 		GameObject firewall = LoBox("Firewall", null, new Vector3(-60f, 1.5f, -25f), Vector3.one, false);
 		Object.Destroy(firewall.GetComponent<BoxCollider>());
 		firewall.AddComponent<MeshCollider>();
@@ -125,7 +125,7 @@ public static partial class Scenes
 		fire.LoopSound = Add<AudioSource>("Firewall Hum", firewall.transform).gameObject;
 		fire.StaggerDir = Obj("Firewall Push", null, new Vector3(-60f, 1f, -25f)).transform;
 		fire.StaggerDir.eulerAngles = new Vector3(0f, 90f, 0f);
-		LoTrigger("Firewall Unlock", -60f, -29f).AddComponent<FirewallUnlock>().wallscr = fire;
+		LoTrigger("Firewall Unlock", -60f, -21f).AddComponent<FirewallUnlock>().wallscr = fire;
 		LoPickup("Firewall Card", new Vector3(-60f, 1f, -31.5f), 5, 0, 1);
 
 		// L8 breakables (an Enemy passes hits to them; kinematic bodies for the kick's trigger): a vase shattering into debris, a floor tile crumbling in stages.

@@ -263,6 +263,7 @@ public partial class PC1 : MonoBehaviour
 		PlayerPrefs.SetInt("SetUpdatedGraphics", 1);
 		
 		PlayerPrefs.SetInt("SetColors", 1);
+		PlayerPrefs.SetInt("UseCustomColors", useCustColors ? 1 : 0);
 		
 		PlayerPrefs.SetInt("SetGraphics", 1);
 			

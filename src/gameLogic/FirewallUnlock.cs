@@ -12,6 +12,8 @@ public class FirewallUnlock : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter(Collider hit){
-		
+		if (hit.gameObject.GetComponent<PC1>()){
+			wallscr.BypassFirewall();
+		}
 	}
 }

@@ -272,11 +272,10 @@ public class LevelObjectTests : SceneTest
 	}
 
 	[Fact]
-	public void FirewallTurnsBackTooLowAClearanceThroughItsInertUnlockTrigger()
+	public void FirewallTurnsBackTooLowAClearanceAndItsUnlockTriggerBypassesIt()
 	{
 		At(-60f, -30.7f);
 		Walk(1.6f);
-		Assert.NotNull(Find("Firewall Unlock"));
 		Assert.Equal(4, pc.message);
 		Assert.Equal(1, pc.reqClearance);
 		Assert.True(Find("Firewall").GetComponent<MeshCollider>().enabled);
@@ -285,6 +284,11 @@ public class LevelObjectTests : SceneTest
 		Assert.True(Find("Firewall Wall").GetComponent<Renderer>().enabled);
 		Walk(1f, back);
 		Assert.False(Find("Firewall Wall").GetComponent<Renderer>().enabled);
+
+		At(-60f, -21f);
+		EngineHost.Step();
+		Assert.Equal(5, pc.message);
+		Assert.False(Find("Firewall").GetComponent<MeshCollider>().enabled);
 	}
 
 	[Fact]

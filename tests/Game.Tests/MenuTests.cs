@@ -200,8 +200,10 @@ public class MenuTests : SceneTest
 		Assert.Equal(before.g, PlayerPrefs.GetFloat("PreTilePrimG"));
 		Click("OpenColorTab");
 		Click("SetPrimeColor", "3");
+		Click("ToggleCustomColor");
 		Click("SaveColors");
 		Assert.Equal(1f, PlayerPrefs.GetFloat("PreTilePrimB"));
+		Assert.Equal(1, PlayerPrefs.GetInt("UseCustomColors"));
 		Assert.True(menu.RenderingTab.activeSelf && !menu.ColorTab.activeSelf);
 	}
 
