@@ -23,23 +23,7 @@ public class Look : MonoBehaviour {
 		}
 		RotationX += Input.GetAxis("Mouse X") * SensX;
 		RotationY += Input.GetAxis("Mouse Y") * SensY * Inversion;
-		RotationY = ClampAngle(RotationY, MinY, MaxY);
+		RotationY = PC1.ClampAngle(RotationY, MinY, MaxY);
 		transform.localRotation = OriginalRotation * Quaternion.AngleAxis(RotationX, Vector3.up) * Quaternion.AngleAxis(-RotationY, Vector3.right);
-	}
-
-	static float ClampAngle (float angle, float min, float max) {
-		if (angle < -360f) {
-			angle += 360f;
-		}
-		if (angle > 360f) {
-			angle -= 360f;
-		}
-		if (angle < min) {
-			return min;
-		}
-		if (angle > max) {
-			return max;
-		}
-		return angle;
 	}
 }

@@ -178,7 +178,7 @@ namespace UnityEngine
 		}
 
 		// The components of type T of the active objects at this moment, in creation order.
-		static List<T> Live<T>()
+		internal static List<T> Live<T>()
 		{
 			var found = new List<T>();
 			foreach (GameObject go in objects)

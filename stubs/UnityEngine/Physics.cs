@@ -299,15 +299,7 @@ namespace UnityEngine
 		internal static readonly Vector3 Gravity = new Vector3(0f, -9.81f, 0f);
 		static HashSet<(Collider, Collider)> pairs = new HashSet<(Collider, Collider)>();
 
-		static List<T> Live<T>() where T : Component
-		{
-			List<T> list = new List<T>();
-			foreach (GameObject go in EngineHost.AllObjects)
-				if (go.activeInHierarchy) list.AddRange(go.GetComponents<T>());
-			return list;
-		}
-
-		static List<Collider> Colliders() { return Live<Collider>().FindAll(c => c.enabled); }
+		static List<Collider> Colliders() { return EngineHost.Live<Collider>().FindAll(c => c.enabled); }
 
 		static bool Under(Transform t, Transform root)
 		{
@@ -391,7 +383,7 @@ namespace UnityEngine
 		// Once a frame, after FixedUpdate: moves the rigidbodies, then sends the trigger messages of the pairs that overlap.
 		internal static void StepInternal(float dt)
 		{
-			foreach (Rigidbody body in Live<Rigidbody>()) if (!body.isKinematic) body.Integrate(dt);
+			foreach (Rigidbody body in EngineHost.Live<Rigidbody>()) if (!body.isKinematic) body.Integrate(dt);
 			List<Collider> all = Colliders();
 			Shape[] shapes = all.ConvertAll(c => c.World()).ToArray();
 			Rigidbody[] bodies = all.ConvertAll(c => c.attachedRigidbody).ToArray();
