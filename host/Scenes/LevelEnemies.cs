@@ -105,6 +105,7 @@ public static partial class Scenes
 	static CullAI CullTrigger(string name, Vector3 position)
 	{
 		GameObject go = Obj(name, null, position);
+		go.layer = IgnoreRaycast;
 		go.AddComponent<BoxCollider>().isTrigger = true;
 		CullAI cull = go.AddComponent<CullAI>();
 		cull.Cull = new Enemy[2];
@@ -116,6 +117,7 @@ public static partial class Scenes
 	static void Cell(float x, params GameObject[] enemies)
 	{
 		GameObject door = Obj("Cell Door", null, new Vector3(x - 40f, 1f, 0f));
+		door.layer = IgnoreRaycast;
 		door.AddComponent<BoxCollider>().isTrigger = true;
 		door.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
 		door.AddComponent<GameobjectCull>().UnCull = enemies;
@@ -181,7 +183,7 @@ public static partial class Scenes
 			Object value = f.GetValue(s) as Object;
 			Object given;
 			if (f.FieldType == typeof(LayerMask))
-				f.SetValue(s, (LayerMask)(f.Name == "EnemyMask" ? 1 << EnemyLayer : f.Name == "coverAndPlayerMask" || f.Name == "shotMask" ? ~(1 << EnemyLayer) : f.Name == "PlayerMask" ? 1 << 8 : 1));
+				f.SetValue(s, (LayerMask)(f.Name == "EnemyMask" ? 1 << EnemyLayer : f.Name == "coverAndPlayerMask" || f.Name == "shotMask" ? ~(1 << EnemyLayer | 1 << IgnoreRaycast) : f.Name == "PlayerMask" ? 1 << 8 : 1));
 			else if (f.FieldType == typeof(AudioClip[]) && (f.GetValue(s) == null || ((AudioClip[])f.GetValue(s)).Length == 0))
 			{
 				AudioClip[] clips = new AudioClip[12];
@@ -217,6 +219,7 @@ public static partial class Scenes
 	static EnemyMelee Weapon(Transform body, string name)
 	{
 		GameObject w = Obj(name, body, new Vector3(0f, 0f, 1.2f));
+		w.layer = IgnoreRaycast;
 		w.AddComponent<BoxCollider>().isTrigger = true;
 		w.GetComponent<BoxCollider>().size = new Vector3(1f, 0.6f, 1.6f);
 		w.AddComponent<Rigidbody>().isKinematic = true;

@@ -219,7 +219,9 @@ public static partial class Scenes
 	// A 3 m wide, 1 m deep trigger across the walk at (x, 1, z).
 	static GameObject LoTrigger(string name, float x, float z)
 	{
-		return LoBox(name, null, new Vector3(x, 1f, z), new Vector3(3f, 2f, 1f), true);
+		GameObject go = LoBox(name, null, new Vector3(x, 1f, z), new Vector3(3f, 2f, 1f), true);
+		go.layer = IgnoreRaycast;
+		return go;
 	}
 
 	static AnimationClip LoClip(Animation anim, string name, float length, string endEvent)

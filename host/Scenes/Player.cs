@@ -29,7 +29,7 @@ public static partial class Scenes
 		pc.CurrentLevel = 1;
 		pc.loadDelay = 0.5f; // the loading screen's time (PC1 counts it down, then starts the level)
 		pc.fov = 70f;
-		pc.GunMask = ~(1 << 8 | 1 << 23);
+		pc.GunMask = ~(1 << 8 | 1 << 23 | 1 << IgnoreRaycast);
 		pc.EnemyMask = 1 << 10;
 		pc.fallMask = 1;
 		pc.wallMask = 1 << 11;
@@ -110,6 +110,7 @@ public static partial class Scenes
 		foreach (GameObject k in new[] { pc.KickCol1, pc.KickCol2 })
 		{
 			BoxCollider box = k.AddComponent<BoxCollider>();
+			k.layer = IgnoreRaycast;
 			box.isTrigger = true;
 			box.center = new Vector3(0f, 0f, 0.8f);
 			box.size = new Vector3(0.4f, 0.4f, 0.4f);
@@ -222,6 +223,7 @@ public static partial class Scenes
 		GameObject kill = Obj("KillPlane", null, new Vector3(0f, -50f, 0f));
 		kill.AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
 		kill.GetComponent<BoxCollider>().isTrigger = true;
+		kill.layer = IgnoreRaycast;
 		KillPlane killPlane = kill.AddComponent<KillPlane>();
 		killPlane.Destination = Obj("Spawn", null, new Vector3(0f, 1.02f, 0f)).transform;
 		killPlane.Destination2 = Obj("Spawn2", null, new Vector3(0f, 1.02f, 5f)).transform;

@@ -6,6 +6,9 @@ using UnityEngine;
 
 public static partial class Scenes
 {
+	// Unity's "Ignore Raycast" layer: the trigger volumes that sight, shots and use pass through, as a level puts them.
+	const int IgnoreRaycast = 2;
+
 	public static void RegisterAll()
 	{
 		EngineHost.RegisterScene("LogoScreen", Logo);
@@ -27,7 +30,7 @@ public static partial class Scenes
 				continue;
 			MethodInfo m = c.GetType().GetMethod(parts[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 			ParameterInfo[] ps = m.GetParameters();
-			m.Invoke(c, ps.Length == 0 ? null : new[] { Convert.ChangeType(arg, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
+			EngineHost.InvokeScript(m, c, ps.Length == 0 ? null : new[] { Convert.ChangeType(arg, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
 			return;
 		}
 		EngineHost.Output?.Invoke("[host] nothing holds " + parts[0]);

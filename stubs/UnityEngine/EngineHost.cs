@@ -173,8 +173,11 @@ namespace UnityEngine
 		{
 			SendMessageInternal(cam.gameObject, "OnPreRender", null);
 			foreach (MonoBehaviour mb in cam.gameObject.GetComponents<MonoBehaviour>())
-				mb.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-					?.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, new object[] { cam.image, null }, null);
+			{
+				MethodInfo m = mb.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (m != null)
+					InvokeScript(m, mb, new object[] { cam.image, null });
+			}
 		}
 
 		// The components of type T of the active objects at this moment, in creation order.
@@ -209,7 +212,8 @@ namespace UnityEngine
 					Call(mb, method, arg);
 		}
 
-		// Calls a message method by name (public or not, declared on the script's class or a base) if the script has it.
+		// Calls a message method by name (public or not, declared on the script's class or a base) if the script has it. An
+		// exception is printed, as Unity's console does, and the frame goes on.
 		internal static void Call(MonoBehaviour mb, string method, object arg)
 		{
 			var key = Tuple.Create(mb.GetType(), method);
@@ -223,7 +227,21 @@ namespace UnityEngine
 				messages[key] = m;
 			}
 			if (m != null)
-				m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { arg }, null);
+				InvokeScript(m, mb, m.GetParameters().Length == 0 ? null : new[] { arg });
+		}
+
+		// Calls a script's method (a message, or the handler a UI click calls); an exception is printed: its type, message and
+		// stack.
+		public static void InvokeScript(MethodInfo m, object target, object[] args)
+		{
+			try
+			{
+				m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
+			}
+			catch (Exception e)
+			{
+				Say(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+			}
 		}
 	}
 }

@@ -307,8 +307,9 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Sweeps spheres of radius r from the points along dir up to maxDist; the nearest solid collider in the mask, not under
-		// ignore, is hit. A collider touched at the start is skipped (as Unity's casts do), or with block it stops a motion into it.
+		// Sweeps spheres of radius r from the points along dir up to maxDist; the nearest collider in the mask, not under ignore, is
+		// hit: triggers too for a query (Unity 5's queriesHitTriggers), solid ones only with block. A collider touched at the start is
+		// skipped (as Unity's casts do), or with block it stops a motion into it.
 		internal static bool Sweep(Vector3[] points, float r, Vector3 dir, float maxDist, int mask, Transform ignore, bool block, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
@@ -316,7 +317,7 @@ namespace UnityEngine
 			if (dir == Vector3.zero) return false;
 			float best = maxDist;
 			foreach (Collider col in Colliders()) {
-				if (col.isTrigger || (mask & (1 << col.gameObject.layer)) == 0 || (ignore != null && Under(col.transform, ignore))) continue;
+				if ((col.isTrigger && block) || (mask & (1 << col.gameObject.layer)) == 0 || (ignore != null && Under(col.transform, ignore))) continue;
 				Shape s = col.World();
 				float t = -1f;
 				Vector3 at = Vector3.zero;

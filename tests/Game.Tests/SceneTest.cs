@@ -7,7 +7,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts a fresh engine with the host's scenes, a fresh prefs file, and the output captured.
+// Each test starts a fresh engine with the host's scenes, a fresh prefs file, and the output captured; a script's exception
+// printed in its run fails it.
 public abstract class SceneTest : IDisposable
 {
 	protected readonly List<string> Output = new List<string>();
@@ -25,6 +26,7 @@ public abstract class SceneTest : IDisposable
 	public void Dispose()
 	{
 		File.Delete(prefs);
+		Assert.DoesNotContain(Output, line => line.Contains("Exception: "));
 	}
 
 	protected static GameObject Find(string name)
