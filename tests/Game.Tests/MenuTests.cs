@@ -296,4 +296,20 @@ public class MenuTests : SceneTest
 		Gui("Yes");
 		Assert.True(EngineHost.QuitRequested);
 	}
+
+	// P12, M5: a level's menu starts past the title intro: no logo sound, the pause menu stays on its keys (no "Press Any
+	// Key", no title), and no menu music after it.
+	[Fact]
+	public void LevelMenuStartsPastTheIntro()
+	{
+		MainMenuControl gui = LoadLevel().GUIscr;
+		Assert.False(gui.MusicLoop.isPlaying);
+		Press(KeyCode.Escape);
+		Press(KeyCode.W);
+		Assert.True(gui.PauseMenu.activeInHierarchy);
+		Assert.False(gui.WaitingScreen.activeSelf || gui.Title.activeSelf);
+		Press(KeyCode.Escape);
+		EngineHost.Run(3f);
+		Assert.False(gui.MusicLoop.isPlaying);
+	}
 }

@@ -146,6 +146,11 @@ public class MainMenuControl : MonoBehaviour {
 	public GameObject NormalOff;
 	public GameObject HardOff;
 	bool IsSteamBuild = true;
+	public GameObject Backing;
+	public GameObject SolidBacking;
+	public GameObject SolidBackingClassic;
+	public GameObject EdsDeadMenu;
+	public GameObject TutorialCompleteMenu;
 
 	// Use this for initialization
 	void Start () {
@@ -163,7 +168,7 @@ public class MainMenuControl : MonoBehaviour {
 		}else{
 			MusicLoop.volume = 0.33f;
 		}
-		if(PlayerPrefs.GetInt("LoadingMainMenu") == 0){
+		if(PlayerPrefs.GetInt("LoadingMainMenu") == 0 && introStage == 0){
 			MusicLoop.PlayOneShot(logoSound);
 		}else{
 			introStage = 2;
@@ -1274,12 +1279,9 @@ public class MainMenuControl : MonoBehaviour {
 			lastSelected = SelectedLevel;
 		}
 	}
-	public GameObject Backing;
-	public GameObject SolidBacking;
-	public GameObject SolidBackingClassic;
-	public GameObject EdsDeadMenu;
-	public GameObject TutorialCompleteMenu;
 	public void LoadDelay() {
+		introStage = 2;
+		songDelay = 0;
 		PauseMenu.SetActive(false);
 		LoadingScreen.SetActive(true);
 		if(pcscr.theme == 1){
