@@ -105,13 +105,15 @@ public static partial class Scenes
 	}
 
 	// The newer main menu: the menu canvas over the menu's level geometry (the player stands on it), and the player PC1
-	// as the settings holder, with no level load delay, its HUD and its own in-level menu off; its bind pop-up is the main
-	// menu's, which PC1 closes once it binds a key.
+	// as the settings holder, with no level load delay, held in its opening sequence (no play, no pause: Escape is the
+	// menu's), its HUD and its own in-level menu off; its bind pop-up is the main menu's, which PC1 closes once it binds
+	// a key.
 	static void MainMenuScene()
 	{
 		MainMenuControl menu = MenuControl("Menu Canvas");
 		menu.pcscr = Player().GetComponent<PC1>();
 		menu.pcscr.loadDelay = 0f;
+		menu.pcscr.OpeningSequence = true;
 		menu.pcscr.GUIscr.gameObject.SetActive(false);
 		menu.pcscr.GUIscr.BindPopUp = menu.BindPopUp;
 		menu.pcscr.HUDMaster.SetActive(false);

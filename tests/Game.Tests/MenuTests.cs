@@ -312,4 +312,26 @@ public class MenuTests : SceneTest
 		EngineHost.Run(3f);
 		Assert.False(gui.MusicLoop.isPlaying);
 	}
+
+	// M1, M2, M4: Escape in the main menu is the menu's: it cancels a key binding with the menu running (no pause, no HUD
+	// on a second Escape), and a tutorial then loads.
+	[Fact]
+	public void EscapeInTheMainMenuLeavesTheMenuRunning()
+	{
+		Title();
+		PC1 pc = menu.pcscr;
+		Click("OpenSettingsMenu");
+		Click("BindKey", "0");
+		Press(KeyCode.Escape);
+		Assert.False(menu.BindPopUp.activeSelf || pc.isPaused);
+		Assert.Equal(1f, Time.timeScale);
+		Click("CancelButton");
+		Click("DiscardChanges");
+		Press(KeyCode.Escape);
+		Assert.False(pc.HUDMaster.activeSelf);
+		Click("OpenTutorialMenu");
+		Click("LoadTutorial", "Movement");
+		UntilLoaded();
+		Assert.Equal("Movement", EngineHost.CurrentScene);
+	}
 }
