@@ -334,4 +334,21 @@ public class MenuTests : SceneTest
 		UntilLoaded();
 		Assert.Equal("Movement", EngineHost.CurrentScene);
 	}
+
+	// M10 then a level: the older menu saves its 20 keys and SetKeys; the level's player reads them, keeps its own
+	// defaults for the keys that menu has not got, and saves those.
+	[Fact]
+	public void OldMenuKeybindsThenALevelStarts()
+	{
+		EngineHost.LoadScene("Old Main Menu");
+		EngineHost.Step();
+		Gui("Options");
+		Gui("Keybinds");
+		Gui("Forward- W");
+		Press(KeyCode.K);
+		Gui("Apply Keybinds");
+		PC1 pc = LoadLevel();
+		Assert.Equal(new[] { KeyCode.K, KeyCode.Tab, KeyCode.C }, new[] { pc.forward, pc.toggleSpeed, pc.Holler });
+		Assert.Equal("Tab", PlayerPrefs.GetString("toggleSpeed"));
+	}
 }

@@ -36,11 +36,39 @@ public partial class PC1 : MonoBehaviour
 		weapon5 =  (KeyCode) System.Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString("weapon5"));
 		weapon6 =  (KeyCode) System.Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString("weapon6"));
 
-		toggleSpeed = (KeyCode) System.Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString("toggleSpeed"));
+		if(PlayerPrefs.GetString("toggleSpeed") == System.String.Empty)
+		{
+			PlayerPrefs.SetString("toggleSpeed", toggleSpeed.ToString());
+		}
+		else
+		{
+			toggleSpeed = (KeyCode) System.Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString("toggleSpeed"));
+		}
 
-		Holler = (KeyCode) System.Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString("Holler"));
-		NextWheel = (KeyCode) System.Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString("NextWheel"));
-		PreviousWheel = (KeyCode) System.Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString("PreviousWheel"));
+		if(PlayerPrefs.GetString("Holler") == System.String.Empty)
+		{
+			PlayerPrefs.SetString("Holler", Holler.ToString());
+		}
+		else
+		{
+			Holler = (KeyCode) System.Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString("Holler"));
+		}
+		if(PlayerPrefs.GetString("NextWheel") == System.String.Empty)
+		{
+			PlayerPrefs.SetString("NextWheel", NextWheel.ToString());
+		}
+		else
+		{
+			NextWheel = (KeyCode) System.Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString("NextWheel"));
+		}
+		if(PlayerPrefs.GetString("PreviousWheel") == System.String.Empty)
+		{
+			PlayerPrefs.SetString("PreviousWheel", PreviousWheel.ToString());
+		}
+		else
+		{
+			PreviousWheel = (KeyCode) System.Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString("PreviousWheel"));
+		}
 		if(PlayerPrefs.GetString("Drop") == System.String.Empty)
 		{
 			PlayerPrefs.SetString("Drop", Drop.ToString());
