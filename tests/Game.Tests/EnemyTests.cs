@@ -467,4 +467,25 @@ public class EnemyTests : SceneTest
 		Assert.True(chunk.GetComponent<Renderer>().enabled);
 		Assert.Null(Find("frame").GetComponent<Door>());
 	}
+
+	// A3 with P23: the shotgun kills the Orc in the enemy meter: its death clears the meter's enemy, the shot's later
+	// pellets hit its loosed ragdoll (no Enemy at their root), and the shot and the game run on.
+	[Fact]
+	public void ShotgunKillOfTheOrcInTheMeterRunsOn()
+	{
+		PlayerPrefs.SetInt("ShotgunLevel", 1);
+		Enter(400f, -3f, -10f);
+		Orc o = Get<Orc>("Orc");
+		Press(KeyCode.Alpha3);
+		EngineHost.Run(0.5f);
+		Assert.Same(o.GetComponent<Enemy>(), pc.CurrentEnemy);
+		for (int i = 0; i < 6 && o != null; i++)
+		{
+			PlacePlayer(o.transform.position.x - 3f, o.transform.position.z);
+			Press(KeyCode.Mouse0);
+			EngineHost.Run(1f);
+		}
+		Assert.True(o == null);
+		Assert.Null(pc.CurrentEnemy);
+	}
 }
