@@ -335,7 +335,7 @@ public class MenuTests : SceneTest
 		Assert.Equal("Movement", EngineHost.CurrentScene);
 	}
 
-	// M10 then a level: the older menu saves its 20 keys and SetKeys; the level's player reads them, keeps its own
+	// M6 then a level: the older menu saves its 20 keys and SetKeys; the level's player reads them, keeps its own
 	// defaults for the keys that menu has not got, and saves those.
 	[Fact]
 	public void OldMenuKeybindsThenALevelStarts()
