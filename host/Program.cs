@@ -1,5 +1,5 @@
 // The start: plays Unity's part. Builds the scene named on the command line (LogoScreen by default), then
-// runs frames, a line of standard input a frame, printing what the player would see change.
+// runs frames, a line of standard input a frame, printing what the player would see change; writes the prefs at the end.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,10 +24,12 @@ public static class Program
 			Wait(10f);
 		if (EngineHost.MissingScene != null)
 			Console.WriteLine("[host] no scene named \"" + EngineHost.MissingScene + "\": stopping");
+		// The application ends: Unity writes the prefs.
+		PlayerPrefs.Save();
 		return 0;
 	}
 
-	// One line of input: keys held for a frame, a wait, a click, or an IMGUI button pressed by its label.
+	// One line of input: keys held for a frame, a wait, or a click (a UI button, slider, toggle or IMGUI button: no key held).
 	public static void Feed(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -36,15 +38,17 @@ public static class Program
 			Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
 			return;
 		}
-		if (words.Length >= 2 && words[0] == "click")
+		if (words.Length >= 2 && new[] { "click", "gui", "slide", "toggle" }.Contains(words[0]))
 		{
-			Scenes.Click(words[1], words.Length > 2 ? words[2] : null);
-			Frame();
-			return;
-		}
-		if (words.Length >= 2 && words[0] == "gui")
-		{
-			EngineHost.PressGuiButton(line.Trim().Substring(4).Trim());
+			EngineHost.Hold();
+			if (words[0] == "click")
+				Scenes.Click(words[1], words.Length > 2 ? string.Join(" ", words, 2, words.Length - 2) : null);
+			else if (words[0] == "gui")
+				EngineHost.PressGuiButton(line.Trim().Substring(4).Trim());
+			else if (words[0] == "slide")
+				Scenes.Slide(words[1], Floats(words[2])[0]);
+			else
+				Scenes.ClickToggle(words[1]);
 			Frame();
 			return;
 		}
@@ -56,7 +60,7 @@ public static class Program
 			if (w.Contains(':'))
 				continue;
 			if (eq > 0)
-				EngineHost.SetAxis(w.Substring(0, eq).Replace('_', ' '), float.Parse(w.Substring(eq + 1), CultureInfo.InvariantCulture));
+				EngineHost.SetAxis(w.Substring(0, eq).Replace('_', ' '), Floats(w.Substring(eq + 1))[0]);
 			else
 				keys.Add((KeyCode)Enum.Parse(typeof(KeyCode), w, true));
 		}
@@ -64,22 +68,43 @@ public static class Program
 		Frame();
 	}
 
-	// SteamVR controllers (R right, L left): `R:Trigger`, `R:Grip` held this line, `R:Pad=x,y` the thumb on the touchpad.
+	// SteamVR controllers (R right, L left): `R:Trigger`, `R:Grip` held this line, `R:Pad=x,y` the thumb on the touchpad;
+	// `R:At=x,y,z` and `R:Aim=x,y,z` the pose the device reports from now on: the controller at a point, pointed at a point.
 	static void Controllers(string[] words)
 	{
 		foreach (char side in "RL")
 		{
-			var device = SteamVR_Controller.Input(side == 'R' ? Scenes.RightHand : Scenes.LeftHand);
+			int index = side == 'R' ? Scenes.RightHand : Scenes.LeftHand;
+			var device = SteamVR_Controller.Input(index);
 			string pad = words.FirstOrDefault(w => w.StartsWith(side + ":Pad="));
+			string at = words.FirstOrDefault(w => w.StartsWith(side + ":At="));
+			string aim = words.FirstOrDefault(w => w.StartsWith(side + ":Aim="));
 			device.SetPress(Valve.VR.EVRButtonId.k_EButton_SteamVR_Trigger, words.Contains(side + ":Trigger"));
 			device.SetPress(Valve.VR.EVRButtonId.k_EButton_Grip, words.Contains(side + ":Grip"));
 			device.SetTouch(Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad, pad != null);
 			if (pad != null)
 			{
-				string[] xy = pad.Substring(6).Split(',');
-				device.SetAxis(Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad, new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
+				float[] xy = Floats(pad.Substring(6));
+				device.SetAxis(Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad, new Vector2(xy[0], xy[1]));
+			}
+			if (at != null || aim != null)
+			{
+				Transform hand = EngineHost.AllObjects.Select(go => go.GetComponent<SteamVR_TrackedObject>()).First(t => t != null && (int)t.index == index).transform;
+				Vector3 p = at != null ? Point(at.Substring(5)) : hand.localPosition;
+				device.SetPose(p, aim != null ? Quaternion.LookRotation(Point(aim.Substring(6)) - p) : hand.localRotation);
 			}
 		}
+	}
+
+	static float[] Floats(string text)
+	{
+		return text.Split(',').Select(f => float.Parse(f, CultureInfo.InvariantCulture)).ToArray();
+	}
+
+	static Vector3 Point(string text)
+	{
+		float[] xyz = Floats(text);
+		return new Vector3(xyz[0], xyz[1], xyz[2]);
 	}
 
 	static void Wait(float seconds)

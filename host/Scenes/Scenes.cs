@@ -1,8 +1,10 @@
 // The host's scenes, built in code: only the objects and references the scripts they start look up.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -23,17 +25,87 @@ public static partial class Scenes
 	public static void Click(string handler, string arg)
 	{
 		string[] parts = handler.Split('.');
-		foreach (GameObject go in EngineHost.AllObjects.ToList())
+		Component c = EngineHost.AllObjects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent(parts[0])).FirstOrDefault(h => h != null);
+		if (c == null)
+			EngineHost.Output?.Invoke("[host] nothing holds " + parts[0]);
+		else
+			Call(c, parts[1], arg);
+	}
+
+	// Calls a handler on a component, with the argument as the type it takes, if it takes one.
+	static void Call(Component c, string method, string arg)
+	{
+		MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+		ParameterInfo[] ps = m.GetParameters();
+		EngineHost.InvokeScript(m, c, ps.Length == 0 ? null : new[] { Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) });
+	}
+
+	// The menu canvas's sliders and toggles as its inspector wires them: each one's On Value Changed handler on
+	// MainMenuControl ("widget:Handler" or "widget:Handler:ARG"), the toggles of a toggle group on one line.
+	static readonly string[] MenuWidgets = {
+		"fovSlider:SetFOV", "sensSlider:SetSensitivity", "masterSlider:SetMasterVol", "musicSlider:SetMusicVol", "fxSlider:SetFxVol",
+		"ambientSlider:SetAmbientVol", "primRSlider:SetPrimR", "primGSlider:SetPrimG", "primBSlider:SetPrimB",
+		"secRSlider:SetSecR", "secGSlider:SetSecG", "secBSlider:SetSecB",
+		"crouchToggle:CrouchToggle crouchHold:CrouchHold", "sneakToggle:SneakToggle sneakHold:SneakHold",
+		"themeClassic:ThemeClasic themeBlack:ThemeBlack", "storyOn:StoryOn storyOff:StoryOff", "invertOn:InvertOn invertOff:InvertOff",
+		"texHigh:SetTexRes:0 texMed:SetTexRes:1 texLow:SetTexRes:2", "aa8:SetAA:8 aa4:SetAA:4 aa2:SetAA:2 aaOff:SetAA:0",
+		"anisoOn:SetAniso:1 anisoOff:SetAniso:0", "vsyncOn:SetVsync:1 vsyncOff:SetVsync:0", "lightsOn:SetLights:1 lightsOff:SetLights:0",
+		"shadowsOn:SetShadows:1 shadowsOff:SetShadows:0", "bloomOn:SetBloom:1 bloomOff:SetBloom:0", "chromOn:SetChrom:1 chromOff:SetChrom:0",
+		"vignetteOn:SetVignette:1 vignetteOff:SetVignette:0", "dofOn:SetDof:1 dofOff:SetDof:0",
+		"useCustomColor:ToggleCustomColor usePresetColor:TogglePresetColor", "Mute:ToggleMute UnMute:ToggleUnMute",
+	};
+
+	// A user's drag of the active UI slider of that name to a value: its handler runs if the value changed.
+	public static void Slide(string name, float value)
+	{
+		Slider slider = Widget<Slider>(name);
+		if (slider != null && slider.value != value)
 		{
-			Component c = go.activeInHierarchy ? go.GetComponent(parts[0]) : null;
-			if (c == null)
-				continue;
-			MethodInfo m = c.GetType().GetMethod(parts[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-			ParameterInfo[] ps = m.GetParameters();
-			EngineHost.InvokeScript(m, c, ps.Length == 0 ? null : new[] { Convert.ChangeType(arg, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
-			return;
+			slider.value = value;
+			Changed(slider, Wiring(name)[0]);
 		}
-		EngineHost.Output?.Invoke("[host] nothing holds " + parts[0]);
+	}
+
+	// A user's click on the active UI toggle of that name: in a group it comes on and the group's others go off, alone it
+	// flips; each toggle that changed runs its handler (the others first, as Unity's ToggleGroup does).
+	public static void ClickToggle(string name)
+	{
+		Toggle toggle = Widget<Toggle>(name);
+		string[] group = Wiring(name);
+		if (toggle == null || (group.Length > 1 && toggle.isOn))
+			return;
+		toggle.isOn = !toggle.isOn;
+		foreach (string other in group.Where(w => w.Split(':')[0] != name))
+		{
+			Toggle t = toggle.transform.parent.Find(other.Split(':')[0]).GetComponent<Toggle>();
+			if (t.isOn)
+			{
+				t.isOn = false;
+				Changed(t, other);
+			}
+		}
+		Changed(toggle, group.First(w => w.Split(':')[0] == name));
+	}
+
+	static T Widget<T>(string name) where T : Component
+	{
+		T widget = EngineHost.AllObjects.Where(go => go.name == name && go.activeInHierarchy).Select(go => go.GetComponent<T>()).FirstOrDefault(w => w != null);
+		if (widget == null)
+			EngineHost.Output?.Invoke("[host] no " + typeof(T).Name.ToLower() + " \"" + name + "\"");
+		return widget;
+	}
+
+	// The widget's line in MenuWidgets (its toggle group), or the widget alone and unwired.
+	static string[] Wiring(string name)
+	{
+		return MenuWidgets.Select(line => line.Split(' ')).FirstOrDefault(g => g.Any(w => w.Split(':')[0] == name)) ?? new[] { name };
+	}
+
+	static void Changed(Component widget, string wiring)
+	{
+		string[] w = wiring.Split(':');
+		if (w.Length > 1)
+			Call(widget.GetComponentInParent<MainMenuControl>(), w[1], w.Length > 2 ? w[2] : null);
 	}
 
 	public static GameObject Obj(string name, Transform parent = null, Vector3 position = default(Vector3))

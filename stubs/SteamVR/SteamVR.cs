@@ -1,5 +1,5 @@
 // Stands for the SteamVR plugin (OpenVR): tracked controllers. A device here is what the host or a test sets:
-// SetPress/SetTouch/SetAxis change its state; GetPressDown/GetPressUp compare the state seen this frame with the
+// SetPress/SetTouch/SetAxis/SetPose change its state; GetPressDown/GetPressUp compare the state seen this frame with the
 // state seen on the frame before (a frame is told apart by Time.realtimeSinceStartup, which the frame loop advances); haptic pulses are recorded.
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,6 +15,16 @@ namespace Valve.VR {
 public class SteamVR_TrackedObject : MonoBehaviour {
 	public enum EIndex { None = -1, Hmd, Device1, Device2, Device3, Device4, Device5, Device6, Device7, Device8, Device9, Device10, Device11, Device12, Device13, Device14, Device15 }
 	public EIndex index;
+
+	// The plugin's new poses, applied before the camera renders (after Update): the object is put at its device's pose (in
+	// its parent's space), once the device reports one.
+	internal override void EngineTick(float dt) {
+		SteamVR_Controller.Device device = SteamVR_Controller.Input((int)index);
+		if (device.posed) {
+			transform.localPosition = device.position;
+			transform.localRotation = device.rotation;
+		}
+	}
 }
 
 public class SteamVR_Controller {
@@ -25,6 +35,9 @@ public class SteamVR_Controller {
 		ulong pressed, touched, seenPressed, prevPressed;
 		float seenAt = -1f;
 		Vector2[] axis = new Vector2[64];
+		internal bool posed;
+		internal Vector3 position;
+		internal Quaternion rotation;
 
 		static ulong Mask(Valve.VR.EVRButtonId buttonId) { return 1ul << (int)buttonId; }
 
@@ -43,6 +56,11 @@ public class SteamVR_Controller {
 			touched = down ? touched | Mask(buttonId) : touched & ~Mask(buttonId);
 		}
 		public void SetAxis(Valve.VR.EVRButtonId buttonId, Vector2 value) { axis[(int)buttonId] = value; }
+		public void SetPose(Vector3 at, Quaternion turn) {
+			posed = true;
+			position = at;
+			rotation = turn;
+		}
 
 		public bool GetPress(Valve.VR.EVRButtonId buttonId) { Update(); return (seenPressed & Mask(buttonId)) != 0; }
 		public bool GetPressDown(Valve.VR.EVRButtonId buttonId) { Update(); return (seenPressed & Mask(buttonId)) != 0 && (prevPressed & Mask(buttonId)) == 0; }

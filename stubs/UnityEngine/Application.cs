@@ -12,10 +12,12 @@ namespace UnityEngine
 			EngineHost.pendingLoad = name;
 		}
 
+		// Unity writes the prefs as the application quits.
 		public static void Quit()
 		{
 			EngineHost.QuitRequested = true;
 			EngineHost.Say("[app] quit");
+			PlayerPrefs.Save();
 		}
 
 		public static void OpenURL(string url)

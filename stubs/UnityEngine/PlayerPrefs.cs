@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): PlayerPrefs, saved settings: kept in memory, written to a plain
-// text file (EngineHost.PrefsPath, a line per key) by Save and read back from it on first use.
+// text file (EngineHost.PrefsPath, a line per key) by Save (and at Application.Quit) and read back from it on first use.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -18,10 +18,10 @@ public class MenuTests : SceneTest
 		Press(KeyCode.Space);
 	}
 
+	// A UI button clicked: the host's `click` line.
 	static void Click(string handler, string arg = null)
 	{
-		Scenes.Click("MainMenuControl." + handler, arg);
-		EngineHost.Step();
+		Program.Feed("click MainMenuControl." + handler + (arg == null ? "" : " " + arg));
 	}
 
 	// Frames until the game loads another scene (at most 3 s).
@@ -92,12 +92,12 @@ public class MenuTests : SceneTest
 		EngineHost.Step();
 		Press(KeyCode.Space);
 		Click("OpenTutorialMenu");
-		Click("LoadTutorial", "Movement");
+		Click("LoadTutorial", "Simple Sneak");
 		UntilLoaded();
 		EngineHost.Run(0.1f);
-		Assert.Equal("Movement", EngineHost.CurrentScene);
+		Assert.Equal("Simple Sneak", EngineHost.CurrentScene);
 		Assert.NotNull(Find("Player").GetComponent<PC1>());
-		Assert.Equal(new[] { "[scene] loading LogoScreen", "[scene] loading Main Menu", "[scene] loading Movement" }, Output.FindAll(l => l.StartsWith("[scene]")));
+		Assert.Equal(new[] { "[scene] loading LogoScreen", "[scene] loading Main Menu", "[scene] loading Simple Sneak" }, Output.FindAll(l => l.StartsWith("[scene]")));
 	}
 
 	[Fact]
@@ -152,11 +152,13 @@ public class MenuTests : SceneTest
 		PC1 pc = menu.pcscr;
 		Click("OpenSettingsMenu");
 		Assert.Equal("80", menu.fovText.text);
-		menu.fovSlider.value = 95f;
-		Click("SetFOV");
+		Program.Feed("slide fovSlider 95");
+		Assert.Equal("95", menu.fovText.text);
+		Program.Feed("toggle crouchHold");
+		Program.Feed("toggle storyOff");
 		Click("OpenAudioTab");
-		menu.masterSlider.value = 0.5f;
-		Click("SetMasterVol");
+		Program.Feed("slide masterSlider 0.5");
+		Program.Feed("toggle Mute");
 		Click("OpenRenderingTab");
 		Click("SetAA", "4");
 		Click("BindKey", "0");
@@ -166,6 +168,7 @@ public class MenuTests : SceneTest
 		Click("ApplyGameplay");
 		Assert.Equal(95f, PlayerPrefs.GetFloat("FOV"));
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("MasterVol"));
+		Assert.Equal(new[] { 0, 0, 0 }, Prefs("CrouchToggle", "Dialogue", "Mute"));
 		Assert.Equal(4, PlayerPrefs.GetInt("AntiAliasing"));
 		Assert.Equal("K", PlayerPrefs.GetString("forward"));
 		Assert.Equal(95f, pc.gameCam.fieldOfView);
@@ -180,8 +183,7 @@ public class MenuTests : SceneTest
 		Title();
 		PC1 pc = menu.pcscr;
 		Click("OpenSettingsMenu");
-		menu.fovSlider.value = 110f;
-		Click("SetFOV");
+		Program.Feed("slide fovSlider 110");
 		Click("CancelButton");
 		Assert.True(menu.SaveChangesPopUp.activeSelf && menu.SettingsMenu.activeSelf);
 		Click("DiscardChanges");
@@ -217,8 +219,11 @@ public class MenuTests : SceneTest
 		Assert.True(gui.LoadingScreen.activeInHierarchy && gui.SolidBackingClassic.activeSelf && !gui.PauseMenu.activeSelf);
 		EngineHost.Run(0.5f);
 		Assert.False(gui.LoadingScreen.activeSelf || gui.SolidBackingClassic.activeSelf || pc.ConfigMaster.activeSelf);
-		Press(KeyCode.Escape);
+		Program.Feed("Escape");
 		Assert.True(gui.PauseMenu.activeInHierarchy);
+		Click("OpenSettingsMenu");
+		Program.Feed("Escape");
+		Assert.False(gui.SettingsMenu.activeSelf);
 		Click("OpenSettingsMenu");
 		Click("BindKey", "2");
 		Assert.True(gui.BindPopUp.activeInHierarchy);

@@ -22,17 +22,21 @@ public class VRTests : SceneTest
 		wm = Find<WaveMaster>();
 	}
 
-	// The right trigger pulled for a frame (aimed at a point first: the controller's tracked pose), then let go.
-	void Shoot(Vector3 at)
+	// The right controller pointed at a point (the pose it reports: the host's R:Aim word).
+	static void Aim(Vector3 at)
 	{
-		pc.HandR.LookAt(at);
-		R.SetPress(TriggerButton, true);
-		EngineHost.Step();
-		R.SetPress(TriggerButton, false);
-		EngineHost.Step();
+		Program.Feed(System.FormattableString.Invariant($"R:Aim={at.x},{at.y},{at.z}"));
 	}
 
-	void ShootButton(string name)
+	// The right trigger pulled for a frame (aimed at a point first), then let go: the host's lines.
+	static void Shoot(Vector3 at)
+	{
+		Aim(at);
+		Program.Feed("R:Trigger");
+		Program.Feed("");
+	}
+
+	static void ShootButton(string name)
 	{
 		Shoot(Find(name).transform.position);
 		EngineHost.Run(0.25f);
@@ -87,7 +91,7 @@ public class VRTests : SceneTest
 		Thumb(0f, -1f);
 		Assert.Equal(4, pc.shotTypeR);
 		Assert.False(pc.LaserSightR.activeSelf);
-		pc.HandR.LookAt(floor);
+		Aim(floor);
 		R.SetPress(TriggerButton, true);
 		EngineHost.Run(0.5f);
 		Assert.Equal(0f, pc.GunHeatR);
@@ -114,7 +118,7 @@ public class VRTests : SceneTest
 		Assert.Equal(0f, pc.GunHeatR);
 		Thumb(1f, 0f);
 		Assert.Equal(3, pc.shotTypeR);
-		pc.HandR.LookAt(new Vector3(0.3f, 20f, 5f));
+		Aim(new Vector3(0.3f, 20f, 5f));
 		R.SetPress(TriggerButton, true);
 		EngineHost.Run(0.5f);
 		R.SetPress(TriggerButton, false);
@@ -128,13 +132,12 @@ public class VRTests : SceneTest
 		menu.StartGame();
 		wm.enabled = false;
 		EngineHost.Run(3f);
-		pc.HandR.position = pc.BehindTheBack.position;
+		Program.Feed("R:At=0,1.2,-0.4");
 		EngineHost.Step();
 		Assert.True(pc.ShieldR.activeSelf);
 		Assert.False(pc.GunR.activeSelf);
-		pc.HandR.localPosition = new Vector3(0.3f, 1.2f, 0.2f);
-		EngineHost.Step();
-		pc.HandR.position = pc.BehindTheBack.position;
+		Program.Feed("R:At=0.3,1.2,0.2");
+		Program.Feed("R:At=0,1.2,-0.4");
 		EngineHost.Step();
 		Assert.True(pc.GunR.activeSelf);
 
@@ -146,8 +149,7 @@ public class VRTests : SceneTest
 
 		GameObject guard = Spawn(wm.Guard, new Vector3(0.3f, 0f, 6f));
 		guard.GetComponent<Guard>().action = 2;
-		EngineHost.Step();
-		pc.HandR.localPosition = new Vector3(0.3f, 1.2f, 0.2f);
+		Program.Feed("R:At=0.3,1.2,0.2");
 		Shoot(guard.GetComponent<Guard>().HeadCol.position);
 		Assert.Equal(1, pc.Crits);
 		Assert.Equal(20, pc.Score);
@@ -204,29 +206,27 @@ public class VRTests : SceneTest
 		Assert.Equal(2f, pc.bloomscr.bloomIntensity);
 	}
 
+	// The options shot, then Quit: Unity writes the prefs as it quits, so the next start (a fresh engine reading the prefs
+	// file) has them.
 	[Fact]
-	public void V4_OneEnemyTypeStaysOnOptionsAreSavedAndLinksOpenOnce()
+	public void V4_OneEnemyTypeStaysOnOptionsAreKeptAfterQuitAndLinksOpenOnce()
 	{
 		Arena();
-		menu.ToggleGuards();
-		menu.ToggleDogs();
-		menu.ToggleDrones();
+		foreach (string button in new[] { "Guards", "Dogs", "Drones", "Grip Shield", "Popups", "Twitter", "Twitter", "Soundcloud" })
+			ShootButton(button);
 		Assert.Equal(new[] { 0, 0, 1 }, new[] { "SpawnGuards", "SpawnDogs", "SpawnDrones" }.Select(k => PlayerPrefs.GetInt(k)));
 		Assert.True(menu.SpawnDrones.isOn);
 		Assert.Equal(0, PlayerPrefs.GetInt("LoggingScores"));
 		Assert.True(menu.NotLoggingScores.activeSelf);
-		menu.ToggleGripShield();
-		menu.ToggleScorePopups();
+		Assert.Equal(2, EngineHost.OpenedUrls.Count);
+		ShootButton("Quit");
+		Assert.True(EngineHost.QuitRequested);
+		EngineHost.Reset();
+		EngineHost.Output = Output.Add;
 		Arena();
 		Assert.False(menu.SpawnGuards.isOn);
 		Assert.True(pc.ShieldNeedsGrip);
 		Assert.False(pc.UsePopups);
-		menu.OpenTwitter();
-		menu.OpenTwitter();
-		menu.OpenSoundcloud();
-		Assert.Equal(2, EngineHost.OpenedUrls.Count);
-		menu.QuitGame();
-		Assert.True(EngineHost.QuitRequested);
 	}
 
 	[Fact]
