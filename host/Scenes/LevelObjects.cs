@@ -27,17 +27,13 @@ public static partial class Scenes
 		foreach (Door d in oneSide.GetComponentsInChildren<Door>())
 			d.oneSide = true;
 		LoBox("Door Side", oneSide.transform, new Vector3(0f, -0.5f, 2.5f), new Vector3(3f, 2f, 1.5f), true).AddComponent<DoorTrigger>();
+		// Its warden (LevelFoes) comes out when the player reaches the approach's trigger.
 		Door fight = LoDoor("Fight Door", -50f);
-		// The warden (and the elevator's boss below): bodies whose AI stays off; the door reads its health.
-		GameObject warden = LoBox("Door Warden", null, new Vector3(-53f, 1f, 46f), Vector3.one, false);
-		Warden wardenScr = warden.AddComponent<Warden>();
-		wardenScr.enabled = false;
 		foreach (Door d in fight.GetComponentsInChildren<Door>())
 		{
 			d.isLocked = true;
 			d.lockType = 8;
 			d.FightToOpen = true;
-			d.KillToOpen1 = wardenScr;
 		}
 		GameObject vent = LoBox("Vent Cover", null, new Vector3(-60f, 1.7f, 42f), new Vector3(1f, 1f, 0.1f), false);
 		Door ventDoor = vent.AddComponent<Door>();
@@ -65,10 +61,7 @@ public static partial class Scenes
 		// waits for its boss.
 		Elevator elevator = LoElevator("Elevator", -70f, null);
 		elevator.wordsFirst = true;
-		GameObject boss = Obj("Elevator Boss", null, new Vector3(-83f, 1f, 48f));
-		HammerBoss bossScr = boss.AddComponent<HammerBoss>();
-		bossScr.enabled = false;
-		LoElevator("Boss Elevator", -80f, bossScr);
+		LoElevator("Boss Elevator", -80f, null);
 
 		// L4 pickups in a row: a health pack, the pistol, shotgun shells, a clearance card.
 		LoPickup("Health Pack", new Vector3(-90f, 1f, 41f), 1, 0, 25).isSpinning = true;
@@ -78,6 +71,8 @@ public static partial class Scenes
 
 		// L5: a checkpoint, a teleporting kill plane that re-culls the level, and a lethal pit.
 		LoBox("CheckPoint", null, new Vector3(-20f, 1f, -28f), new Vector3(3f, 2f, 1f), true).AddComponent<CheckPoint>();
+		if (player.GetComponent<PC1>().CurrentLevel == 7)
+			LoBox("CheckPoint 2", null, new Vector3(-15f, 1f, -28f), new Vector3(3f, 2f, 1f), true).AddComponent<CheckPoint>().checkpointNum = 2;
 		KillPlane pad = LoBox("Teleport Plane", null, new Vector3(-20f, 1f, -26.5f), new Vector3(3f, 2f, 1f), true).AddComponent<KillPlane>();
 		pad.Destination = Obj("Teleport Destination", null, new Vector3(-20f, 1.02f, -40f)).transform;
 		pad.Destination.eulerAngles = new Vector3(0f, 90f, 0f);
@@ -172,14 +167,8 @@ public static partial class Scenes
 		listener.AddComponent<Enemy>();
 		Obj("Turret", null, new Vector3(-80f, 2f, -20f)).AddComponent<LookAtPC>();
 
-		// L10: Ed's intro (Crouched, then StandUp, then the player takes over), the end scene's animation (guards fire
-		// and fall, then the camera returns), shown by a trigger; the tutorial's end trigger; the opening overlay.
-		GameObject ed = Obj("Ed", null, new Vector3(-40f, 1f, -60f));
-		ed.AddComponent<Level1Intro>();
-		Animation edAnim = ed.AddComponent<Animation>();
-		LoClip(edAnim, "Crouched", 2f, "Standup");
-		LoClip(edAnim, "StandUp", 1f, "EndSequence");
-		edAnim.Play("Crouched");
+		// L10: the end scene's animation (the player's view turned onto it, guards fire and fall, then the camera returns),
+		// shown by a trigger; the tutorial's end trigger.
 		GameObject end = Obj("End Scene", null, new Vector3(-60f, 1f, -60f));
 		EndScene endScene = end.AddComponent<EndScene>();
 		endScene.Places = new[] { Obj("Barrel1", end.transform, new Vector3(-1f, 0f, 0f)).transform, Obj("Barrel2", end.transform, new Vector3(1f, 0f, 0f)).transform };
@@ -192,6 +181,8 @@ public static partial class Scenes
 		LoBox("End Wall", end.transform, new Vector3(0f, 0f, 5f), new Vector3(4f, 2f, 0.2f), false);
 		Animation endAnim = end.AddComponent<Animation>();
 		AnimationClip endClip = LoClip(endAnim, "EndScene", 3f, "FinishScene");
+		endClip.AddEvent(new AnimationEvent { functionName = "StartSpecialCam", time = 0.1f });
+		end.AddComponent<EndSceneEvents>();
 		string[] endEvents = { "GuardFire1", "GuardDeathSound1", "GuardFire2", "GuardDeathSound2" };
 		for (int i = 0; i < 4; i++)
 			endClip.AddEvent(new AnimationEvent { functionName = endEvents[i], time = 0.5f * (i + 1) });
@@ -202,9 +193,46 @@ public static partial class Scenes
 		endTrigger.UnCull = new[] { end };
 		endTrigger.DestroyAfterUse = true;
 		LoTrigger("EndTrigger", -90f, -28f).AddComponent<EndTutorial>();
+
+		// The first level's: its beginning door (one-sided once the player skips Shell's talk, PC1.Start), Ed's intro (Crouched,
+		// then StandUp, then the player takes over), and the opening's overlay, faded out at the end of the hands' opening clip.
+		PC1 pc = player.GetComponent<PC1>();
+		if (pc.CurrentLevel != 0)
+			return;
+		LoDoor("BeginningDoor", -10f);
+		GameObject ed = Obj("Ed", null, new Vector3(-40f, 1f, -60f));
+		ed.AddComponent<Level1Intro>();
+		Animation edAnim = ed.AddComponent<Animation>();
+		LoClip(edAnim, "Crouched", 2f, "Standup");
+		LoClip(edAnim, "StandUp", 1f, "EndSequence");
+		edAnim.Play("Crouched");
 		FadeOutMaterial overlay = Obj("Intro Overlay").AddComponent<FadeOutMaterial>();
 		overlay.partSyst = new Material((Shader)null);
 		overlay.fadingIn = false;
+		pc.pcanim.GetComponent<ArmsEvents>().opening = overlay;
+	}
+
+	// The level objects' enemies, built as LevelEnemies builds its own (after it): the fight door's warden, kept out until the
+	// player reaches the door's approach, and the boss that holds the second elevator. Each is weaker than the enemies' own.
+	static void LevelFoes()
+	{
+		Warden warden = WardenAt(new Vector3(-52f, 1f, 39f), null);
+		warden.name = "Door Warden";
+		warden.transform.eulerAngles = new Vector3(0f, 180f, 0f);
+		warden.action = 6;
+		warden.health = warden.maxHealth = 40f;
+		foreach (Door d in GameObject.Find("Fight Door").GetComponentsInChildren<Door>())
+			d.KillToOpen1 = warden;
+		GameobjectCull approach = LoTrigger("Fight Trigger", -52f, 35f).AddComponent<GameobjectCull>();
+		approach.Cull = new GameObject[0];
+		approach.UnCull = new[] { warden.gameObject };
+		approach.DestroyAfterUse = true;
+		warden.gameObject.SetActive(false);
+		HammerBoss boss = HammerBossAt(new Vector3(-83f, 1f, 48f));
+		boss.name = "Elevator Boss";
+		boss.health = 20f;
+		GameObject.Find("Boss Elevator").GetComponent<Elevator>().boss = boss;
+		GameObject.Find("Boss Elevator Trigger").GetComponent<Elevator>().boss = boss;
 	}
 
 	static GameObject LoBox(string name, Transform parent, Vector3 position, Vector3 size, bool trigger)
@@ -277,4 +305,10 @@ public static partial class Scenes
 		}
 		return ride;
 	}
+}
+
+// The end scene's receiver of its clip's first event (the art is missing): turns the player's view onto the scene.
+public class EndSceneEvents : MonoBehaviour
+{
+	void StartSpecialCam() { GameObject.Find("Player").GetComponent<PC1>().StartSpecialCam(transform); }
 }

@@ -26,7 +26,7 @@ public static partial class Scenes
 		player.layer = 8;
 		player.AddComponent<CharacterController>();
 		PC1 pc = player.AddComponent<PC1>();
-		pc.CurrentLevel = 1;
+		pc.CurrentLevel = 1; // the menu's settings holder; a level sets its own (LevelValues)
 		pc.loadDelay = 0.5f; // the loading screen's time (PC1 counts it down, then starts the level)
 		pc.fov = 70f;
 		pc.GunMask = ~(1 << 8 | 1 << 23 | 1 << IgnoreRaycast);
@@ -36,28 +36,32 @@ public static partial class Scenes
 		pc.ignorePlayerMask = ~(1 << 8);
 		Transform p = player.transform;
 
-		// The camera rig: "Look" carries the pitch and the main camera; the aim, the arms and the carry points hang on it.
+		// The camera rig: "Look" carries the pitch; on it "Lean", whose local y is the side axis along which leaning (Q/E) slides
+		// the aim between CamL and CamR, holds the main camera and the aim; the arms and the carry points hang on them.
 		// The player walks along its local +x: the rig is turned a quarter to face it.
 		pc.look = Obj("Look", p, new Vector3(0f, 0.7f, 0f)).transform;
 		pc.look.localRotation = Quaternion.Euler(0f, 90f, 0f);
 		pc.look.gameObject.AddComponent<Look>();
+		Transform lean = Obj("Lean", pc.look).transform;
+		lean.localRotation = Quaternion.Euler(0f, 0f, -90f);
 		pc.lookNode1 = Obj("LookNode1", p, new Vector3(0f, 0.7f, 0f)).transform;
 		pc.lookNode2 = Obj("LookNode2", p, new Vector3(0f, 0.2f, 0f)).transform;
 		pc.unCrouchCheck = Obj("UnCrouchCheck", p, new Vector3(0f, 0.5f, 0f)).transform;
 		pc.FootNode = Obj("FootNode", p, new Vector3(0f, -0.95f, 0f)).transform;
-		GameObject cam = Obj("Camera", pc.look);
+		GameObject cam = Obj("Camera", lean);
+		cam.transform.localRotation = Quaternion.Euler(0f, 0f, 90f);
 		pc.camMain = cam.transform;
 		pc.gameCam = cam.AddComponent<Camera>();
 		cam.AddComponent<AudioListener>();
 		cam.AddComponent<Blur>().enabled = false;
 		pc.bloomScript = cam.AddComponent<Bloom>();
 		pc.chromScript = cam.AddComponent<VignetteAndChromaticAberration>();
-		pc.camL = Obj("CamL", pc.look).transform;
-		pc.camR = Obj("CamR", pc.look).transform;
+		pc.camL = Obj("CamL", lean, new Vector3(0f, -0.5f, 0f)).transform;
+		pc.camR = Obj("CamR", lean, new Vector3(0f, 0.5f, 0f)).transform;
 		pc.camForward = Obj("CamForward", pc.look, new Vector3(0f, 0f, 1f)).transform;
 		pc.specialCamForward = Obj("SpecialCamForward", pc.look, new Vector3(0f, 0f, 1f)).transform;
-		pc.aimNode = Obj("AimNode", p, new Vector3(0f, 0.7f, 0f)).transform;
-		pc.aimNode.localRotation = pc.look.localRotation;
+		pc.aimNode = Obj("AimNode", lean).transform;
+		pc.aimNode.localRotation = cam.transform.localRotation;
 		pc.enemyAimNode = pc.aimNode;
 		pc.carryPoint1 = Obj("CarryPoint1", pc.aimNode, new Vector3(0f, 0f, 1.5f)).transform;
 		pc.carryPoint2 = Obj("CarryPoint2", pc.aimNode, new Vector3(0f, 0f, 2f)).transform;
@@ -67,7 +71,8 @@ public static partial class Scenes
 		pc.pcanim = arms.gameObject;
 		arms.gameObject.AddComponent<ArmsEvents>().pc = pc;
 		string[,] events = { { "ReloadPistol", "FillClip" }, { "LoadShotgun", "LoadShell" }, { "SwingBlackjack", "StartDamage" },
-			{ "UnEquipBlackjack", "SwitchWeapons" }, { "UnEquipPistol", "SwitchWeapons" }, { "UnEquipShotgun", "SwitchWeapons" } };
+			{ "UnEquipBlackjack", "SwitchWeapons" }, { "UnEquipPistol", "SwitchWeapons" }, { "UnEquipShotgun", "SwitchWeapons" },
+			{ "IntroHands", "FadeOutOpening" } };
 		for (int i = 0; i < events.GetLength(0); i++)
 		{
 			AnimationClip c = new AnimationClip(events[i, 0], 0.5f);
@@ -128,7 +133,7 @@ public static partial class Scenes
 		pc.AmbientMusic.clip = new AudioClip("Ambient", 60f);
 		pc.Music = new AudioClip[8];
 		for (int i = 0; i < 8; i++)
-			pc.Music[i] = new AudioClip("Music" + i, 60f);
+			pc.Music[i] = new AudioClip("Music" + i, i == 1 ? 3f : 60f); // 1: the boss's short opening before its loop
 		pc.LoopMusic.clip = pc.Music[0];
 		pc.sounds = new AudioClip[37];
 		for (int i = 0; i < 37; i++)
@@ -200,6 +205,7 @@ public static partial class Scenes
 		pc.FadeFromBlack = Obj("FadeFromBlack", hud);
 		pc.FadeToBlack = Obj("FadeToBlack", hud);
 		pc.Credits = Obj("Credits", hud);
+		Add<Text>("Credits", pc.Credits.transform).text = "Credits";
 		pc.TELVILIOLogo = Obj("TELVILIOLogo", hud);
 		pc.BELLAVANLogo = Obj("BELLAVANLogo", hud);
 		pc.ROOTLogo = Obj("ROOTLogo", hud);
@@ -243,6 +249,8 @@ public static partial class Scenes
 public class ArmsEvents : MonoBehaviour
 {
 	public PC1 pc;
+	// The first level's opening overlay: the hands' opening clip ends with its fade (as the art sets its fields).
+	public FadeOutMaterial opening;
 
 	void FillClip() { pc.FillClip(); }
 
@@ -253,4 +261,10 @@ public class ArmsEvents : MonoBehaviour
 	void StopDamage() { pc.StopDamage(); }
 
 	void SwitchWeapons() { pc.SwitchWeapons(pc.weaponSwitch); }
+
+	void FadeOutOpening()
+	{
+		if (opening != null)
+			opening.fadingOut = opening.enabled = true;
+	}
 }

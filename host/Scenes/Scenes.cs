@@ -15,7 +15,7 @@ public static partial class Scenes
 		EngineHost.RegisterScene("Main Menu", MainMenuScene);
 		EngineHost.RegisterScene("Old Main Menu", OldMainMenu);
 		foreach (string level in MenuLevels)
-			EngineHost.RegisterScene(level, Level);
+			EngineHost.RegisterScene(level, () => Level(level));
 		EngineHost.RegisterScene("Arena", Arena);
 	}
 

@@ -13,7 +13,7 @@ public class LevelObjectTests : SceneTest
 	// ahead/back are the keys that walk that way.
 	void At(float x, float z, bool turned = false, Action setup = null)
 	{
-		pc = LoadLevel("Level_1", () => {
+		pc = LoadLevel("Level_2", () => {
 			Transform player = Find("Player").transform;
 			Vector3 aim = Find("AimNode").transform.forward;
 			bool forward = Math.Abs(aim.x) > 0.5f;
@@ -42,8 +42,10 @@ public class LevelObjectTests : SceneTest
 		return EngineHost.AllObjects.Any(go => go.name == sound + "(Clone)" && go.GetComponent<AudioSource>().clip == clip);
 	}
 
+	// The use ray meets the doorway's sensor (the frame's Door): F opens, a second F while it rises sends it back down, F closes it
+	// open.
 	[Fact]
-	public void DoorOpensOnUseThenClosesItselfAndReopensOnEntry()
+	public void DoorOpensAndClosesOnUseThenClosesItselfAndReopensOnEntry()
 	{
 		At(-20f, 40.9f);
 		Door door = DoorOf("Door");
@@ -51,10 +53,21 @@ public class LevelObjectTests : SceneTest
 		Press(KeyCode.F);
 		Assert.True(door.isOpening);
 		Assert.True(Heard("Sound3D", pc.sounds[8]));
+		EngineHost.Run(0.1f);
+		Press(KeyCode.F);
+		Assert.True(door.isClosing && !door.isOpening);
+		Assert.True(Heard("Sound3D", pc.sounds[7]));
+		EngineHost.Run(0.1f);
+		Press(KeyCode.F);
 		EngineHost.Run(1f);
 		Assert.True(door.isOpen);
 		Assert.InRange(panel.position.y, 5f, 5.2f);
-		EngineHost.Run(5.8f);
+		Press(KeyCode.F);
+		Assert.True(door.isClosing && !door.isOpen);
+		EngineHost.Run(1f);
+		Assert.InRange(panel.position.y, 1.3f, 1.5f);
+		Press(KeyCode.F);
+		EngineHost.Run(6.8f);
 		Assert.True(door.isClosing);
 		Assert.True(Heard("Sound3D", pc.sounds[7]));
 		Walk(0.1f);
@@ -77,13 +90,24 @@ public class LevelObjectTests : SceneTest
 		Assert.Equal(3, pc.message);
 		Assert.True(!door.isLocked && door.isOpening);
 
-		At(-50f, 40.9f);
+		// The fight door's warden comes out at its approach; two pistol shots in the head kill it, which unlocks the door.
+		At(-52f, 34f, false, () => PlayerPrefs.SetInt("PistolLevel", 1));
 		Door fight = DoorOf("Fight Door");
-		Press(KeyCode.F);
-		Assert.True(fight.isLocked && !fight.isOpening);
-		Find("Door Warden").GetComponent<Warden>().health = 0f;
-		EngineHost.Step();
+		Walk(0.5f);
+		Warden warden = Find("Door Warden").GetComponent<Warden>();
+		Assert.True(warden.gameObject.activeSelf);
+		Press(KeyCode.Alpha2);
+		EngineHost.Run(0.5f);
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(fight.isLocked && fight.FightToOpen);
+			Press(KeyCode.Mouse0);
+			EngineHost.Run(0.3f);
+		}
+		Assert.Equal(0f, warden.health);
 		Assert.False(fight.isLocked || fight.FightToOpen);
+		Walk(1f, KeyCode.D);
+		Walk(2.5f);
 		Press(KeyCode.F);
 		Assert.True(fight.isOpening);
 	}
@@ -142,7 +166,7 @@ public class LevelObjectTests : SceneTest
 	[Fact]
 	public void ElevatorRideSavesTheLevelGrantsItsAchievementAndLoadsTheNext()
 	{
-		At(-70f, 40.4f, false, () => { Find("Player").GetComponent<PC1>().IsSteamBuild = true; PlayerPrefs.SetInt("SetGameplay", 1); });
+		At(-70f, 40.4f, false, () => PlayerPrefs.SetInt("SetGameplay", 1));
 		Animation doors = Find("Elevator Doors").GetComponent<Animation>();
 		Elevator ride = Find("Elevator Trigger").GetComponent<Elevator>();
 		EngineHost.Run(1.2f);
@@ -166,12 +190,23 @@ public class LevelObjectTests : SceneTest
 	[Fact]
 	public void ElevatorWaitsForItsBossAndForShellsWords()
 	{
-		At(-80f, 40.4f);
+		// The boss stands behind the elevator, 3 m to the left: a shot wakes it, and once it is awake two more kill it.
+		At(-80f, 40.4f, false, () => PlayerPrefs.SetInt("PistolLevel", 1));
 		Elevator ride = Find("Boss Elevator Trigger").GetComponent<Elevator>();
+		HammerBoss boss = Find("Elevator Boss").GetComponent<HammerBoss>();
 		Press(KeyCode.F);
 		EngineHost.Run(1.2f);
 		Assert.Equal(20f, ride.timer);
-		Find("Elevator Boss").GetComponent<HammerBoss>().health = 0f;
+		Walk(1.5f, KeyCode.A);
+		Press(KeyCode.Alpha2);
+		EngineHost.Run(0.5f);
+		for (int i = 0; i < 5; i++)
+		{
+			Press(KeyCode.Mouse0);
+			EngineHost.Run(0.4f);
+		}
+		Assert.Equal(0f, boss.health);
+		Walk(1.5f, KeyCode.D);
 		Walk(0.5f, back);
 		Walk(0.5f);
 		Assert.InRange(ride.timer, 3.5f, 4f);
@@ -332,30 +367,38 @@ public class LevelObjectTests : SceneTest
 		Assert.NotNull(Find("NavTemp(Clone)"));
 	}
 
+	// The first level entered from the menu (which writes StartWords 1) opens with Shell's talk: the player held and his HUD off,
+	// the hands' opening clip playing, whose end fades the overlay out, which hands over; Ed stands up meanwhile.
 	[Fact]
-	public void IntroStandsEdUpAndHandsOverAndTheOverlayEndsTheOpening()
+	public void IntroStandsEdUpAndTheOpeningsOverlayHandsOver()
 	{
-		At(0f, 0f);
+		pc = LoadLevel("Level_1", () => PlayerPrefs.SetInt("StartWords", 1));
 		Animation ed = Find("Ed").GetComponent<Animation>();
+		FadeOutMaterial overlay = Find("Intro Overlay").GetComponent<FadeOutMaterial>();
+		Assert.Equal(0f, pc.transform.position.x);
+		Assert.True(pc.OpeningSequence && !pc.HUDMaster.activeSelf);
+		Assert.True(pc.pcanim.GetComponent<Animation>().IsPlaying("IntroHands"));
 		Assert.True(ed.IsPlaying("Crouched"));
-		EngineHost.Run(1.7f);
+		EngineHost.Run(1.6f);
+		Assert.True(overlay.enabled && overlay.fadingOut);
+		Assert.InRange(overlay.partSyst.color.a, 0.3f, 0.5f);
 		Assert.True(ed.IsPlaying("StandUp"));
-		EngineHost.Run(1f);
+		EngineHost.Run(1.2f);
 		Assert.False(Find("Ed").activeSelf);
-		Assert.False(pc.talkAtStart);
 		Assert.True(pc.ArmRRend.enabled && pc.guiCam.activeSelf && pc.AmbientMusic.isPlaying);
 		Assert.Equal("MainCamera", pc.PauseBlur.gameObject.tag);
-
-		FadeOutMaterial overlay = Find("Intro Overlay").GetComponent<FadeOutMaterial>();
-		pc.OpeningSequence = true;
-		pc.DisableHUD();
-		overlay.fadingOut = overlay.enabled = true;
+		Assert.True(pc.OpeningSequence);
 		EngineHost.Run(1f);
-		Assert.InRange(overlay.partSyst.color.a, 0.4f, 0.6f);
-		EngineHost.Run(2.1f);
 		Assert.Null(Find("Intro Overlay"));
 		Assert.False(pc.OpeningSequence);
 		Assert.True(pc.HUDMaster.activeSelf);
+
+		// Reloaded after a death (StartWords 0) it skips the talk: the player starts past its beginning door, now one-sided, and
+		// the level fades in from black.
+		pc = LoadLevel("Level_1", () => PlayerPrefs.SetInt("StartWords", 0));
+		Assert.Equal(-104f, pc.transform.position.x);
+		Assert.True(DoorOf("BeginningDoor").oneSide);
+		Assert.True(pc.FadeFromBlack.activeSelf && !pc.OpeningSequence);
 	}
 
 	[Fact]

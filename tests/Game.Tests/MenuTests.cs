@@ -210,7 +210,7 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void InLevelMenuShowsLoadingBindTutorialCompleteAndDeathAndQuitsToTheMenu()
 	{
-		EngineHost.LoadScene("Level_1");
+		EngineHost.LoadScene("Level_2");
 		EngineHost.Step();
 		PC1 pc = Find("Player").GetComponent<PC1>();
 		MainMenuControl gui = pc.GUIscr;
