@@ -41,7 +41,7 @@ public abstract class SceneTest : IDisposable
 
 	// Loads a level (setup run on its objects before the first frame) and runs its frames past the player's load delay
 	// (the loading screen), to the player in control.
-	protected static PC1 LoadLevel(string scene = "Level_1", Action setup = null)
+	protected static PC1 LoadLevel(string scene = "Level_2", Action setup = null)
 	{
 		EngineHost.LoadScene(scene);
 		PC1 pc = Find<PC1>();
