@@ -9,6 +9,7 @@ public static partial class Scenes
 		GameObject floor = Obj("Floor", null, new Vector3(0f, -0.5f, 0f));
 		floor.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
 		floor.AddComponent<Renderer>();
+		LoBox("Walkway", null, new Vector3(145f, -0.5f, -35f), new Vector3(90f, 1f, 6f), false); // to the enemies' hall (LevelEnemies)
 		GameObject player = Player();
 		player.GetComponent<PC1>().LevelGeo = floor;
 		LevelObjects(player);

@@ -1,6 +1,7 @@
-// The level's enemies, east of the player's start behind a wall, each in a cell of its own (100 m apart, walls
-// between): a Warden on a patrol route, an Orc, a GridBug, the HammerBoss, the Wraith, a Symlink, an
-// ExtinguisherMimic, and a culled Warden with its cull triggers. Each cell wakes when the player comes in.
+// The level's enemies, east of the player's start, each in a cell of its own (100 m apart, walls between, x 250-1050, z -30
+// to 100), its door on the hall south of the cells (z -30) that the walkway from the player's floor reaches: a Warden on a
+// patrol route, two Orcs (one the stealth challenge's), a GridBug, the HammerBoss, the Wraith, a Symlink, an
+// ExtinguisherMimic, and a culled Warden with its cull triggers. Each cell wakes when the player comes through its door.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -17,7 +18,7 @@ public static partial class Scenes
 		Obj("PlayerNodeLow", player.transform, new Vector3(0f, -0.6f, 0f));
 		Obj("Enemy Floor", null, new Vector3(600f, -0.5f, 0f)).AddComponent<BoxCollider>().size = new Vector3(820f, 1f, 200f);
 		for (int i = 0; i < 10; i++)
-			Obj("Enemy Wall", null, new Vector3(150f + 100f * i, 10f, 0f)).AddComponent<BoxCollider>().size = new Vector3(1f, 20f, 200f);
+			LoBox("Enemy Wall", null, new Vector3(150f + 100f * i, 10f, 35f), new Vector3(1f, 20f, 130f), false);
 		enemyPrefabs = Obj("Enemy Prefabs").transform;
 		enemyPrefabs.gameObject.SetActive(false);
 		common = new Dictionary<string, Object>();
@@ -42,6 +43,13 @@ public static partial class Scenes
 		VentCover(new Vector3(300f, 1f, 30f));
 
 		Orc orc = OrcAt(new Vector3(400f, 1f, -10f));
+		StealthChallenge challenge = Obj("Stealth Challenge").AddComponent<StealthChallenge>();
+		challenge.Orcs = new[] { orc };
+		orc.isStealthChallenge = true;
+		orc.StealthMaster = challenge;
+		Orc plainOrc = OrcAt(new Vector3(380f, 1f, -10f));
+		plainOrc.name = "Plain Orc";
+		LoBox("Cover", null, new Vector3(357f, 1.5f, -25f), new Vector3(1f, 3f, 4f), false);
 		GridBug bug = GridBugAt(new Vector3(500f, 1f, -10f));
 		Warden culled = WardenAt(new Vector3(1000f, 1f, -10f), null);
 		culled.name = "Culled Warden";
@@ -49,8 +57,8 @@ public static partial class Scenes
 		culled.route = Route(new Vector3(1000f, 1f, -10f), new Vector3(1000f, 1f, 10f));
 		Enemy cullable = culled.GetComponent<Enemy>();
 		cullable.CullWhenPossible = cullable.setTriggers = true;
-		cullable.CullTriggers = new[] { CullTrigger("AI Cull Trigger", new Vector3(970f, 1f, 20f)) };
-		cullable.UnCullTriggers = new[] { CullTrigger("AI Uncull Trigger", new Vector3(970f, 1f, -20f)) };
+		cullable.CullTriggers = new[] { CullTrigger("AI Cull Trigger", new Vector3(1000f, 1f, 20f)) };
+		cullable.UnCullTriggers = new[] { CullTrigger("AI Uncull Trigger", new Vector3(1000f, 1f, -20f)) };
 		GameObject bot = Obj("SimpleBot", enemyPrefabs);
 		bot.layer = EnemyLayer;
 		bot.AddComponent<CharacterController>();
@@ -59,7 +67,7 @@ public static partial class Scenes
 		cullable.SimpleBot = bot;
 
 		HammerBoss boss = HammerBossAt(new Vector3(600f, 1f, 0f));
-		Wraith wraith = WraithAt(new Vector3(700f, 1f, 0f));
+		Wraith wraith = WraithAt(new Vector3(700f, -1f, 0f));
 		Symlink symlink = Foe<Symlink>("Symlink", new Vector3(800f, 1f, 0f), null, "Scream:1:SummonGuard@0.2:Scream@0.5", "Die:1:Destroy@0.9");
 		symlink.gameObject.AddComponent<Navigate>().Nodes = Route(new Vector3(800f, 1f, 12f), new Vector3(810f, 1f, 12f), new Vector3(790f, 1f, 14f));
 		foreach (Transform node in symlink.GetComponent<Navigate>().Nodes)
@@ -83,7 +91,7 @@ public static partial class Scenes
 		Cell(800f, symlink.gameObject);
 		Cell(900f, mimic.gameObject);
 		Cell(1000f, culled.gameObject);
-		Cell(400f, orc.gameObject);
+		Cell(400f, orc.gameObject, plainOrc.gameObject);
 		Cell(500f, bug.gameObject);
 	}
 
@@ -102,24 +110,25 @@ public static partial class Scenes
 		return vent;
 	}
 
+	// A culling trigger across the cell (east-west) at position.
 	static CullAI CullTrigger(string name, Vector3 position)
 	{
-		GameObject go = Obj(name, null, position);
+		GameObject go = LoBox(name, null, position, new Vector3(98f, 2f, 1f), true);
 		go.layer = IgnoreRaycast;
-		go.AddComponent<BoxCollider>().isTrigger = true;
 		CullAI cull = go.AddComponent<CullAI>();
 		cull.Cull = new Enemy[2];
 		cull.UnCull = new Enemy[2];
 		return cull;
 	}
 
-	// A cell's enemies wait inactive until the player comes through its door (x - 40): a culling trigger wakes them.
+	// A cell's wall on the hall, with its doorway at (x - 40, -30); its enemies wait inactive until the player comes through:
+	// a culling trigger in the doorway wakes them.
 	static void Cell(float x, params GameObject[] enemies)
 	{
-		GameObject door = Obj("Cell Door", null, new Vector3(x - 40f, 1f, 0f));
+		LoBox("Cell Wall", null, new Vector3(x - 46f, 10f, -30f), new Vector3(8f, 20f, 1f), false);
+		LoBox("Cell Wall", null, new Vector3(x + 6f, 10f, -30f), new Vector3(88f, 20f, 1f), false);
+		GameObject door = LoBox("Cell Door", null, new Vector3(x - 40f, 1f, -30f), new Vector3(4f, 2f, 2f), true);
 		door.layer = IgnoreRaycast;
-		door.AddComponent<BoxCollider>().isTrigger = true;
-		door.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
 		door.AddComponent<GameobjectCull>().UnCull = enemies;
 		door.GetComponent<GameobjectCull>().Cull = new GameObject[0];
 		foreach (GameObject e in enemies)
@@ -236,12 +245,13 @@ public static partial class Scenes
 		return go;
 	}
 
-	// The Grave Warden: float, patrol, discover, the sword combo (StartDamage from the art) and the lantern throw
-	// (FireLantern), the search spin (StartRot, RotSpeed) and death (DropStuff, FinishDeath).
+	// The Grave Warden: float, patrol, discover, the sword combo (StartDamage, and StopNoTurn ending each swing from the art)
+	// and the lantern throw (FireLantern), the search spin (StartRot, RotSpeed) and death (DropStuff, FinishDeath).
 	static Warden WardenAt(Vector3 position, Transform parent)
 	{
 		Warden w = Foe<Warden>("Warden", position, parent, "Walk:1", "Run:1", "Float:2", "FloatSlow:2",
-			"Thrust:1:StartDamage@0.3", "Chop:1.3:StartDamage@0.4", "Sweep:1.1:StartDamage@0.3", "Lantern:1:FireLantern@0.5",
+			"Thrust:1:StartDamage@0.3:StopNoTurn@0.9", "Chop:1.3:StartDamage@0.4:StopNoTurn@1.2", "Sweep:1.1:StartDamage@0.3:StopNoTurn@1",
+			"Lantern:1:FireLantern@0.5",
 			"EndOfRoute:2.4:StartRot@0.1:RotSpeed@0.6:RotSpeed@1:RotSpeed@1.4:RotSpeed@1.8:RotSpeed@2.2", "LostHim:1",
 			"Discover:0.5:NoticeAlert@0.3", "Die:2:DropStuff@0.5:FinishDeath@1.9");
 		foreach (string c in new[] { "Walk", "Run", "Float", "FloatSlow" })
@@ -262,10 +272,13 @@ public static partial class Scenes
 		return w;
 	}
 
-	// The Blind Sentinel, asleep ("Waiting") until woken ("WakeUp" calls Woken), with the elevator its death opens.
+	// The Blind Sentinel, asleep ("Waiting") until woken ("WakeUp" calls Woken), its attacks (the hammer's StartDamage, the
+	// slam's Smash on the ground 4 m ahead, the range swing's FireWave), with the elevator its death opens.
 	static HammerBoss HammerBossAt(Vector3 position)
 	{
-		HammerBoss b = Foe<HammerBoss>("HammerBoss", position, null, "WakeUp:1:Woken@0.9", "Die:2");
+		HammerBoss b = Foe<HammerBoss>("HammerBoss", position, null, "WakeUp:1:Woken@0.9", "Die:2", "Slam:1.5:StartDamage@0.7:Smash@0.75",
+			"Swing1:1.3:StartDamage@0.7", "Swing2:1.4:StartDamage@0.75", "RunningSwing:1.2:Smash@0.5", "RangeSwing:1.5:FireWave@0.8");
+		b.slamNode.localPosition = new Vector3(0f, -1f, 4f);
 		b.gameObject.AddComponent<Navigate>().Nodes = Route(position + new Vector3(-10f, 0f, 0f), position + new Vector3(10f, 0f, 0f));
 		b.melscr1 = Weapon(b.transform, "Hammer Hitbox");
 		b.melscr2 = Weapon(b.transform, "Hammer Head Hitbox");
@@ -278,14 +291,21 @@ public static partial class Scenes
 		return b;
 	}
 
-	// Maxwell's Daemon: asleep until Enemy.WakeUp; its death ("Die" calls DestroyWraith) unlocks its door.
+	// Maxwell's Daemon, under the floor: its entrance (its default clip, played as its cell wakes it into the scene) calls
+	// Enemy.WakeUp and it rises; its scythe swings and lunge (StartDamage, StartLunge, EndAttack); its death ("Die" calls
+	// DestroyWraith) unlocks its door.
 	static Wraith WraithAt(Vector3 position)
 	{
-		Wraith w = Foe<Wraith>("Wraith", position, null, "LungeSwing:1", "Die:1:DestroyWraith@0.9");
+		Wraith w = Foe<Wraith>("Wraith", position, null, "Entrance:2.75:WakeUp@0", "SwingH:1:StartDamage@0.4:StopDamage@0.6:EndAttack@0.9",
+			"SwingV:1:StartDamage@0.4:StopDamage@0.6:EndAttack@0.9", "LungeSwing:1:StartLunge@0.2:StartDamage@0.3:EndAttack@0.9", "Die:1:DestroyWraith@0.9");
+		Animation anim = w.GetComponent<Animation>();
+		anim.clip = anim.GetClip("Entrance");
+		anim.Play();
 		w.shield = Obj("Shield", w.transform);
 		w.shield.tag = "Shield";
 		w.melscr1 = Weapon(w.transform, "Scythe Hitbox");
 		w.melscr2 = Weapon(w.transform, "Scythe Blade Hitbox");
+		w.melscr2.transform.localPosition = new Vector3(0f, 0f, 2f); // the blade's reach: 2.8 m
 		Door door = Obj("Wraith Door", null, position + new Vector3(0f, 1f, 30f)).AddComponent<Door>();
 		door.enabled = false;
 		door.mainDoor = door.gameObject;
@@ -295,31 +315,45 @@ public static partial class Scenes
 		return w;
 	}
 
+	// The knockout spot: a bone's box at the back of the head.
+	static void KnockoutSpot(GameObject bone)
+	{
+		bone.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+		bone.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, -0.35f);
+		bone.AddComponent<Rigidbody>().isKinematic = true;
+		bone.tag = "Knockout";
+	}
+
+	// An Orc walking 20 m north and back: its dagger drawn from its belt and sheathed (DrawDagger, SheatheDagger) and its
+	// swings (StartDamage), from the art.
 	static Orc OrcAt(Vector3 position)
 	{
-		Orc o = Foe<Orc>("Orc", position, null, "Walk:1");
+		Orc o = Foe<Orc>("Orc", position, null, "Walk:1", "Draw:0.6:DrawDagger@0.3", "Sheathe:0.6:SheatheDagger@0.3",
+			"DrawLeap:1:DrawDagger@0.1:StartDamage@0.35", "Leap:1:StartDamage@0.35", "LeapHor:1:StartDamage@0.35",
+			"VertSwing:0.8:StartDamage@0.25", "Stab:0.8:StartDamage@0.25");
 		o.route = Route(position, position + new Vector3(0f, 0f, 20f));
 		o.GuardPostTime = new float[2];
 		o.melscr1 = Weapon(o.transform, "Blade Hitbox");
+		o.Sword = Obj("Sword", o.melscr1.transform);
+		o.Sword.SetActive(false);
+		o.SwordBelt = Obj("SwordBelt", o.transform);
 		o.WeaponCol.gameObject.AddComponent<MeshCollider>().enabled = false;
 		o.PelvisCol.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-		// The knockout spot: a bone's box at the back of the head.
-		o.HeadCol.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
-		o.HeadCol.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, -0.35f);
-		o.HeadCol.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-		o.HeadCol.gameObject.tag = "Knockout";
-		StealthChallenge challenge = Obj("Stealth Challenge").AddComponent<StealthChallenge>();
-		challenge.Orcs = new[] { o };
-		o.isStealthChallenge = true;
-		o.StealthMaster = challenge;
+		KnockoutSpot(o.HeadCol.gameObject);
 		return o;
 	}
 
+	// A GridBug walking 20 m north and back, with its knockout spot and the body its death drops ("deadCol").
 	static GridBug GridBugAt(Vector3 position)
 	{
 		GridBug g = Foe<GridBug>("GridBug", position, null, "Walk:1");
 		g.route = Route(position, position + new Vector3(0f, 0f, 20f));
 		g.GuardPostTime = new float[2];
+		KnockoutSpot(Obj("Knockout", g.transform, new Vector3(0f, 0.6f, 0f)));
+		g.deadCol = Obj("deadCol", g.transform);
+		g.deadCol.AddComponent<BoxCollider>().size = new Vector3(1f, 0.5f, 1f);
+		g.deadCol.AddComponent<Rigidbody>();
+		g.deadCol.SetActive(false);
 		return g;
 	}
 }

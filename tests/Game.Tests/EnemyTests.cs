@@ -27,11 +27,11 @@ public class EnemyTests : SceneTest
 		Find("Player").transform.position = new Vector3(x, 1.02f, z);
 	}
 
-	// Loads the level and comes into the cell at x through its door (waking its enemies), then stands at (x + dx, z).
+	// Loads the level and comes into the cell at x through its door (x - 40, -30), waking its enemies, then stands at (x + dx, z).
 	static void Enter(float x, float dx, float z)
 	{
 		LoadLevel();
-		PlacePlayer(x - 40f, 0f);
+		PlacePlayer(x - 40f, -30f);
 		EngineHost.Step();
 		PlacePlayer(x + dx, z);
 	}
@@ -51,6 +51,24 @@ public class EnemyTests : SceneTest
 	{
 		Press(KeyCode.LeftShift);
 		EngineHost.Run(0.6f);
+	}
+
+	// The walkway from the player's floor to the hall, and a cell's doorway: walking east (running) then north through it
+	// wakes the cell's Warden.
+	[Fact]
+	public void ThePlayerWalksOverTheWalkwayIntoTheWardensCell()
+	{
+		LoadLevel();
+		PlacePlayer(90f, -35f);
+		Press(KeyCode.Tab);
+		EngineHost.Hold(KeyCode.W);
+		EngineHost.Run(34f);
+		Mouse(-0.225f, 0f);
+		EngineHost.Hold(KeyCode.W);
+		EngineHost.Run(2f);
+		Assert.InRange(pc.transform.position.x, 259f, 261f);
+		Assert.True(pc.transform.position.z > -29f);
+		Assert.True(Get<Warden>("Warden").gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -78,31 +96,44 @@ public class EnemyTests : SceneTest
 		Assert.Equal(0f, w.RingMeter.fillAmount);
 	}
 
+	// The player's holler (the C key) carries 30 m.
 	[Fact]
 	public void WardenHearsASoundInRangeAndGoesToLook()
 	{
 		Enter(300f, 0f, -55f);
 		Warden w = Get<Warden>("Warden");
 		EngineHost.Step();
-		pc.MakeSound(pc.transform, 40f);
+		Press(KeyCode.C);
 		EngineHost.Run(0.6f);
 		Assert.Equal(1, w.action);
-		PlacePlayer(300f, -30f);
+		PlacePlayer(300f, -28f);
 		EngineHost.Step();
-		pc.MakeSound(pc.transform, 40f);
+		Press(KeyCode.C);
 		for (int i = 0; i < 100 && w.soundHeard; i++)
 			EngineHost.Step();
 		Assert.Equal(5, w.action);
-		Assert.Equal(-30f, w.searchRoute.Last().z, 1);
+		Assert.Equal(-28f, w.searchRoute.Last().z, 1);
 	}
 
+	// The combo: after a Thrust a Chop, after a Chop a Thrust or Sweep (each swing's StopNoTurn lets the next be chosen), the
+	// swings hurting.
 	[Fact]
 	public void WardenMeleeComboHurtsThePlayer()
 	{
 		Enter(300f, 0f, -6f);
-		float health = pc.health;
-		EngineHost.Run(2.5f);
-		Assert.True(pc.health < health);
+		Animation anim = Get<Animation>("Warden");
+		string swings = "";
+		for (int i = 0; i < 360; i++)
+		{
+			string[] was = new[] { "Thrust", "Chop", "Sweep" }.Where(anim.IsPlaying).ToArray();
+			EngineHost.Step();
+			foreach (string swing in new[] { "Thrust", "Chop", "Sweep" })
+				if (anim.IsPlaying(swing) && !was.Contains(swing))
+					swings += swing;
+		}
+		Assert.Contains("ThrustChop", swings);
+		Assert.Matches("Chop(Thrust|Sweep)", swings);
+		Assert.True(pc.health <= 70f);
 	}
 
 	[Fact]
@@ -143,21 +174,22 @@ public class EnemyTests : SceneTest
 	{
 		Enter(1000f, -30f, 0f);
 		EngineHost.Step();
-		PlacePlayer(970f, 20f);
+		PlacePlayer(995f, 20f);
 		EngineHost.Run(0.1f);
 		SimpleAI bot = Get<SimpleAI>("SimpleBot(Clone)");
 		float z = bot.transform.position.z;
 		EngineHost.Run(0.5f);
 		Assert.True(bot.transform.position.z > z);
-		bot.GetComponent<Enemy>().DetectSound(pc.transform.position, null, 0.5f);
-		EngineHost.Step();
+		Press(KeyCode.C);
 		Warden w = Find("Warden(Clone)").GetComponent<Warden>();
 		Assert.True(w.soundHeard);
-		Assert.Equal(0.5f, w.soundReactTimer, 1);
+		Assert.Equal(20f, w.soundPos.z, 0);
 	}
 
+	// The stealth challenge's Orc sees the player ahead: the challenge is lost; it comes at him and its dagger's swing (its
+	// clip's StartDamage) takes 10. Killed, it falls as a ragdoll and counts a kill.
 	[Fact]
-	public void OrcSeesThePlayerLosesTheStealthChallengeAndDiesAsARagdoll()
+	public void OrcSeesThePlayerLosesTheStealthChallengeStabsAndDiesAsARagdoll()
 	{
 		Enter(400f, 0f, -4f);
 		Orc o = Get<Orc>("Orc");
@@ -165,6 +197,9 @@ public class EnemyTests : SceneTest
 		Assert.Equal(2, o.action);
 		Assert.True(Find<StealthChallenge>().isTriggered);
 		Assert.Equal(1, pc.Detections);
+		for (int i = 0; i < 600 && pc.health == 100f; i++)
+			EngineHost.Step();
+		Assert.Equal(90f, pc.health);
 		o.GetComponent<Enemy>().GetHit(300f, 0f, false, o.GetComponent<Collider>(), o.transform.position, Vector3.forward, 100f, 1);
 		EngineHost.Step();
 		Assert.True(o == null);
@@ -172,20 +207,52 @@ public class EnemyTests : SceneTest
 		Assert.Equal(1, pc.RecentKills);
 	}
 
+	// In the fight, its dagger drawn from its belt, the player's kicks (30 stamina each) knock the Orc out: it sheathes the
+	// dagger; one more kick wakes it.
 	[Fact]
-	public void OrcKnockedOutByAStaminaBlowWakesWhenHitAgain()
+	public void OrcKnockedOutByKicksInAFightSheathesItsDaggerAndAKickWakesIt()
 	{
-		Enter(400f, 0f, -20f);
+		Enter(400f, 0f, -4f);
 		Orc o = Get<Orc>("Orc");
-		EngineHost.Step();
-		Collider head = Find("HeadCol").GetComponent<Collider>();
-		o.GetComponent<Enemy>().GetHit(15f, 3000f, false, head, o.transform.position, Vector3.forward, 100f, Enemy.DamageType.PLAYER);
+		Mouse(0.225f, 0f); // faces -z, the Orc
+		for (int i = 0; i < 600 && !o.Sword.activeSelf; i++)
+			EngineHost.Step();
+		Assert.False(o.SwordBelt.activeSelf);
+		for (int i = 0; i < 20 && o.isConscious; i++)
+			Kick();
 		Assert.False(o.isConscious);
-		Assert.InRange(o.unconsciousTimer, 15f, 19f);
+		Assert.True(o.SwordBelt.activeSelf);
+		Assert.False(o.Sword.activeSelf);
 		EngineHost.Run(1.1f);
-		o.GetComponent<Enemy>().GetHit(1f, 0f, false, head, o.transform.position, Vector3.forward, 100f, 1);
+		Kick();
 		Assert.True(o.isConscious);
 		Assert.True(o.GetComponent<Animation>().IsPlaying("WakeUp"));
+	}
+
+	// The plain Orc (the challenge's ignores sounds) hears the player's holler in the doorway and runs there (5), sees him
+	// (2), loses him as he backs off behind the cover beside the doorway and searches his last spot (5), where it finds him.
+	[Fact]
+	public void OrcHearsAHollerSeesThePlayerLosesHimBehindCoverAndSearches()
+	{
+		Enter(400f, -40f, -28f);
+		Orc plain = Get<Orc>("Plain Orc"), challenger = Get<Orc>("Orc");
+		EngineHost.Step();
+		Press(KeyCode.C);
+		EngineHost.Hold(KeyCode.S);
+		string actions = "";
+		for (int i = 0; i < 140; i++)
+		{
+			EngineHost.Step();
+			if (!actions.EndsWith(plain.action.ToString()))
+				actions += plain.action;
+		}
+		EngineHost.Hold();
+		Assert.Equal("1525", actions);
+		Assert.InRange(Vector3.Distance(plain.searchRoute.Last(), pc.transform.position), 0f, 1.5f);
+		Assert.Equal(1, challenger.action);
+		for (int i = 0; i < 600 && plain.action == 5; i++)
+			EngineHost.Step();
+		Assert.Equal(2, plain.action);
 	}
 
 	[Fact]
@@ -199,6 +266,27 @@ public class EnemyTests : SceneTest
 		EngineHost.Run(2f);
 		Assert.Equal(2, g.action);
 		Assert.NotNull(Find("Enemy Shot(Clone)"));
+	}
+
+	// The player's stomp from behind on the GridBug's "Knockout" spot knocks it out (3); his kicks kill it: its body
+	// ("deadCol") is let go as physics, flung up.
+	[Fact]
+	public void GridBugKnockedOutByAStompFromBehindAndKickedToDeath()
+	{
+		Enter(500f, 0f, -14f);
+		GridBug g = Get<GridBug>("GridBug");
+		Mouse(-0.225f, -0.12f); // faces +z, behind the GridBug; RotationY -48
+		EngineHost.Run(0.2f);
+		PlacePlayer(500f, g.transform.position.z - 1.5f);
+		Kick();
+		Assert.Equal(3, g.action);
+		Mouse(0f, 0.12f); // level
+		for (int i = 0; i < 4 && g != null; i++)
+			Kick();
+		Assert.True(g == null);
+		Transform body = Find("deadCol").transform;
+		Assert.Null(body.parent);
+		Assert.True(body.position.y > 2f);
 	}
 
 	// A11: the player's kicks through his keys and the Kick/Stomp clips' events. With the view pitched to Look.RotationY
@@ -218,7 +306,7 @@ public class EnemyTests : SceneTest
 		Assert.False(o.isConscious);
 		Assert.Equal(235f, o.health);
 
-		PlacePlayer(260f, 0f);
+		PlacePlayer(260f, -30f);
 		EngineHost.Step();
 		PlacePlayer(300f, 0f);
 		Mouse(0.45f, 0.22f); // faces -z, the Warden coming; RotationY 40
@@ -263,19 +351,27 @@ public class EnemyTests : SceneTest
 		Assert.True(lantern == null);
 	}
 
+	// The player's kick wakes the Blind Sentinel ("WakeUp" calls Woken): its HUD and music; its slam (Smash) on the ground
+	// ahead takes 15 health from a player stepped back out of its hammer's reach. Its death opens the elevator.
 	[Fact]
-	public void HammerBossWakesWithItsHudAndMusicAndItsDeathOpensTheElevator()
+	public void HammerBossWakesToAKickSlamsAndItsDeathOpensTheElevator()
 	{
-		Enter(600f, 0f, 16f);
+		Enter(600f, -2f, 0f);
 		HammerBoss b = Get<HammerBoss>("HammerBoss");
-		EngineHost.Step();
-		b.GetComponent<Enemy>().WakeUp();
-		EngineHost.Run(1f);
+		Kick();
+		EngineHost.Hold(KeyCode.S);
+		EngineHost.Run(0.6f);
+		EngineHost.Hold();
+		EngineHost.Run(0.4f);
 		Assert.True(b.isAwakened);
 		Assert.True(pc.BossTime);
 		Assert.True(pc.BossMeter.activeSelf);
 		Assert.Equal("Blind Sentinel", b.BossName.text);
 		Assert.Same(pc.Music[1], pc.LoopMusic.clip);
+		for (int i = 0; i < 180 && pc.health == 100f; i++)
+			EngineHost.Step();
+		Assert.True(b.GetComponent<Animation>().IsPlaying("Slam"));
+		Assert.Equal(85f, pc.health);
 		b.GetComponent<Enemy>().GetHit(900f, 0f, false, b.GetComponent<Collider>(), b.transform.position, Vector3.forward, 100f, 1);
 		Assert.False(pc.BossMeter.activeSelf);
 		EngineHost.Run(4.1f);
@@ -283,16 +379,22 @@ public class EnemyTests : SceneTest
 		Assert.False(Find("Elevator Closed").activeSelf);
 	}
 
+	// Coming into its cell wakes the Wraith: its entrance (its default clip) calls Enemy.WakeUp; it screams (a detection),
+	// rises from under the floor, comes at the player behind its shield and its scythe hurts. Its death saves the
+	// checkpoint, gains the achievement and unlocks its door.
 	[Fact]
-	public void WraithEntersAndOnDeathSavesAndUnlocksItsDoor()
+	public void WraithEntersFightsAndOnDeathSavesAndUnlocksItsDoor()
 	{
-		Enter(700f, 0f, 16f);
+		Enter(700f, -10f, -10f);
 		Wraith w = Get<Wraith>("Wraith");
-		EngineHost.Step();
-		w.GetComponent<Enemy>().WakeUp();
 		EngineHost.Run(0.2f);
+		Assert.True(w.awake);
 		Assert.Equal(1, pc.Detections);
-		Assert.True(w.transform.position.y > 1f);
+		EngineHost.Run(2.6f);
+		Assert.Equal(1f, w.transform.position.y, 1);
+		for (int i = 0; i < 600 && pc.health == 100f; i++)
+			EngineHost.Step();
+		Assert.Equal(90f, pc.health);
 		w.GetComponent<Enemy>().GetHit(300f, 0f, false, w.GetComponent<Collider>(), w.transform.position, Vector3.forward, 100f, 1);
 		Assert.False(pc.BossTime);
 		EngineHost.Run(1f);

@@ -211,7 +211,7 @@ public class Wraith : MonoBehaviour
 				}
 				
 				if (PCAngle < 10) {				
-					transform.Translate (transform.forward * speed * Time.deltaTime); 
+					transform.Translate (transform.forward * speed * Time.deltaTime, Space.World); 
 				}
 			} else if (attackType == 1) {//Horiz Swing
 				if (distance <= attackDist && PCAngle < 3) {
@@ -237,7 +237,7 @@ public class Wraith : MonoBehaviour
 				if (lungeSpeed < 0) {
 					lungeSpeed = 0;
 				}
-				transform.Translate (transform.forward * lungeSpeed * Time.deltaTime); 
+				transform.Translate (transform.forward * lungeSpeed * Time.deltaTime, Space.World); 
 			}
 			
 			//Idle Animation Blend
