@@ -1,5 +1,6 @@
 // The host's VR arena, built in code: the player PC2 with its two SteamVR controllers, VRMenu with its buttons,
-// toggles and texts, WaveMaster with its formation nodes, and the prefabs it spawns (guards, dogs, drones); a vent cover on the right.
+// toggles and texts, WaveMaster with its formation nodes, and the prefabs it spawns (guards, dogs, drones); a guard on
+// patrol behind the formation; a vent cover on the right.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -45,8 +46,10 @@ public static partial class Scenes
 		wm.DroneSpawnsL = Nodes(wave, "DroneSpawnL", 4, -5f, 4f, 40f);
 		wm.DroneTransitR = Nodes(wave, "DroneTransitR", 4, 5f, 4f, 25f);
 		wm.DroneTransitL = Nodes(wave, "DroneTransitL", 4, -5f, 4f, 25f);
+		// The drones' fight nodes, 2 m up and 12 m or more ahead: the pitch down to the player's LookNode2 stays under the 6
+		// degrees the drone's turning lets be.
 		for (int i = 1; i <= 8; i++)
-			typeof(WaveMaster).GetField("DroneFightNodes" + i).SetValue(wm, Nodes(wave, "DroneFight" + i, 4, 2f * i - 9f, 3f, 12f));
+			typeof(WaveMaster).GetField("DroneFightNodes" + i).SetValue(wm, Nodes(wave, "DroneFight" + i, 4, 2f * i - 9f, 2f, 12f));
 		wm.Guard = GuardPrefab("Guard", 1, false);
 		// The prefab a downed guard wakes as (OutGuard.Respawn): a copy, as a prefab's reference to itself would become the clone.
 		wm.Guard.GetComponent<Guard>().selfPrefab = GuardPrefab("Guard", 1, false);
@@ -58,6 +61,14 @@ public static partial class Scenes
 		wm.Drone = DronePrefab();
 		wm.SpawnUnfreezer = Prefab("SpawnUnfreezer");
 		wm.SpawnUnfreezer.AddComponent<ActivateAfterDelay>();
+		// The patrol: a helmeted guard walking two points (action 1), let in by an unfreezer of WaveMaster's as the game starts.
+		Guard patrol = ((GameObject)UnityEngine.Object.Instantiate(wm.HelmetGuard, new Vector3(-6f, 0f, 30f), Quaternion.identity)).GetComponent<Guard>();
+		patrol.name = "Patrol Guard";
+		patrol.route = Route(new Vector3(-6f, 0f, 30f), new Vector3(6f, 0f, 30f));
+		patrol.action = 1;
+		patrol.gameObject.SetActive(false);
+		ActivateAfterDelay letIn = Obj("Patrol Unfreezer", wave.transform).AddComponent<ActivateAfterDelay>();
+		letIn.Target = patrol.gameObject;
 		VentCover(new Vector3(6f, 1f, 0.2f)).transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 	}
 
@@ -331,7 +342,8 @@ public static partial class Scenes
 		GameObject go = Prefab(name);
 		Guard g = go.AddComponent<Guard>();
 		Enemy enemy = go.AddComponent<Enemy>();
-		g.anim = Anim(go, new[] { "PZAZFalling", "PZAZRun", "PZAZRunShotgun" }, "PZAZFire1:FireGun@0.5", "PZAZFire2:FireGun@0.5", "PZAZFire1Shotgun:FireGun@0.5", "PZAZFire2Shotgun:FireGun@0.5");
+		g.anim = Anim(go, new[] { "PZAZFalling", "PZAZRun", "PZAZRunShotgun" }, "PZAZFire1:FireGun@0.5", "PZAZFire2:FireGun@0.5", "PZAZFire1Shotgun:FireGun@0.5", "PZAZFire2Shotgun:FireGun@0.5",
+			"PZAZStopRun1:SetPZAZSpeedLow@0.15", "PZAZStopRun1:SetPZAZSpeed0@0.4", "PZAZStopRun1Shotgun:SetPZAZSpeedLow@0.15", "PZAZStopRun1Shotgun:SetPZAZSpeed0@0.4");
 		EnemyCommon(g, enemy, go);
 		Parts(g, go.transform, "PelvisCol", "HeadCol", "Spine1Col", "Spine2Col", "Spine3Col", "ShoulderRCol", "ShoulderLCol", "ArmR1Col", "ArmR2Col", "HandRCol", "WeaponCol", "PickupCol", "ArmL1Col", "ArmL2Col", "HandLCol", "LegR1Col", "LegR2Col", "FootRCol", "LegL1Col", "LegL2Col", "FootLCol",
 			"Origin", "Pelvis", "Head", "Spine1", "Spine2", "Spine3", "ShoulderR", "ShoulderL", "ArmR1", "ArmR2", "HandR", "ArmL1", "ArmL2", "HandL", "Weapon", "LegR1", "LegR2", "FootR", "LegL1", "LegL2", "FootL",
@@ -365,7 +377,9 @@ public static partial class Scenes
 		GameObject go = Prefab("Dog");
 		Dog d = go.AddComponent<Dog>();
 		Enemy enemy = go.AddComponent<Enemy>();
-		Anim(go, new[] { "PZAZFalling", "Run", "Idle" }, "QuickBite:SetLeapSpeed8@0.1", "QuickBite:StartDamage@0.2", "QuickBite:SetLeapSpeed0@0.4", "LeapAttack:StartDamage@0.3");
+		Anim(go, new[] { "PZAZFalling", "Run", "Idle" }, "QuickBite:SetLeapSpeed8@0.1", "QuickBite:StartDamage@0.2", "QuickBite:SetLeapSpeed0@0.4",
+			"LeapAttack:SetLeapSpeed18@0.2", "LeapAttack:StartDamage@0.3", "LeapAttack:SetLeapSpeed0@0.7", "LeapL:SetLateral8L@0.1", "LeapL:SetLateral0@0.4",
+			"LeapR:SetLateral8R@0.1", "LeapR:SetLateral0@0.4");
 		EnemyCommon(d, enemy, go);
 		go.GetComponent<CharacterController>().height = 1f;
 		go.GetComponent<CharacterController>().center = new Vector3(0f, 0.5f, 0f);
@@ -391,7 +405,8 @@ public static partial class Scenes
 		go.AddComponent<SphereCollider>().radius = 0.5f;
 		d.phys = go.AddComponent<Rigidbody>();
 		d.phys.useGravity = false;
-		Parts(d, go.transform, "VerticalStationary", "HorizontalStationary", "DriftDirection", "FireNode", "StraightenFireNode", "Explosion", "Shrapnel", "HealthMeter");
+		Parts(d, go.transform, "DriftDirection", "FireNode", "StraightenFireNode", "Explosion", "Shrapnel", "HealthMeter");
+		Parts(d, null, "VerticalStationary", "HorizontalStationary"); // world-fixed: the level the drone's tilts are measured from
 		string[] pointers = { "Pointer", "HorizontalPointer", "VerticalPointer" }, looks = { "looky", "lookx", "lookz" };
 		for (int i = 0; i < 3; i++)
 		{

@@ -448,15 +448,19 @@ public class EnemyTests : SceneTest
 		return Find<PC2>();
 	}
 
-	// A wave guard dropped in at x (facing the player) to the formation node (x, 0, 15), or standing in a fight at (x, 0, 6).
-	static Guard Guard(float x, bool dropIn)
+	// The VR arena's game started: its first wave's guard, dropped in from the sky, fighting on the centre node 15 m ahead;
+	// then the wave spawner off.
+	static Guard WaveGuard()
 	{
-		WaveMaster wm = Find<WaveMaster>();
-		Guard g = ((GameObject)Object.Instantiate(wm.Guard, new Vector3(x, dropIn ? 2f : 0f, dropIn ? 16f : 6f), Quaternion.Euler(0f, 180f, 0f))).GetComponent<Guard>();
-		g.formationNode = wm.RunToNodeCenter;
-		g.action = dropIn ? -2 : 2;
+		SteamVR_Controller.Reset();
+		EngineHost.LoadScene("Arena");
 		EngineHost.Step();
-		return g;
+		Find<VRMenu>().StartGame();
+		WaveMaster wm = Find<WaveMaster>();
+		for (int i = 0; i < 1200 && (wm.WaveMembers.Length == 0 || wm.WaveMembers[0] == null || wm.WaveMembers[0].GetComponent<Guard>().action != 2); i++)
+			EngineHost.Step();
+		wm.enabled = false;
+		return wm.WaveMembers[0].GetComponent<Guard>();
 	}
 
 	// The right trigger pulled for frames, aimed at a point (the controller's tracked pose).
@@ -477,9 +481,10 @@ public class EnemyTests : SceneTest
 		return g.PelvisCol.GetComponent<OutGuard>();
 	}
 
+	// The guard a downed body gets up as (the arena's patrol aside).
 	static Guard Woken()
 	{
-		return EngineHost.AllObjects.Select(go => go.GetComponent<Guard>()).FirstOrDefault(g => g != null && g.gameObject.activeInHierarchy);
+		return EngineHost.AllObjects.Select(go => go.GetComponent<Guard>()).FirstOrDefault(g => g != null && g.gameObject.activeInHierarchy && g.name != "Patrol Guard");
 	}
 
 	// A10: a knocked-out guard lies as a ragdoll whose PelvisCol holds OutGuard, counting down from 90 s; the player's
@@ -487,8 +492,8 @@ public class EnemyTests : SceneTest
 	[Fact]
 	public void A10_KnockedOutGuardCountsDownAndAShotWakesIt()
 	{
-		PC2 pc = Fight();
-		Guard g = Guard(0.3f, false);
+		Guard g = WaveGuard();
+		PC2 pc = Find<PC2>();
 		Transform spine = g.Spine2Col;
 		OutGuard body = KnockOut(g, 100f);
 		EngineHost.Run(1f);
@@ -503,25 +508,28 @@ public class EnemyTests : SceneTest
 		Assert.Equal(95f, woken.stamina);
 	}
 
-	// A10's rules: a lethal shot on a downed guard kills it (its Enemy removed, no guard back, the OutGuard gone after
-	// 5 s); at the end of the countdown one gets up searching (stamina 30). The countdown is run from 1 s: the game's 90 s
-	// outlast the 10 s Destroy that Guard.Ragdoll puts on the body.
+	// A10's rule: a lethal shot on a downed guard kills it (its Enemy removed, no guard back, the OutGuard gone after 5 s).
 	[Fact]
-	public void A10_ALethalHitKillsTheDownedGuardAndTheCountdownsEndWakesIt()
+	public void A10_ALethalHitKillsTheDownedGuard()
 	{
-		PC2 pc = Fight();
-		Guard g = Guard(0.3f, false);
+		Guard g = WaveGuard();
 		Transform spine = g.Spine2Col;
 		OutGuard body = KnockOut(g, 10f);
 		EngineHost.Step();
-		Shoot(pc, spine.position);
+		Shoot(Find<PC2>(), spine.position);
 		Assert.Equal(0f, body.health);
 		Assert.Null(body.GetComponent<Enemy>());
 		Assert.Null(Woken());
 		EngineHost.Run(5f);
 		Assert.True(body == null);
+	}
 
-		body = KnockOut(Guard(-3f, false), 60f);
+	// A10's countdown: at its end the downed guard gets up searching (stamina 30). It is run from 1 s: the game's 90 s
+	// outlast the 10 s Destroy that Guard.Ragdoll puts on the body.
+	[Fact]
+	public void A10_TheCountdownsEndWakesTheDownedGuard()
+	{
+		OutGuard body = KnockOut(WaveGuard(), 60f);
 		body.timer = 1f;
 		EngineHost.Run(1.1f);
 		Guard woken = Woken();
@@ -535,11 +543,11 @@ public class EnemyTests : SceneTest
 	[Fact]
 	public void A12_GuardShotBouncesOffTheShieldIntoTheGuard()
 	{
-		PC2 pc = Fight();
+		Guard g = WaveGuard();
+		PC2 pc = Find<PC2>();
 		pc.HandR.position = pc.BehindTheBack.position;
 		EngineHost.Step();
 		pc.HandR.localPosition = new Vector3(0f, 1.05f, 0.5f);
-		Guard g = Guard(0f, true);
 		for (int i = 0; i < 360 && g.health == 100f; i++)
 		{
 			pc.HandR.LookAt(g.Spine2Col.position);

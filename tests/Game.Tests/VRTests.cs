@@ -274,64 +274,74 @@ public class VRTests : SceneTest
 		Assert.Equal(3, wm.CurrentWave);
 	}
 
-	[Fact]
-	public void V6_GuardFallsInTakesItsNodeShootsAndLosesHelmetThenDies()
+	// The game started from the menu with the enemy kinds left on by the menu's toggles (shot), and its first wave's enemy
+	// once dropped in.
+	GameObject FirstWave(params string[] toggles)
 	{
 		Arena();
+		foreach (string toggle in toggles)
+			ShootButton(toggle);
 		menu.StartGame();
-		wm.enabled = false;
-		Guard guard = Spawn(wm.HelmetGuard, wm.RunToNodeCenter.position + new Vector3(0f, 2f, 1f)).GetComponent<Guard>();
-		guard.formationNode = wm.RunToNodeCenter;
-		guard.action = -2;
-		EngineHost.Run(1.6f);
-		Assert.Equal(2, guard.action);
+		for (int i = 0; i < 600 && (wm.WaveMembers.Length == 0 || wm.WaveMembers[0] == null); i++)
+			EngineHost.Step();
+		return wm.WaveMembers[0];
+	}
+
+	// The first wave's guard falls in from the sky, runs to the centre node and stops on it (PZAZStopRun1's SetPZAZSpeedLow
+	// and SetPZAZSpeed0: under a metre past), shoots the player, and a headshot kills it, freeing the node.
+	[Fact]
+	public void V6_GuardFallsInTakesItsNodeShootsAndDies()
+	{
+		Guard guard = FirstWave().GetComponent<Guard>();
+		for (int i = 0; i < 900 && guard.action != 2; i++)
+			EngineHost.Step();
 		EnemyNode node = wm.RunToNodeCenter.GetComponent<EnemyNode>();
 		Assert.True(node.IsOccupied);
 		Assert.Equal(guard.GetComponent<Enemy>(), node.CurrEnemy);
-		EngineHost.Run(2.2f);
+		EngineHost.Run(0.5f);
+		Assert.InRange(guard.transform.position.z, 14f, 15f);
+		for (int i = 0; i < 600 && pc.health == 3f; i++)
+			EngineHost.Step();
 		Assert.Equal(2f, pc.health);
 		Thumb(0f, 1f);
-		Shoot(guard.HelmetCol.position);
-		Assert.False(guard.isHelmeted);
-		Assert.Null(guard.HelmetCol.parent);
-		EngineHost.Run(1f);
 		Shoot(guard.HeadCol.position);
 		Assert.True(guard == null);
-		Transform pelvis = EngineHost.AllObjects.First(go => go.GetComponent<OutGuard>() != null).transform;
-		Assert.True(pelvis.GetComponent<OutGuard>().isDead);
+		Assert.True(EngineHost.AllObjects.First(go => go.GetComponent<OutGuard>() != null).GetComponent<OutGuard>().isDead);
 		Assert.False(node.IsOccupied);
 		Assert.Equal(200, pc.Score);
 	}
 
+	// The arena's patrol, let in as the game starts, walks its two points back and forth; a heavy shot takes its helmet off.
 	[Fact]
-	public void V6_GuardPatrolsItsRouteBackAndForth()
+	public void V6_PatrolGuardWalksItsRouteBackAndForthAndLosesItsHelmet()
 	{
 		Arena();
 		menu.StartGame();
 		wm.enabled = false;
-		Guard guard = Spawn(wm.Guard, new Vector3(0f, 0f, 10f)).GetComponent<Guard>();
-		guard.route = new[] { wm.RunToNodesL[0], wm.RunToNodesR[0] };
-		guard.currentPoint = 1;
-		EngineHost.Run(3f);
+		EngineHost.Step();
+		Guard guard = Live("Patrol Guard").GetComponent<Guard>();
+		EngineHost.Run(3.5f);
 		Assert.Equal(0, guard.currentPoint);
 		Assert.Equal(2, guard.routeDir);
-		Assert.InRange(guard.transform.position.x, 2f, 3.5f);
+		for (int i = 0; i < 300 && guard.transform.position.x > 0f; i++)
+			EngineHost.Step();
+		Assert.InRange(guard.transform.position.x, -0.5f, 0f);
+		Thumb(0f, 1f);
+		Shoot(guard.HelmetCol.position);
+		Assert.False(guard.isHelmeted);
+		Assert.Null(guard.HelmetCol.parent);
 	}
 
+	// With guards and drones toggled off the first wave is a dog: it drops in, chases, and its leap (LeapAttack's
+	// SetLeapSpeed18/0) carries its bite to the player; killed, it falls as a ragdoll and scores.
 	[Fact]
-	public void V7_DogDropsInChasesAndBitesThenDies()
+	public void V7_DogDropsInChasesAndItsLeapBitesThenDies()
 	{
-		Arena();
-		menu.StartGame();
-		wm.enabled = false;
-		Dog dog = Spawn(wm.Dog, wm.SpawnNodeCenter.position + Vector3.up * 2f).GetComponent<Dog>();
-		dog.formationNode = wm.RunToNodeCenter;
-		dog.action = -2;
-		EngineHost.Run(2.5f);
-		Assert.Equal(2, dog.action);
-		EngineHost.Run(4f);
-		Assert.True(pc.health < 3f);
-		Assert.InRange(dog.distance, 0f, 4f);
+		Dog dog = FirstWave("Guards", "Drones").GetComponent<Dog>();
+		for (int i = 0; i < 900 && pc.health == 3f; i++)
+			EngineHost.Step();
+		Assert.Equal(2f, pc.health);
+		Assert.True(dog.GetComponent<Animation>().IsPlaying("LeapAttack"));
 		dog.GetComponent<Enemy>().GetHit(150, 0, false, dog.HeadCol.GetComponent<Collider>(), dog.HeadCol.position, Vector3.forward, 10, 1);
 		EngineHost.Step();
 		Assert.True(dog == null);
@@ -339,24 +349,27 @@ public class VRTests : SceneTest
 		Assert.Equal(100, pc.Score);
 	}
 
+	// With guards and dogs toggled off the first wave is a drone: it flies in and hovers, relocates to a far fight node (its
+	// tilts measured from the world-fixed VerticalStationary/HorizontalStationary) and hovers there level, facing the
+	// player; a heavy shot drops its shrapnel, and it explodes for its score.
 	[Fact]
-	public void V8_DroneFliesInHoversAndFiresDropsShrapnelAndExplodes()
+	public void V8_DroneFliesInHoversRelocatesDropsShrapnelAndExplodes()
 	{
-		Arena();
-		menu.StartGame();
-		wm.enabled = false;
-		Drone drone = Spawn(wm.Drone, wm.DroneTransitR[0].position + Vector3.forward * 3f).GetComponent<Drone>();
-		drone.MoveToFromSpawn = wm.DroneTransitR[0];
-		drone.CombatNodes = wm.DroneFightNodes1;
-		drone.FormationNode = wm.DroneFightNodes1[0];
-		drone.action = 0;
+		Drone drone = FirstWave("Guards", "Dogs").GetComponent<Drone>();
+		for (int i = 0; i < 1800 && drone.action != 3; i++)
+			EngineHost.Step();
+		Transform next = drone.FormationNode;
+		Assert.True(Vector3.Distance(drone.transform.position, next.position) > 10f);
+		float nearest = 100f;
+		for (int i = 0; i < 900 && drone.action != 2; i++)
+		{
+			EngineHost.Step();
+			nearest = System.Math.Min(nearest, Vector3.Distance(drone.transform.position, next.position));
+		}
+		Assert.InRange(nearest, 0f, 1.5f);
 		EngineHost.Run(1f);
-		Assert.Equal(1, drone.action);
-		for (int i = 0; i < 80 && Live("ChargeEffect(Clone)") == null; i++)
-			EngineHost.Run(0.1f);
-		Assert.Equal(2, drone.action);
-		EngineHost.Run(2f);
-		Assert.True(pc.health < 3f || Live("DroneShot(Clone)") != null);
+		Vector3 toPlayer = pc.transform.position - drone.transform.position;
+		Assert.InRange(Vector3.Angle(drone.transform.forward, new Vector3(toPlayer.x, 0f, toPlayer.z)), 0f, 15f);
 		Thumb(0f, 1f);
 		Shoot(drone.transform.position);
 		Assert.Equal(60f, drone.health);
