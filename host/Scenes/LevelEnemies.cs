@@ -57,8 +57,8 @@ public static partial class Scenes
 		culled.route = Route(new Vector3(1000f, 1f, -10f), new Vector3(1000f, 1f, 10f));
 		Enemy cullable = culled.GetComponent<Enemy>();
 		cullable.CullWhenPossible = cullable.setTriggers = true;
-		cullable.CullTriggers = new[] { CullTrigger("AI Cull Trigger", new Vector3(1000f, 1f, 20f)) };
-		cullable.UnCullTriggers = new[] { CullTrigger("AI Uncull Trigger", new Vector3(1000f, 1f, -20f)) };
+		cullable.CullTriggers = new[] { CullTrigger("AI Cull Trigger", new Vector3(960f, 1f, -33f)) };
+		cullable.UnCullTriggers = new[] { CullTrigger("AI Uncull Trigger", new Vector3(960f, 1f, -27f)) };
 		GameObject bot = Obj("SimpleBot", enemyPrefabs);
 		bot.layer = EnemyLayer;
 		bot.AddComponent<CharacterController>();
@@ -110,10 +110,10 @@ public static partial class Scenes
 		return vent;
 	}
 
-	// A culling trigger across the cell (east-west) at position.
+	// A culling trigger across a cell's doorway: out in the hall (cull) or in the cell (uncull).
 	static CullAI CullTrigger(string name, Vector3 position)
 	{
-		GameObject go = LoBox(name, null, position, new Vector3(98f, 2f, 1f), true);
+		GameObject go = LoBox(name, null, position, new Vector3(4f, 2f, 1f), true);
 		go.layer = IgnoreRaycast;
 		CullAI cull = go.AddComponent<CullAI>();
 		cull.Cull = new Enemy[2];

@@ -150,18 +150,19 @@ public class EnemyTests : SceneTest
 		Assert.Equal(16, Find("Sword Hitbox").layer);
 	}
 
+	// The culled Warden's triggers: out of its cell's doorway the player lets it cull, back in he brings it back.
 	[Fact]
 	public void EnemyCullsToASimpleBotAtItsTriggerAndComesBackAtTheOther()
 	{
 		Enter(1000f, -30f, 0f);
 		EngineHost.Step();
-		PlacePlayer(970f, 20f);
+		PlacePlayer(960f, -33f);
 		EngineHost.Run(0.1f);
 		Assert.Null(Find("Culled Warden"));
 		SimpleAI bot = Get<SimpleAI>("SimpleBot(Clone)");
 		Assert.Equal(1, bot.formerAction);
 		Assert.Equal(1, bot.enemyType);
-		PlacePlayer(970f, -20f);
+		PlacePlayer(960f, -27f);
 		EngineHost.Run(0.1f);
 		Assert.True(bot == null);
 		Warden back = Find("Warden(Clone)").GetComponent<Warden>();
@@ -174,16 +175,17 @@ public class EnemyTests : SceneTest
 	{
 		Enter(1000f, -30f, 0f);
 		EngineHost.Step();
-		PlacePlayer(995f, 20f);
+		PlacePlayer(960f, -33f);
 		EngineHost.Run(0.1f);
 		SimpleAI bot = Get<SimpleAI>("SimpleBot(Clone)");
 		float z = bot.transform.position.z;
 		EngineHost.Run(0.5f);
 		Assert.True(bot.transform.position.z > z);
+		PlacePlayer(990f, -33f);
 		Press(KeyCode.C);
 		Warden w = Find("Warden(Clone)").GetComponent<Warden>();
 		Assert.True(w.soundHeard);
-		Assert.Equal(20f, w.soundPos.z, 0);
+		Assert.Equal(-33f, w.soundPos.z, 0);
 	}
 
 	// The stealth challenge's Orc sees the player ahead: the challenge is lost; it comes at him and its dagger's swing (its
