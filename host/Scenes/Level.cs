@@ -16,6 +16,7 @@ public static partial class Scenes
 		floor.AddComponent<Renderer>();
 		// West of it, the first level's spot past its beginning door (x -104), where PC1.Start puts a player who skips the talk.
 		Obj("West Floor", null, new Vector3(-110f, -0.5f, 0f)).AddComponent<BoxCollider>().size = new Vector3(20f, 1f, 200f);
+		LoBox("Walkway", null, new Vector3(145f, -0.5f, -35f), new Vector3(90f, 1f, 6f), false); // to the enemies' hall (LevelEnemies)
 		GameObject player = Player();
 		PC1 pc = player.GetComponent<PC1>();
 		pc.LevelGeo = floor;
