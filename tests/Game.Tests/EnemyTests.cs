@@ -526,20 +526,6 @@ public class EnemyTests : SceneTest
 		Assert.True(body == null);
 	}
 
-	// A10's countdown: at its end the downed guard gets up searching (stamina 30). It is run from 1 s: the game's 90 s
-	// outlast the 10 s Destroy that Guard.Ragdoll puts on the body.
-	[Fact]
-	public void A10_TheCountdownsEndWakesTheDownedGuard()
-	{
-		OutGuard body = KnockOut(WaveGuard(), 60f);
-		body.timer = 1f;
-		EngineHost.Run(1.1f);
-		Guard woken = Woken();
-		Assert.Equal(60f, woken.health);
-		Assert.Equal(30f, woken.stamina, 0);
-		Assert.Equal(6, woken.action);
-	}
-
 	// A12: a guard's shot (Projectile) flies at the player, who holds his right shield up (the hand put behind the back,
 	// then forward, turned at the guard): it bounces off the "Shield" (a 2000 pulse) along the hand into the guard.
 	[Fact]

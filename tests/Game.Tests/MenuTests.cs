@@ -236,7 +236,7 @@ public class MenuTests : SceneTest
 		Assert.Equal("Main Menu", EngineHost.CurrentScene);
 
 		pc = LoadLevel();
-		pc.health = 0f;
+		pc.transform.position = new Vector3(-25f, 1.02f, -28f); // into the level's death pit
 		EngineHost.Run(2.1f);
 		Assert.True(pc.GUIscr.EdsDeadMenu.activeInHierarchy && !pc.GUIscr.PauseMenu.activeSelf);
 	}

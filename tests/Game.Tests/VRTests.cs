@@ -51,12 +51,6 @@ public class VRTests : SceneTest
 		EngineHost.Step();
 	}
 
-	// An enemy from the wave's prefab, dropped in as WaveMaster.Spawn does (from 2 m up, not 200) or placed.
-	GameObject Spawn(GameObject prefab, Vector3 at)
-	{
-		return (GameObject)Object.Instantiate(prefab, at, Quaternion.Euler(0f, 180f, 0f));
-	}
-
 	static GameObject Live(string name)
 	{
 		return EngineHost.AllObjects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
@@ -126,12 +120,21 @@ public class VRTests : SceneTest
 	}
 
 	[Fact]
-	public void V2_ShieldBehindTheBackHitsBreakTheGlassAndHeadshotsScoreCrits()
+	public void V2_HeadshotsScoreCritsAndTheShieldBehindTheBackHitsBreakTheGlass()
 	{
 		Arena();
 		menu.StartGame();
+		for (int i = 0; i < 1200 && (wm.WaveMembers.Length == 0 || wm.WaveMembers[0] == null || wm.WaveMembers[0].GetComponent<Guard>().action != 2); i++)
+			EngineHost.Step();
 		wm.enabled = false;
-		EngineHost.Run(3f);
+		Guard guard = wm.WaveMembers[0].GetComponent<Guard>();
+		Shoot(guard.HeadCol.position);
+		Assert.Equal(1, pc.Crits);
+		Assert.Equal(20, pc.Score);
+		Assert.Equal(80f, guard.health);
+		GameObject popup = pc.DDOSCanvas.transform.Find("CritPopup").gameObject;
+		Assert.Equal("+20", popup.GetComponent<ScorePopup>().ScoreHolders[0].text);
+
 		Program.Feed("R:At=0,1.2,-0.4");
 		EngineHost.Step();
 		Assert.True(pc.ShieldR.activeSelf);
@@ -146,16 +149,6 @@ public class VRTests : SceneTest
 		pc.GetHit(1, 1);
 		Assert.True(pc.Glass2.activeSelf);
 		Assert.False(pc.Glass1.activeSelf);
-
-		GameObject guard = Spawn(wm.Guard, new Vector3(0.3f, 0f, 6f));
-		guard.GetComponent<Guard>().action = 2;
-		Program.Feed("R:At=0.3,1.2,0.2");
-		Shoot(guard.GetComponent<Guard>().HeadCol.position);
-		Assert.Equal(1, pc.Crits);
-		Assert.Equal(20, pc.Score);
-		Assert.Equal(80f, guard.GetComponent<Guard>().health);
-		GameObject popup = pc.DDOSCanvas.transform.Find("CritPopup").gameObject;
-		Assert.Equal("+20", popup.GetComponent<ScorePopup>().ScoreHolders[0].text);
 	}
 
 	[Fact]
