@@ -58,10 +58,10 @@ public static partial class Scenes
 		}
 
 		// L3 elevators: the doors' animation, the call panel used (Open) and the ride trigger before it; the second one
-		// waits for its boss.
-		Elevator elevator = LoElevator("Elevator", -70f, null);
+		// waits for its boss (LevelFoes).
+		Elevator elevator = LoElevator("Elevator", -70f);
 		elevator.wordsFirst = true;
-		LoElevator("Boss Elevator", -80f, null);
+		LoElevator("Boss Elevator", -80f);
 
 		// L4 pickups in a row: a health pack, the pistol, shotgun shells, a clearance card.
 		LoPickup("Health Pack", new Vector3(-90f, 1f, 41f), 1, 0, 25).isSpinning = true;
@@ -285,7 +285,7 @@ public static partial class Scenes
 
 	// An elevator 3 m ahead of (x, 40): the doors' animation (StayClosed and StayOpen hold), the call panel (Elevator, used) and
 	// the ride trigger (Elevator, isTheTrigger) in front of it.
-	static Elevator LoElevator(string name, float x, HammerBoss boss)
+	static Elevator LoElevator(string name, float x)
 	{
 		Animation doors = Add<Animation>(name + " Doors", null);
 		doors.transform.position = new Vector3(x, 1.5f, 43f);
@@ -299,10 +299,7 @@ public static partial class Scenes
 		Elevator ride = LoBox(name + " Trigger", null, new Vector3(x, 1f, 41.8f), new Vector3(2f, 2f, 2f), true).AddComponent<Elevator>();
 		ride.isTheTrigger = true;
 		foreach (Elevator e in new[] { panel, ride })
-		{
 			e.anim = doors.gameObject;
-			e.boss = boss;
-		}
 		return ride;
 	}
 }
