@@ -53,6 +53,15 @@ public class EnemyTests : SceneTest
 		EngineHost.Run(0.6f);
 	}
 
+	// A stomp from behind an enemy walking north at x: the player faces +z, his view pitched to RotationY -48, 1.5 m behind it.
+	static void StompFromBehind(float x, Transform enemy)
+	{
+		Mouse(-0.225f, -0.12f);
+		EngineHost.Run(0.2f);
+		PlacePlayer(x, enemy.position.z - 1.5f);
+		Kick();
+	}
+
 	// The walkway from the player's floor to the hall, and a cell's doorway: walking east (running) then north through it
 	// wakes the cell's Warden.
 	[Fact]
@@ -277,10 +286,7 @@ public class EnemyTests : SceneTest
 	{
 		Enter(500f, 0f, -14f);
 		GridBug g = Get<GridBug>("GridBug");
-		Mouse(-0.225f, -0.12f); // faces +z, behind the GridBug; RotationY -48
-		EngineHost.Run(0.2f);
-		PlacePlayer(500f, g.transform.position.z - 1.5f);
-		Kick();
+		StompFromBehind(500f, g.transform);
 		Assert.Equal(3, g.action);
 		Mouse(0f, 0.12f); // level
 		for (int i = 0; i < 4 && g != null; i++)
@@ -300,10 +306,7 @@ public class EnemyTests : SceneTest
 	{
 		Enter(400f, 0f, -14f);
 		Orc o = Get<Orc>("Orc");
-		Mouse(-0.225f, -0.12f); // faces +z, behind the Orc; RotationY -48
-		EngineHost.Run(0.2f);
-		PlacePlayer(400f, o.transform.position.z - 1.5f);
-		Kick();
+		StompFromBehind(400f, o.transform);
 		Assert.True(pc.KickCol2.activeSelf);
 		Assert.False(o.isConscious);
 		Assert.Equal(235f, o.health);
@@ -441,28 +444,18 @@ public class EnemyTests : SceneTest
 	// The VR arena in a fight (the wave spawner off), past PC2's first 3 s (no shield before).
 	static PC2 Fight()
 	{
-		SteamVR_Controller.Reset();
-		EngineHost.LoadScene("Arena");
-		EngineHost.Step();
+		LoadArena();
 		Find<VRMenu>().StartGame();
 		Find<WaveMaster>().enabled = false;
 		EngineHost.Run(3f);
 		return Find<PC2>();
 	}
 
-	// The VR arena's game started: its first wave's guard, dropped in from the sky, fighting on the centre node 15 m ahead;
-	// then the wave spawner off.
+	// The VR arena's first wave's guard, fighting.
 	static Guard WaveGuard()
 	{
-		SteamVR_Controller.Reset();
-		EngineHost.LoadScene("Arena");
-		EngineHost.Step();
-		Find<VRMenu>().StartGame();
-		WaveMaster wm = Find<WaveMaster>();
-		for (int i = 0; i < 1200 && (wm.WaveMembers.Length == 0 || wm.WaveMembers[0] == null || wm.WaveMembers[0].GetComponent<Guard>().action != 2); i++)
-			EngineHost.Step();
-		wm.enabled = false;
-		return wm.WaveMembers[0].GetComponent<Guard>();
+		LoadArena();
+		return FirstWaveGuard();
 	}
 
 	// The right trigger pulled for frames, aimed at a point (the controller's tracked pose).

@@ -51,6 +51,26 @@ public abstract class SceneTest : IDisposable
 		return pc;
 	}
 
+	// The VR arena loaded, its controllers fresh, its first frame run.
+	protected static void LoadArena()
+	{
+		SteamVR_Controller.Reset();
+		EngineHost.LoadScene("Arena");
+		EngineHost.Step();
+	}
+
+	// The arena's game started: its first wave's guard, dropped in from the sky, fighting on the centre node 15 m ahead; then
+	// the wave spawner off.
+	protected static Guard FirstWaveGuard()
+	{
+		Find<VRMenu>().StartGame();
+		WaveMaster wm = Find<WaveMaster>();
+		for (int i = 0; i < 1200 && (wm.WaveMembers.Length == 0 || wm.WaveMembers[0] == null || wm.WaveMembers[0].GetComponent<Guard>().action != 2); i++)
+			EngineHost.Step();
+		wm.enabled = false;
+		return wm.WaveMembers[0].GetComponent<Guard>();
+	}
+
 	protected static void Press(params KeyCode[] keys)
 	{
 		EngineHost.Hold(keys);

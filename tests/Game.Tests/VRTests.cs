@@ -14,9 +14,7 @@ public class VRTests : SceneTest
 
 	void Arena()
 	{
-		SteamVR_Controller.Reset();
-		EngineHost.LoadScene("Arena");
-		EngineHost.Step();
+		LoadArena();
 		pc = Find<PC2>();
 		menu = Find<VRMenu>();
 		wm = Find<WaveMaster>();
@@ -123,11 +121,7 @@ public class VRTests : SceneTest
 	public void V2_HeadshotsScoreCritsAndTheShieldBehindTheBackHitsBreakTheGlass()
 	{
 		Arena();
-		menu.StartGame();
-		for (int i = 0; i < 1200 && (wm.WaveMembers.Length == 0 || wm.WaveMembers[0] == null || wm.WaveMembers[0].GetComponent<Guard>().action != 2); i++)
-			EngineHost.Step();
-		wm.enabled = false;
-		Guard guard = wm.WaveMembers[0].GetComponent<Guard>();
+		Guard guard = FirstWaveGuard();
 		Shoot(guard.HeadCol.position);
 		Assert.Equal(1, pc.Crits);
 		Assert.Equal(20, pc.Score);
