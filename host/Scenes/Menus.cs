@@ -26,8 +26,8 @@ public static partial class Scenes
 		"RenderingTab: texHigh texMed texLow aa8 aa4 aa2 aaOff anisoOn anisoOff vsyncOn vsyncOff lightsOn lightsOff shadowsOn shadowsOff bloomOn bloomOff chromOn chromOff vignetteOn vignetteOff dofOn dofOff",
 		"ColorTab: PrimSwatches SecSwatches useCustomColor usePresetColor primRSlider primGSlider primBSlider primRValue primGValue primBValue secRSlider secGSlider secBSlider secRValue secGValue secBValue",
 		"AudioTab: masterSlider musicSlider fxSlider ambientSlider masterValue musicValue fxValue ambientValue Mute UnMute",
-		"LevelMenu: Hostiles Threat Detection BestDetection LevelTime BestLevelTime Screenshot",
-		"DifficultyMenu: EasyDesc NormalDesc HardDesc EasyToggle NormalToggle HardToggle EasyOn NormalOn HardOn EasyOff NormalOff HardOff",
+		"LevelMenu: Hostiles Threat Detection BestDetection LevelTime BestLevelTime Screenshot EasyToggle NormalToggle HardToggle EasyOn NormalOn HardOn EasyOff NormalOff HardOff",
+		"DifficultyMenu: EasyDesc NormalDesc HardDesc",
 	};
 	static readonly string[] MenuShown = { "LogoScreen", "TabsWindow", "GameplayTab", "PrimSwatches", "SecSwatches" };
 	// Panels' captions (a Text named as the panel), so that the host prints the screens the player sees.
@@ -39,7 +39,7 @@ public static partial class Scenes
 	};
 
 	// The menu canvas: every panel, tab, slider, toggle and text MainMenuControl names, placed per MenuLayout,
-	// panels off but the logo; 10 levels with their stats; colour swatches "0".."3"; music and sounds.
+	// panels off but the logo, the widgets wired per MenuWidgets; 10 levels with their stats; colour swatches "0".."3"; music and sounds.
 	static MainMenuControl MenuControl(string name, Transform under = null)
 	{
 		GameObject canvas = Obj(name, under);
@@ -101,6 +101,7 @@ public static partial class Scenes
 		menu.logoSound = new AudioClip("Logo Sound", 4f);
 		menu.menuMusic = new AudioClip("Menu Music", 90f);
 		menu.LockedSound = new AudioClip("Locked", 0.5f);
+		WireMenu(menu);
 		return menu;
 	}
 

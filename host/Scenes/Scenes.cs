@@ -29,19 +29,22 @@ public static partial class Scenes
 		if (c == null)
 			EngineHost.Output?.Invoke("[host] nothing holds " + parts[0]);
 		else
-			Call(c, parts[1], arg);
+			Call(c, parts.Last(), arg);
 	}
 
 	// Calls a handler on a component, with the argument as the type it takes, if it takes one.
 	static void Call(Component c, string method, string arg)
 	{
 		MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-		ParameterInfo[] ps = m.GetParameters();
-		EngineHost.InvokeScript(m, c, ps.Length == 0 ? null : new[] { Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) });
+		ParameterInfo[] ps = m == null ? null : m.GetParameters();
+		if (m == null || (ps.Length > 0 && arg == null))
+			EngineHost.Output?.Invoke("[host] no " + (m == null ? "handler " : "argument for ") + c.GetType().Name + "." + method);
+		else
+			EngineHost.InvokeScript(m, c, ps.Length == 0 ? null : new[] { Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) });
 	}
 
-	// The menu canvas's sliders and toggles as its inspector wires them: each one's On Value Changed handler on
-	// MainMenuControl ("widget:Handler" or "widget:Handler:ARG"), the toggles of a toggle group on one line.
+	// The menu canvas's sliders and toggles as its inspector wires them: each one's On Value Changed calls a handler on
+	// MainMenuControl ("widget:Handler" or "widget:Handler:ARG"), the toggles of a line in one toggle group.
 	static readonly string[] MenuWidgets = {
 		"fovSlider:SetFOV", "sensSlider:SetSensitivity", "masterSlider:SetMasterVol", "musicSlider:SetMusicVol", "fxSlider:SetFxVol",
 		"ambientSlider:SetAmbientVol", "primRSlider:SetPrimR", "primGSlider:SetPrimG", "primBSlider:SetPrimB",
@@ -53,38 +56,45 @@ public static partial class Scenes
 		"shadowsOn:SetShadows:1 shadowsOff:SetShadows:0", "bloomOn:SetBloom:1 bloomOff:SetBloom:0", "chromOn:SetChrom:1 chromOff:SetChrom:0",
 		"vignetteOn:SetVignette:1 vignetteOff:SetVignette:0", "dofOn:SetDof:1 dofOff:SetDof:0",
 		"useCustomColor:ToggleCustomColor usePresetColor:TogglePresetColor", "Mute:ToggleMute UnMute:ToggleUnMute",
+		"EasyToggle:ToggleDifficulty:1 NormalToggle:ToggleDifficulty:2 HardToggle:ToggleDifficulty:3",
 	};
 
-	// A user's drag of the active UI slider of that name to a value: its handler runs if the value changed.
-	public static void Slide(string name, float value)
+	// The menu's widgets wired per MenuWidgets: an On Value Changed listener each, a line's toggles in one ToggleGroup.
+	static void WireMenu(MainMenuControl menu)
 	{
-		Slider slider = Widget<Slider>(name);
-		if (slider != null && slider.value != value)
+		foreach (string line in MenuWidgets)
 		{
-			slider.value = value;
-			Changed(slider, Wiring(name)[0]);
+			ToggleGroup group = null;
+			foreach (string[] w in line.Split(' ').Select(widget => widget.Split(':')))
+			{
+				object widget = typeof(MainMenuControl).GetField(w[0]).GetValue(menu);
+				string arg = w.Length > 2 ? w[2] : null;
+				if (widget is Slider slider)
+					slider.onValueChanged.AddListener(value => Call(menu, w[1], arg));
+				else if (widget is Toggle toggle)
+				{
+					if (line.Contains(' '))
+						toggle.group = group ?? (group = toggle.transform.parent.gameObject.AddComponent<ToggleGroup>());
+					toggle.onValueChanged.AddListener(on => Call(menu, w[1], arg));
+				}
+			}
 		}
 	}
 
-	// A user's click on the active UI toggle of that name: in a group it comes on and the group's others go off, alone it
-	// flips; each toggle that changed runs its handler (the others first, as Unity's ToggleGroup does).
+	// A user's drag of the active UI slider of that name to a value.
+	public static void Slide(string name, float value)
+	{
+		Slider slider = Widget<Slider>(name);
+		if (slider != null)
+			slider.value = value;
+	}
+
+	// A user's click on the active UI toggle of that name: it flips (in a group, the one on stays on).
 	public static void ClickToggle(string name)
 	{
 		Toggle toggle = Widget<Toggle>(name);
-		string[] group = Wiring(name);
-		if (toggle == null || (group.Length > 1 && toggle.isOn))
-			return;
-		toggle.isOn = !toggle.isOn;
-		foreach (string other in group.Where(w => w.Split(':')[0] != name))
-		{
-			Toggle t = toggle.transform.parent.Find(other.Split(':')[0]).GetComponent<Toggle>();
-			if (t.isOn)
-			{
-				t.isOn = false;
-				Changed(t, other);
-			}
-		}
-		Changed(toggle, group.First(w => w.Split(':')[0] == name));
+		if (toggle != null)
+			toggle.isOn = !toggle.isOn;
 	}
 
 	static T Widget<T>(string name) where T : Component
@@ -93,19 +103,6 @@ public static partial class Scenes
 		if (widget == null)
 			EngineHost.Output?.Invoke("[host] no " + typeof(T).Name.ToLower() + " \"" + name + "\"");
 		return widget;
-	}
-
-	// The widget's line in MenuWidgets (its toggle group), or the widget alone and unwired.
-	static string[] Wiring(string name)
-	{
-		return MenuWidgets.Select(line => line.Split(' ')).FirstOrDefault(g => g.Any(w => w.Split(':')[0] == name)) ?? new[] { name };
-	}
-
-	static void Changed(Component widget, string wiring)
-	{
-		string[] w = wiring.Split(':');
-		if (w.Length > 1)
-			Call(widget.GetComponentInParent<MainMenuControl>(), w[1], w.Length > 2 ? w[2] : null);
 	}
 
 	public static GameObject Obj(string name, Transform parent = null, Vector3 position = default(Vector3))
