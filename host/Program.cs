@@ -29,7 +29,7 @@ public static class Program
 		return 0;
 	}
 
-	// One line of input: keys held for a frame, a wait, or a click (a UI button, slider, toggle or IMGUI button: no key held).
+	// One line of input: keys held for a frame, a wait, or a click (a UI button, slider, toggle, IMGUI button or slider: no key held).
 	public static void Feed(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -43,8 +43,12 @@ public static class Program
 			EngineHost.Hold();
 			if (words[0] == "click")
 				Scenes.Click(words[1], words.Length > 2 ? string.Join(" ", words, 2, words.Length - 2) : null);
+			else if (words[0] == "gui" && line.Contains('='))
+				EngineHost.DragGuiSlider(line.Remove(line.IndexOf('=')).Trim().Substring(4).Trim(), Floats(line.Substring(line.IndexOf('=') + 1))[0]);
 			else if (words[0] == "gui")
 				EngineHost.PressGuiButton(line.Trim().Substring(4).Trim());
+			else if (words[0] == "slide" && words.Length < 3)
+				EngineHost.Output?.Invoke("[host] no value to slide \"" + words[1] + "\" to");
 			else if (words[0] == "slide")
 				Scenes.Slide(words[1], Floats(words[2])[0]);
 			else
@@ -89,9 +93,14 @@ public static class Program
 			}
 			if (at != null || aim != null)
 			{
-				Transform hand = EngineHost.AllObjects.Select(go => go.GetComponent<SteamVR_TrackedObject>()).First(t => t != null && (int)t.index == index).transform;
-				Vector3 p = at != null ? Point(at.Substring(5)) : hand.localPosition;
-				device.SetPose(p, aim != null ? Quaternion.LookRotation(Point(aim.Substring(6)) - p) : hand.localRotation);
+				SteamVR_TrackedObject hand = EngineHost.AllObjects.Select(go => go.GetComponent<SteamVR_TrackedObject>()).FirstOrDefault(t => t != null && (int)t.index == index);
+				if (hand == null)
+				{
+					EngineHost.Output?.Invoke("[host] no tracked controller " + side);
+					continue;
+				}
+				Vector3 p = at != null ? Point(at.Substring(5)) : hand.transform.localPosition;
+				device.SetPose(p, aim != null ? Quaternion.LookRotation(Point(aim.Substring(6)) - p) : hand.transform.localRotation);
 			}
 		}
 	}

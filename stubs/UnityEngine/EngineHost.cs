@@ -84,7 +84,9 @@ namespace UnityEngine
 			nextHeld.Clear();
 			nextAxes.Clear();
 			Event.current = null;
-			GUI.pressed = null;
+			GUI.pressed = GUI.dragged = null;
+			GUI.labels.Clear();
+			GUI.lastLabels.Clear();
 			PlayerPrefs.Values = null;
 			Screen.lockCursor = false;
 			OpenedUrls.Clear();
@@ -108,6 +110,13 @@ namespace UnityEngine
 		public static void PressGuiButton(string label)
 		{
 			GUI.pressed = label;
+		}
+
+		// An IMGUI slider dragged: the one beside that label takes the value during the next frame's OnGUI.
+		public static void DragGuiSlider(string label, float value)
+		{
+			GUI.dragged = label;
+			GUI.draggedTo = value;
 		}
 
 		// Frames for that much game time; stops early once MissingScene is set.
@@ -153,7 +162,11 @@ namespace UnityEngine
 			Send("OnGUI");
 			if (GUI.pressed != null)
 				Say("[host] no button \"" + GUI.pressed + "\"");
-			GUI.pressed = null;
+			if (GUI.dragged != null)
+				Say("[host] no slider \"" + GUI.dragged + "\"");
+			GUI.pressed = GUI.dragged = null;
+			GUI.lastLabels = GUI.labels;
+			GUI.labels = new Dictionary<string, float>();
 			foreach (Camera cam in Live<Camera>())
 				if (IsLive(cam))
 					Render(cam);

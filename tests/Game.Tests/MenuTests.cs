@@ -111,6 +111,7 @@ public class MenuTests : SceneTest
 		PlayerPrefs.SetFloat("Level5Time", 75.4f);
 		Title();
 		Click("OpenLevelMenu");
+		Program.Feed("toggle HardToggle");
 		Click("SelectLevel", "4");
 		Click("SetScene", "Level_5");
 		Assert.Equal(new[] { "14", "Medium", "5", "2", "9:00", "1:15" },
@@ -119,6 +120,8 @@ public class MenuTests : SceneTest
 		UntilLoaded();
 		Assert.Equal("Level_5", EngineHost.CurrentScene);
 		Assert.Equal(5, PlayerPrefs.GetInt("ShotgunLevel"));
+		EngineHost.Step();
+		Assert.Equal(3, Find<PC1>().GameDifficulty);
 	}
 
 	[Fact]
@@ -152,6 +155,11 @@ public class MenuTests : SceneTest
 		PC1 pc = menu.pcscr;
 		Click("OpenSettingsMenu");
 		Assert.Equal("80", menu.fovText.text);
+		Program.Feed("slide fovSlider");
+		Click("SetFVO");
+		Click("SetAA");
+		Program.Feed("R:At=0,1,0");
+		Assert.Equal(4, Output.Count(l => l.StartsWith("[host] no ")));
 		Program.Feed("slide fovSlider 95");
 		Assert.Equal("95", menu.fovText.text);
 		Program.Feed("toggle crouchHold");
@@ -160,7 +168,8 @@ public class MenuTests : SceneTest
 		Program.Feed("slide masterSlider 0.5");
 		Program.Feed("toggle Mute");
 		Click("OpenRenderingTab");
-		Click("SetAA", "4");
+		Program.Feed("toggle texLow");
+		Program.Feed("toggle aa8");
 		Click("BindKey", "0");
 		Assert.True(menu.BindPopUp.activeSelf);
 		Press(KeyCode.K);
@@ -169,10 +178,13 @@ public class MenuTests : SceneTest
 		Assert.Equal(95f, PlayerPrefs.GetFloat("FOV"));
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("MasterVol"));
 		Assert.Equal(new[] { 0, 0, 0 }, Prefs("CrouchToggle", "Dialogue", "Mute"));
-		Assert.Equal(4, PlayerPrefs.GetInt("AntiAliasing"));
+		Assert.Equal(new[] { 2, 8 }, Prefs("TextureRes", "AntiAliasing"));
 		Assert.Equal("K", PlayerPrefs.GetString("forward"));
 		Assert.Equal(95f, pc.gameCam.fieldOfView);
+		Click("RestoreDefaults");
 		Click("CancelButton");
+		Click("SaveChanges");
+		Assert.Equal(new[] { 0, 2 }, Prefs("TextureRes", "AntiAliasing"));
 		Assert.False(menu.SettingsMenu.activeSelf);
 		Assert.True(menu.Title.activeSelf && menu.PauseMenu.activeSelf);
 	}
@@ -340,8 +352,8 @@ public class MenuTests : SceneTest
 		Assert.Equal("Movement", EngineHost.CurrentScene);
 	}
 
-	// M6 then a level: the older menu saves its 20 keys and SetKeys; the level's player reads them, keeps its own
-	// defaults for the keys that menu has not got, and saves those.
+	// M6 then a level: the older menu saves its 20 keys and SetKeys, and its dragged FOV; the level's player reads them,
+	// keeps its own defaults for the keys that menu has not got, and saves those.
 	[Fact]
 	public void OldMenuKeybindsThenALevelStarts()
 	{
@@ -352,7 +364,11 @@ public class MenuTests : SceneTest
 		Gui("Forward- W");
 		Press(KeyCode.K);
 		Gui("Apply Keybinds");
+		Gui("Gameplay");
+		Program.Feed("gui Field of View=100");
+		Gui("Apply");
 		PC1 pc = LoadLevel();
+		Assert.Equal(100f, pc.gameCam.fieldOfView);
 		Assert.Equal(new[] { KeyCode.K, KeyCode.Tab, KeyCode.C }, new[] { pc.forward, pc.toggleSpeed, pc.Holler });
 		Assert.Equal("Tab", PlayerPrefs.GetString("toggleSpeed"));
 	}
