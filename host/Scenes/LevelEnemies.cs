@@ -76,6 +76,7 @@ public static partial class Scenes
 			node.gameObject.AddComponent<SphereCollider>().isTrigger = true;
 		}
 		symlink.navMask = 1 << 12;
+		symlink.GetComponent<Enemy>().enemyName = "Symlink";
 		symlink.SummonedGuard = warden.selfPrefab;
 		ExtinguisherMimic mimic = Foe<ExtinguisherMimic>("Mimic", new Vector3(900f, 1f, 0f), null, "JumpDown:0.5", "Run:1");
 		mimic.GetComponent<Animation>()["Run"].clip.wrapMode = WrapMode.Loop;
@@ -84,6 +85,7 @@ public static partial class Scenes
 		mimic.bodyCol = Obj("Body", mimic.transform).AddComponent<MeshCollider>();
 		mimic.bodyCol.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		mimic.limbsRender.enabled = false;
+		mimic.GetComponent<Enemy>().enemyName = "Mimic";
 
 		Cell(300f, warden.gameObject);
 		Cell(600f, boss.gameObject);
@@ -257,6 +259,7 @@ public static partial class Scenes
 		foreach (string c in new[] { "Walk", "Run", "Float", "FloatSlow" })
 			w.GetComponent<Animation>()[c].clip.wrapMode = WrapMode.Loop;
 		w.walkSpeed = 2f;
+		w.GetComponent<Enemy>().enemyName = "Grave Warden";
 		// The head, a bone's sphere tagged "Head" a little forward of the body.
 		w.Head.localPosition = new Vector3(0f, 0.6f, 0.35f);
 		w.Head.gameObject.tag = "Head";
@@ -332,6 +335,7 @@ public static partial class Scenes
 			"DrawLeap:1:DrawDagger@0.1:StartDamage@0.35", "Leap:1:StartDamage@0.35", "LeapHor:1:StartDamage@0.35",
 			"VertSwing:0.8:StartDamage@0.25", "Stab:0.8:StartDamage@0.25");
 		o.route = Route(position, position + new Vector3(0f, 0f, 20f));
+		o.GetComponent<Enemy>().enemyName = "Orc";
 		o.GuardPostTime = new float[2];
 		o.melscr1 = Weapon(o.transform, "Blade Hitbox");
 		o.Sword = Obj("Sword", o.melscr1.transform);
@@ -348,6 +352,7 @@ public static partial class Scenes
 	{
 		GridBug g = Foe<GridBug>("GridBug", position, null, "Walk:1");
 		g.route = Route(position, position + new Vector3(0f, 0f, 20f));
+		g.GetComponent<Enemy>().enemyName = "Security Spider";
 		g.GuardPostTime = new float[2];
 		KnockoutSpot(Obj("Knockout", g.transform, new Vector3(0f, 0.6f, 0f)));
 		g.deadCol = Obj("deadCol", g.transform);
