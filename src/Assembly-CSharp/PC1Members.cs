@@ -444,8 +444,29 @@ public partial class PC1 : MonoBehaviour
 	{
 		if (CurrentEnemy == null)
 			return;
-		enemyWindow.GetComponentInChildren<Text>().text = CurrentEnemy.enemyName;
-		enemyWindow.GetComponentInChildren<Image>().fillAmount = CurrentEnemy.health / CurrentEnemy.maxHealth;
+		enemyWindow.GetComponentInChildren<Text>(true).text = CurrentEnemy.enemyName;
+		enemyWindow.GetComponentInChildren<Image>(true).fillAmount = HealthLeft(CurrentEnemy);
+	}
+
+	// The share of its health an enemy has left, read where its AI keeps it (Guard and Dog keep Enemy.health); a boss's full
+	// health is the one it gave the boss meter.
+	public float HealthLeft(Enemy enemy)
+	{
+		if (enemy.GetComponent<Warden>() != null)
+			return enemy.GetComponent<Warden>().health / enemy.GetComponent<Warden>().maxHealth;
+		else if (enemy.GetComponent<Orc>() != null)
+			return enemy.GetComponent<Orc>().health / enemy.GetComponent<Orc>().maxHealth;
+		else if (enemy.GetComponent<GridBug>() != null)
+			return enemy.GetComponent<GridBug>().health / enemy.GetComponent<GridBug>().maxHealth;
+		else if (enemy.GetComponent<Symlink>() != null)
+			return enemy.GetComponent<Symlink>().health / enemy.GetComponent<Symlink>().maxHealth;
+		else if (enemy.GetComponent<ExtinguisherMimic>() != null)
+			return enemy.GetComponent<ExtinguisherMimic>().health / enemy.GetComponent<ExtinguisherMimic>().maxHealth;
+		else if (enemy.GetComponent<HammerBoss>() != null)
+			return enemy.GetComponent<HammerBoss>().health / bossMaxHealth;
+		else if (enemy.GetComponent<Wraith>() != null)
+			return enemy.GetComponent<Wraith>().health / bossMaxHealth;
+		return enemy.health / enemy.maxHealth;
 	}
 
 	public void CheckForEnemyAndSetMeter()
@@ -454,7 +475,7 @@ public partial class PC1 : MonoBehaviour
 		if (Physics.Raycast(aimNode.position, aimNode.forward, out hit, 1000f, GunMask))
 		{
 			Enemy enemy = hit.transform.root.gameObject.GetComponent<Enemy>();
-			if (enemy != null && enemy.health > 0f)
+			if (enemy != null && HealthLeft(enemy) > 0f)
 			{
 				CurrentEnemy = enemy;
 				enemyWindow.SetActive(true);
@@ -473,7 +494,7 @@ public partial class PC1 : MonoBehaviour
 		for (int i = 0; i < near.Length; i++)
 		{
 			Enemy enemy = near[i].transform.root.gameObject.GetComponent<Enemy>();
-			if (enemy != null && enemy.health > 0f && enemy.isAggro())
+			if (enemy != null && HealthLeft(enemy) > 0f && enemy.isAggro())
 			{
 				inCombat = true;
 			}

@@ -74,9 +74,9 @@ namespace UnityEngine
 			return Components.Find(c => c.GetType().Name == type);
 		}
 
-		public T GetComponentInChildren<T>()
+		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			T[] found = GetComponentsInChildren<T>();
+			T[] found = GetComponentsInChildren<T>(includeInactive);
 			return found.Length > 0 ? found[0] : default(T);
 		}
 
