@@ -401,12 +401,17 @@ public class LevelObjectTests : SceneTest
 		Assert.True(pc.FadeFromBlack.activeSelf && !pc.OpeningSequence);
 	}
 
+	// The player comes in with the vase far ahead (an Enemy: the meter holds it) as the scene hides the HUD.
 	[Fact]
 	public void EndSceneGuardsFireThenTheCameraReturnsAndTheTutorialEndPauses()
 	{
 		At(-50f, -63.45f);
+		EngineHost.SetAxis("Mouse X", -0.0719f);
+		EngineHost.Step();
+		EngineHost.SetAxis("Mouse X", 0f);
 		Walk(0.3f);
 		Assert.True(Find("End Scene").activeSelf);
+		Assert.Same(Find("Vase").GetComponent<Enemy>(), pc.CurrentEnemy);
 		EngineHost.Run(1.1f);
 		Assert.NotNull(Find("Enemy Line(Clone)"));
 		Assert.NotNull(Find("End Hit Ring(Clone)"));
