@@ -9,9 +9,10 @@ using UnityStandardAssets.ImageEffects;
 
 public static partial class Scenes
 {
-	// Layers: 5 menu buttons, 8 ground, 9 the player's body and shields, 10 enemies' controllers (hit boxes are on 0).
+	// Layers: 2 the dog's bite box, 5 menu buttons, 8 ground, 9 the player's body and shields, 10 enemies' controllers (hit boxes
+	// are on 0).
 	public const int RightHand = 1, LeftHand = 2;
-	const int GroundMask = 1 << 8, PlayerMask = 1 << 9, GunMask = ~(PlayerMask | 1 << 10);
+	const int GroundMask = 1 << 8, PlayerMask = 1 << 9, GunMask = ~(PlayerMask | 1 << 10 | 1 << IgnoreRaycast);
 
 	static Transform prefabs;
 
@@ -389,6 +390,7 @@ public static partial class Scenes
 		HitBox(d.HeadCol, new Vector3(0f, 0.8f, 0.5f), 0.15f, true);
 		d.PelvisCol.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		d.melscr1.transform.localPosition = new Vector3(0f, 0.6f, 0.8f);
+		d.melscr1.gameObject.layer = IgnoreRaycast;
 		SphereCollider bite = d.melscr1.gameObject.AddComponent<SphereCollider>();
 		bite.isTrigger = true;
 		bite.radius = 0.6f;

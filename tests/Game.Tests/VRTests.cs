@@ -325,15 +325,21 @@ public class VRTests : SceneTest
 	public void V7_DogDropsInChasesAndItsLeapBitesThenDies()
 	{
 		Dog dog = FirstWave("Guards", "Drones").GetComponent<Dog>();
+		for (int i = 0; i < 600 && dog.transform.position.z > 10f; i++)
+			EngineHost.Step();
+		Shoot(dog.HeadCol.position);
+		Assert.Equal(1, pc.Crits);
+		Assert.Equal(80f, dog.health);
 		for (int i = 0; i < 900 && pc.health == 3f; i++)
 			EngineHost.Step();
 		Assert.Equal(2f, pc.health);
 		Assert.True(dog.GetComponent<Animation>().IsPlaying("LeapAttack"));
-		dog.GetComponent<Enemy>().GetHit(150, 0, false, dog.HeadCol.GetComponent<Collider>(), dog.HeadCol.position, Vector3.forward, 10, 1);
-		EngineHost.Step();
+		Thumb(0f, 1f);
+		Shoot(dog.HeadCol.position);
+		Assert.Equal(2, pc.Crits);
 		Assert.True(dog == null);
 		Assert.True(EngineHost.AllObjects.First(go => go.GetComponent<OutGuard>() != null).GetComponent<OutGuard>().isDead);
-		Assert.Equal(100, pc.Score);
+		Assert.Equal(220, pc.Score);
 	}
 
 	// With guards and dogs toggled off the first wave is a drone: it flies in and hovers, relocates to a far fight node (its
