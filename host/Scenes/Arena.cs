@@ -398,7 +398,9 @@ public static partial class Scenes
 		return go;
 	}
 
-	// A drone: its pointers turn toward the target (LookAtPC) and the angles to them steer it; hit by its sphere.
+	// A drone: its pointers turn toward the target (LookAtPC) and the angles to them steer it; hit by its sphere. A second
+	// pointer, a quarter turn off each, gives the side: the yaw one turned left, so a target on the right reads under 90 degrees,
+	// the side the drone turns right for.
 	static GameObject DronePrefab()
 	{
 		GameObject go = Prefab("Drone");
@@ -416,7 +418,7 @@ public static partial class Scenes
 			LookAtPC look = p.AddComponent<LookAtPC>();
 			look.straighteningAxis = i == 0 ? 2 : i == 1 ? 1 : 3;
 			typeof(Drone).GetField(looks[i]).SetValue(d, look);
-			Parts(d, p.transform, pointers[i] + "2").transform.localRotation = Quaternion.Euler(i == 1 ? 90f : 0f, i == 0 ? 90f : 0f, i == 2 ? 90f : 0f);
+			Parts(d, p.transform, pointers[i] + "2").transform.localRotation = Quaternion.Euler(i == 1 ? 90f : 0f, i == 0 ? -90f : 0f, i == 2 ? 90f : 0f);
 		}
 		Parts(d, d.HealthMeter.transform, "HealthMain", "HealthChip");
 		foreach (GameObject part in new[] { d.Explosion, d.Shrapnel, d.HealthMeter })

@@ -342,14 +342,19 @@ public class VRTests : SceneTest
 		Assert.Equal(220, pc.Score);
 	}
 
-	// With guards and dogs toggled off the first wave is a drone: it flies in and hovers, relocates to a far fight node (its
-	// tilts measured from the world-fixed VerticalStationary/HorizontalStationary) and hovers there level, facing the
-	// player; a heavy shot drops its shrapnel, and it explodes for its score.
+	// With guards and dogs toggled off the first wave is a drone: it flies in and hovers; a shot at its edge staggers it, turned
+	// and knocked far from its fight node, it flies back (its tilts measured from the world-fixed VerticalStationary/
+	// HorizontalStationary) and hovers there level, turning to face the player; a heavy shot drops its shrapnel, and it
+	// explodes for its score.
 	[Fact]
 	public void V8_DroneFliesInHoversRelocatesDropsShrapnelAndExplodes()
 	{
 		Drone drone = FirstWave("Guards", "Dogs").GetComponent<Drone>();
-		for (int i = 0; i < 1800 && drone.action != 3; i++)
+		for (int i = 0; i < 1800 && drone.action != 2; i++)
+			EngineHost.Step();
+		Vector3 toPlayer = pc.transform.position - drone.transform.position;
+		Shoot(drone.transform.position + 0.4f * Vector3.Cross(Vector3.up, toPlayer).normalized);
+		for (int i = 0; i < 900 && drone.action != 3; i++)
 			EngineHost.Step();
 		Transform next = drone.FormationNode;
 		Assert.True(Vector3.Distance(drone.transform.position, next.position) > 10f);
@@ -360,12 +365,13 @@ public class VRTests : SceneTest
 			nearest = System.Math.Min(nearest, Vector3.Distance(drone.transform.position, next.position));
 		}
 		Assert.InRange(nearest, 0f, 1.5f);
-		EngineHost.Run(1f);
-		Vector3 toPlayer = pc.transform.position - drone.transform.position;
+		EngineHost.Run(2f);
+		toPlayer = pc.transform.position - drone.transform.position;
 		Assert.InRange(Vector3.Angle(drone.transform.forward, new Vector3(toPlayer.x, 0f, toPlayer.z)), 0f, 15f);
+		Program.Feed("R:At=-0.3,1.2,0.2");
 		Thumb(0f, 1f);
 		Shoot(drone.transform.position);
-		Assert.Equal(60f, drone.health);
+		Assert.Equal(50f, drone.health);
 		Assert.True(drone.Shrapnel.activeSelf);
 		Assert.Null(drone.Shrapnel.transform.parent);
 		drone.GetComponent<Enemy>().GetHit(100, 0, false, drone.GetComponent<Collider>(), drone.transform.position, Vector3.forward, 10, 1);
