@@ -319,8 +319,9 @@ public class VRTests : SceneTest
 		Assert.Null(guard.HelmetCol.parent);
 	}
 
-	// With guards and drones toggled off the first wave is a dog: it drops in, chases, and its leap (LeapAttack's
-	// SetLeapSpeed18/0) carries its bite to the player; killed, it falls as a ragdoll and scores.
+	// With guards and drones toggled off the first wave is a dog: it drops in and chases, a shot at its running head crits (the
+	// bite box around the head lets the shot through), and its leap (LeapAttack's SetLeapSpeed18/0) carries its bite to the
+	// player; killed, it falls as a ragdoll and scores.
 	[Fact]
 	public void V7_DogDropsInChasesAndItsLeapBitesThenDies()
 	{
