@@ -9,9 +9,10 @@ using UnityStandardAssets.ImageEffects;
 
 public static partial class Scenes
 {
-	// Layers: 5 menu buttons, 8 ground, 9 the player's body and shields, 10 enemies' controllers (hit boxes are on 0).
+	// Layers: 2 the dog's bite box, 5 menu buttons, 8 ground, 9 the player's body and shields, 10 enemies' controllers (hit boxes
+	// are on 0).
 	public const int RightHand = 1, LeftHand = 2;
-	const int GroundMask = 1 << 8, PlayerMask = 1 << 9, GunMask = ~(PlayerMask | 1 << 10);
+	const int GroundMask = 1 << 8, PlayerMask = 1 << 9, GunMask = ~(PlayerMask | 1 << 10 | 1 << IgnoreRaycast);
 
 	static Transform prefabs;
 
@@ -389,6 +390,7 @@ public static partial class Scenes
 		HitBox(d.HeadCol, new Vector3(0f, 0.8f, 0.5f), 0.15f, true);
 		d.PelvisCol.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		d.melscr1.transform.localPosition = new Vector3(0f, 0.6f, 0.8f);
+		d.melscr1.gameObject.layer = IgnoreRaycast;
 		SphereCollider bite = d.melscr1.gameObject.AddComponent<SphereCollider>();
 		bite.isTrigger = true;
 		bite.radius = 0.6f;
@@ -396,7 +398,9 @@ public static partial class Scenes
 		return go;
 	}
 
-	// A drone: its pointers turn toward the target (LookAtPC) and the angles to them steer it; hit by its sphere.
+	// A drone: its pointers turn toward the target (LookAtPC) and the angles to them steer it; hit by its sphere. A second
+	// pointer, a quarter turn off each, gives the side: the yaw one turned left, so a target on the right reads under 90 degrees,
+	// the side the drone turns right for.
 	static GameObject DronePrefab()
 	{
 		GameObject go = Prefab("Drone");
@@ -414,7 +418,7 @@ public static partial class Scenes
 			LookAtPC look = p.AddComponent<LookAtPC>();
 			look.straighteningAxis = i == 0 ? 2 : i == 1 ? 1 : 3;
 			typeof(Drone).GetField(looks[i]).SetValue(d, look);
-			Parts(d, p.transform, pointers[i] + "2").transform.localRotation = Quaternion.Euler(i == 1 ? 90f : 0f, i == 0 ? 90f : 0f, i == 2 ? 90f : 0f);
+			Parts(d, p.transform, pointers[i] + "2").transform.localRotation = Quaternion.Euler(i == 1 ? 90f : 0f, i == 0 ? -90f : 0f, i == 2 ? 90f : 0f);
 		}
 		Parts(d, d.HealthMeter.transform, "HealthMain", "HealthChip");
 		foreach (GameObject part in new[] { d.Explosion, d.Shrapnel, d.HealthMeter })
