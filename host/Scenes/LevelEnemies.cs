@@ -303,6 +303,8 @@ public static partial class Scenes
 		anim.Play();
 		w.shield = Obj("Shield", w.transform);
 		w.shield.tag = "Shield";
+		w.shield.layer = EnemyLayer;
+		w.shield.AddComponent<SphereCollider>().radius = 1.2f; // a bubble round the body that the player's shots hit
 		w.melscr1 = Weapon(w.transform, "Scythe Hitbox");
 		w.melscr2 = Weapon(w.transform, "Scythe Blade Hitbox");
 		w.melscr2.transform.localPosition = new Vector3(0f, 0f, 2f); // the blade's reach: 2.8 m

@@ -385,18 +385,25 @@ public class EnemyTests : SceneTest
 	}
 
 	// Coming into its cell wakes the Wraith: its entrance (its default clip) calls Enemy.WakeUp; it screams (a detection),
-	// rises from under the floor, comes at the player behind its shield and its scythe hurts. Its death saves the
-	// checkpoint, gains the achievement and unlocks its door.
+	// rises from under the floor, comes at the player behind its shield, off which a pistol shot bounces (the ricochet's
+	// sound, its health kept), and its scythe hurts. Its death saves the checkpoint, gains the achievement and unlocks its door.
 	[Fact]
 	public void WraithEntersFightsAndOnDeathSavesAndUnlocksItsDoor()
 	{
-		Enter(700f, -10f, -10f);
+		PlayerPrefs.SetInt("PistolLevel", 1);
+		Enter(700f, -10f, 0f);
 		Wraith w = Get<Wraith>("Wraith");
 		EngineHost.Run(0.2f);
 		Assert.True(w.awake);
 		Assert.Equal(1, pc.Detections);
+		Press(KeyCode.Alpha2);
 		EngineHost.Run(2.6f);
 		Assert.Equal(1f, w.transform.position.y, 1);
+		EngineHost.Run(0.6f);
+		Press(KeyCode.Mouse0);
+		Assert.True(w.shieldTime);
+		Assert.Equal(200f, w.health);
+		Assert.Contains(EngineHost.AllObjects, g => g.name == "Sound3D(Clone)" && g.GetComponent<AudioSource>().clip == pc.sounds[30]);
 		for (int i = 0; i < 600 && pc.health == 100f; i++)
 			EngineHost.Step();
 		Assert.Equal(90f, pc.health);
