@@ -326,12 +326,13 @@ public static partial class Scenes
 		bone.tag = "Knockout";
 	}
 
-	// An Orc walking 20 m north and back: its dagger drawn from its belt and sheathed (DrawDagger, SheatheDagger) and its
-	// swings (StartDamage), from the art.
+	// An Orc walking 20 m north and back: its dagger drawn from its belt and sheathed (DrawDagger, SheatheDagger), its
+	// swings (StartDamage) and its leaps' speeds (still, the spring at 15, landed: SetSpeed0/15), from the art.
 	static Orc OrcAt(Vector3 position)
 	{
 		Orc o = Foe<Orc>("Orc", position, null, "Walk:1", "Draw:0.6:DrawDagger@0.3", "Sheathe:0.6:SheatheDagger@0.3",
-			"DrawLeap:1:DrawDagger@0.1:StartDamage@0.35", "Leap:1:StartDamage@0.35", "LeapHor:1:StartDamage@0.35",
+			"DrawLeap:1:DrawDagger@0.1:SetSpeed15@0.2:StartDamage@0.35:SetSpeed0@0.45", "Leap:1:SetSpeed0@0:SetSpeed15@0.2:StartDamage@0.35:SetSpeed0@0.45",
+			"LeapHor:1:SetSpeed0@0:SetSpeed15@0.2:StartDamage@0.35:SetSpeed0@0.45",
 			"VertSwing:0.8:StartDamage@0.25", "Stab:0.8:StartDamage@0.25");
 		o.route = Route(position, position + new Vector3(0f, 0f, 20f));
 		o.GuardPostTime = new float[2];
@@ -340,6 +341,7 @@ public static partial class Scenes
 		o.Sword.SetActive(false);
 		o.SwordBelt = Obj("SwordBelt", o.transform);
 		o.WeaponCol.gameObject.AddComponent<MeshCollider>().enabled = false;
+		o.PelvisCol.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.3f, 0.3f); // the ragdoll's pelvis bone
 		o.PelvisCol.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		KnockoutSpot(o.HeadCol.gameObject);
 		return o;

@@ -198,9 +198,10 @@ public class EnemyTests : SceneTest
 	}
 
 	// The stealth challenge's Orc sees the player ahead: the challenge is lost; it comes at him and its dagger's swing (its
-	// clip's StartDamage) takes 10. Killed, it falls as a ragdoll and counts a kill.
+	// clip's StartDamage) takes 10. As he runs off it leaps after him: still, then a spring of 15 m/s (its clip's SetSpeed0
+	// and SetSpeed15). Killed, it falls as a ragdoll that comes to rest on the floor, and counts a kill.
 	[Fact]
-	public void OrcSeesThePlayerLosesTheStealthChallengeStabsAndDiesAsARagdoll()
+	public void OrcSeesThePlayerLosesTheStealthChallengeStabsLeapsAndDiesAsARagdoll()
 	{
 		Enter(400f, 0f, -4f);
 		Orc o = Get<Orc>("Orc");
@@ -211,11 +212,25 @@ public class EnemyTests : SceneTest
 		for (int i = 0; i < 600 && pc.health == 100f; i++)
 			EngineHost.Step();
 		Assert.Equal(90f, pc.health);
+		Press(KeyCode.Tab);
+		EngineHost.Hold(KeyCode.A);
+		Animation anim = o.GetComponent<Animation>();
+		for (int i = 0; i < 120 && !anim.IsPlaying("Leap") && !anim.IsPlaying("LeapHor"); i++)
+			EngineHost.Step();
+		EngineHost.Hold();
+		Vector3 from = o.transform.position;
+		EngineHost.Run(0.19f);
+		Assert.Equal(from, o.transform.position);
+		EngineHost.Run(0.1f);
+		Assert.InRange(Vector3.Distance(from, o.transform.position), 1.2f, 1.6f);
 		o.GetComponent<Enemy>().GetHit(300f, 0f, false, o.GetComponent<Collider>(), o.transform.position, Vector3.forward, 100f, 1);
 		EngineHost.Step();
 		Assert.True(o == null);
-		Assert.Null(Find("PelvisCol").transform.parent);
+		Transform body = Find("PelvisCol").transform;
+		Assert.Null(body.parent);
 		Assert.Equal(1, pc.RecentKills);
+		EngineHost.Run(2f);
+		Assert.Equal(0.16f, body.position.y, 2);
 	}
 
 	// In the fight, its dagger drawn from its belt, the player's kicks (30 stamina each) knock the Orc out: it sheathes the
