@@ -337,6 +337,7 @@ public static partial class Scenes
 		o.route = Route(position, position + new Vector3(0f, 0f, 20f));
 		o.GuardPostTime = new float[2];
 		o.melscr1 = Weapon(o.transform, "Blade Hitbox");
+		Object.Destroy(o.melscr1.GetComponent<Rigidbody>()); // it meets the player's CharacterController: no body for the ragdoll to drop
 		o.Sword = Obj("Sword", o.melscr1.transform);
 		o.Sword.SetActive(false);
 		o.SwordBelt = Obj("SwordBelt", o.transform);

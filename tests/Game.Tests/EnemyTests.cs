@@ -199,7 +199,8 @@ public class EnemyTests : SceneTest
 
 	// The stealth challenge's Orc sees the player ahead: the challenge is lost; it comes at him and its dagger's swing (its
 	// clip's StartDamage) takes 10. As he runs off it leaps after him: still, then a spring of 15 m/s (its clip's SetSpeed0
-	// and SetSpeed15). Killed, it falls as a ragdoll that comes to rest on the floor, and counts a kill.
+	// and SetSpeed15). Killed, it falls as a ragdoll that comes to rest on the floor (none of it falls on to the kill plane,
+	// which sends the player to the spawn), and counts a kill.
 	[Fact]
 	public void OrcSeesThePlayerLosesTheStealthChallengeStabsLeapsAndDiesAsARagdoll()
 	{
@@ -229,8 +230,9 @@ public class EnemyTests : SceneTest
 		Transform body = Find("PelvisCol").transform;
 		Assert.Null(body.parent);
 		Assert.Equal(1, pc.RecentKills);
-		EngineHost.Run(2f);
+		EngineHost.Run(4f);
 		Assert.Equal(0.16f, body.position.y, 2);
+		Assert.Equal(400f, pc.transform.position.x, 0);
 	}
 
 	// In the fight, its dagger drawn from its belt, the player's kicks (30 stamina each) knock the Orc out: it sheathes the
