@@ -273,7 +273,8 @@ public static partial class Scenes
 	}
 
 	// The Blind Sentinel, asleep ("Waiting") until woken ("WakeUp" calls Woken), its attacks (the hammer's StartDamage, the
-	// slam's Smash on the ground 4 m ahead, the range swing's FireWave), with the elevator its death opens.
+	// slam's Smash on the ground 4 m ahead, the range swing's FireWave), with the elevator its death opens: 30 m north, closed
+	// (Elv1) and the elevator that takes the player on (Elv2, its doors; its ride waits for the boss).
 	static HammerBoss HammerBossAt(Vector3 position)
 	{
 		HammerBoss b = Foe<HammerBoss>("HammerBoss", position, null, "WakeUp:1:Woken@0.9", "Die:2", "Slam:1.5:StartDamage@0.7:Smash@0.75",
@@ -284,9 +285,10 @@ public static partial class Scenes
 		b.melscr2 = Weapon(b.transform, "Hammer Head Hitbox");
 		b.RingEffect = b.StepRingEffect = Obj("Ring Effect", enemyPrefabs);
 		b.RingEffect.AddComponent<Destroy>().timer = 1f;
-		b.Elv1 = Obj("Elevator Closed", null, position + new Vector3(0f, 0f, 30f));
-		b.Elv2 = Obj("Elevator Open", null, position + new Vector3(0f, 0f, 30f));
-		b.Elv2.AddComponent<Animation>();
+		b.Elv1 = Obj("Elevator Closed", null, position + new Vector3(0f, 0.5f, 30f));
+		Elevator ride = LoElevator("Sentinel Elevator", position.x, position.z + 27f);
+		ride.boss = b;
+		b.Elv2 = ride.anim;
 		b.Elv2.SetActive(false);
 		return b;
 	}

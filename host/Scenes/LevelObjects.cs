@@ -283,20 +283,20 @@ public static partial class Scenes
 		return pickup;
 	}
 
-	// An elevator 3 m ahead of (x, 40): the doors' animation (StayClosed and StayOpen hold), the call panel (Elevator, used) and
+	// An elevator 3 m ahead of (x, z): the doors' animation (StayClosed and StayOpen hold), the call panel (Elevator, used) and
 	// the ride trigger (Elevator, isTheTrigger) in front of it.
-	static Elevator LoElevator(string name, float x)
+	static Elevator LoElevator(string name, float x, float z = 40f)
 	{
 		Animation doors = Add<Animation>(name + " Doors", null);
-		doors.transform.position = new Vector3(x, 1.5f, 43f);
+		doors.transform.position = new Vector3(x, 1.5f, z + 3f);
 		foreach (string c in new[] { "StayClosed", "StayOpen" })
 		{
 			AnimationClip hold = new AnimationClip(c, 1f);
 			hold.wrapMode = WrapMode.Loop;
 			doors.AddClip(hold, c);
 		}
-		Elevator panel = LoBox(name, null, new Vector3(x, 1.5f, 43f), new Vector3(2f, 3f, 0.2f), false).AddComponent<Elevator>();
-		Elevator ride = LoBox(name + " Trigger", null, new Vector3(x, 1f, 41.8f), new Vector3(2f, 2f, 2f), true).AddComponent<Elevator>();
+		Elevator panel = LoBox(name, null, new Vector3(x, 1.5f, z + 3f), new Vector3(2f, 3f, 0.2f), false).AddComponent<Elevator>();
+		Elevator ride = LoBox(name + " Trigger", null, new Vector3(x, 1f, z + 1.8f), new Vector3(2f, 2f, 2f), true).AddComponent<Elevator>();
 		ride.isTheTrigger = true;
 		foreach (Elevator e in new[] { panel, ride })
 			e.anim = doors.gameObject;

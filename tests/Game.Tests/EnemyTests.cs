@@ -373,13 +373,15 @@ public class EnemyTests : SceneTest
 		Assert.True(lantern == null);
 	}
 
-	// The player's kick wakes the Blind Sentinel ("WakeUp" calls Woken): its HUD and music; its slam (Smash) on the ground
-	// ahead takes 15 health from a player stepped back out of its hammer's reach. Its death opens the elevator.
+	// In the Boss level the player's kick wakes the Blind Sentinel ("WakeUp" calls Woken): its HUD and music; its slam (Smash)
+	// on the ground ahead takes 15 health from a player stepped back out of its hammer's reach. Its death opens the elevator
+	// 30 m north, whose ride, walked into, loads the epilogue.
 	[Fact]
-	public void HammerBossWakesToAKickSlamsAndItsDeathOpensTheElevator()
+	public void HammerBossWakesToAKickSlamsAndItsDeathOpensTheElevatorToTheEpilogue()
 	{
-		Enter(600f, -2f, 0f);
-		HammerBoss b = Get<HammerBoss>("HammerBoss");
+		LoadLevel("Boss");
+		PlacePlayer(38f, -30f);
+		HammerBoss b = Get<HammerBoss>("Boss");
 		Kick();
 		EngineHost.Hold(KeyCode.S);
 		EngineHost.Run(0.6f);
@@ -397,8 +399,18 @@ public class EnemyTests : SceneTest
 		b.GetComponent<Enemy>().GetHit(900f, 0f, false, b.GetComponent<Collider>(), b.transform.position, Vector3.forward, 100f, 1);
 		Assert.False(pc.BossMeter.activeSelf);
 		EngineHost.Run(4.1f);
-		Assert.True(Find("Elevator Open").activeSelf);
-		Assert.False(Find("Elevator Closed").activeSelf);
+		Assert.True(b.Elv2.activeSelf);
+		Assert.False(b.Elv1.activeSelf);
+		Mouse(-0.225f, 0f); // faces +z
+		EngineHost.Hold(KeyCode.W);
+		for (int i = 0; i < 1200 && pc.transform.position.z < -1.5f; i++)
+			EngineHost.Step();
+		EngineHost.Hold(KeyCode.D);
+		EngineHost.Run(1f);
+		EngineHost.Hold();
+		Assert.True(b.Elv2.GetComponent<Animation>().IsPlaying("Close"));
+		EngineHost.Run(6.5f);
+		Assert.Equal("Epilogue", EngineHost.CurrentScene);
 	}
 
 	// Coming into its cell wakes the Wraith: its entrance (its default clip) calls Enemy.WakeUp; it screams (a detection),
