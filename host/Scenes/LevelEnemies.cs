@@ -276,7 +276,8 @@ public static partial class Scenes
 	}
 
 	// The Blind Sentinel, asleep ("Waiting") until woken ("WakeUp" calls Woken), its attacks (the hammer's StartDamage, the
-	// slam's Smash on the ground 4 m ahead, the range swing's FireWave), with the elevator its death opens.
+	// slam's Smash on the ground 4 m ahead, the range swing's FireWave), with the elevator its death opens: 30 m north, closed
+	// (Elv1) and the elevator that takes the player on (Elv2, its doors; its ride waits for the boss).
 	static HammerBoss HammerBossAt(Vector3 position)
 	{
 		HammerBoss b = Foe<HammerBoss>("HammerBoss", position, null, "WakeUp:1:Woken@0.9", "Die:2", "Slam:1.5:StartDamage@0.7:Smash@0.75",
@@ -287,9 +288,10 @@ public static partial class Scenes
 		b.melscr2 = Weapon(b.transform, "Hammer Head Hitbox");
 		b.RingEffect = b.StepRingEffect = Obj("Ring Effect", enemyPrefabs);
 		b.RingEffect.AddComponent<Destroy>().timer = 1f;
-		b.Elv1 = Obj("Elevator Closed", null, position + new Vector3(0f, 0f, 30f));
-		b.Elv2 = Obj("Elevator Open", null, position + new Vector3(0f, 0f, 30f));
-		b.Elv2.AddComponent<Animation>();
+		b.Elv1 = Obj("Elevator Closed", null, position + new Vector3(0f, 0.5f, 30f));
+		Elevator ride = LoElevator("Sentinel Elevator", position.x, position.z + 27f);
+		ride.boss = b;
+		b.Elv2 = ride.anim;
 		b.Elv2.SetActive(false);
 		return b;
 	}
@@ -306,6 +308,8 @@ public static partial class Scenes
 		anim.Play();
 		w.shield = Obj("Shield", w.transform);
 		w.shield.tag = "Shield";
+		w.shield.layer = EnemyLayer;
+		w.shield.AddComponent<SphereCollider>().radius = 1.2f; // a bubble round the body that the player's shots hit
 		w.melscr1 = Weapon(w.transform, "Scythe Hitbox");
 		w.melscr2 = Weapon(w.transform, "Scythe Blade Hitbox");
 		w.melscr2.transform.localPosition = new Vector3(0f, 0f, 2f); // the blade's reach: 2.8 m
@@ -327,21 +331,24 @@ public static partial class Scenes
 		bone.tag = "Knockout";
 	}
 
-	// An Orc walking 20 m north and back: its dagger drawn from its belt and sheathed (DrawDagger, SheatheDagger) and its
-	// swings (StartDamage), from the art.
+	// An Orc walking 20 m north and back: its dagger drawn from its belt and sheathed (DrawDagger, SheatheDagger), its
+	// swings (StartDamage) and its leaps' speeds (still, the spring at 15, landed: SetSpeed0/15), from the art.
 	static Orc OrcAt(Vector3 position)
 	{
 		Orc o = Foe<Orc>("Orc", position, null, "Walk:1", "Draw:0.6:DrawDagger@0.3", "Sheathe:0.6:SheatheDagger@0.3",
-			"DrawLeap:1:DrawDagger@0.1:StartDamage@0.35", "Leap:1:StartDamage@0.35", "LeapHor:1:StartDamage@0.35",
+			"DrawLeap:1:DrawDagger@0.1:SetSpeed15@0.2:StartDamage@0.35:SetSpeed0@0.45", "Leap:1:SetSpeed0@0:SetSpeed15@0.2:StartDamage@0.35:SetSpeed0@0.45",
+			"LeapHor:1:SetSpeed0@0:SetSpeed15@0.2:StartDamage@0.35:SetSpeed0@0.45",
 			"VertSwing:0.8:StartDamage@0.25", "Stab:0.8:StartDamage@0.25");
 		o.route = Route(position, position + new Vector3(0f, 0f, 20f));
 		o.GetComponent<Enemy>().enemyName = "Orc";
 		o.GuardPostTime = new float[2];
 		o.melscr1 = Weapon(o.transform, "Blade Hitbox");
+		Object.Destroy(o.melscr1.GetComponent<Rigidbody>()); // it meets the player's CharacterController: no body for the ragdoll to drop
 		o.Sword = Obj("Sword", o.melscr1.transform);
 		o.Sword.SetActive(false);
 		o.SwordBelt = Obj("SwordBelt", o.transform);
 		o.WeaponCol.gameObject.AddComponent<MeshCollider>().enabled = false;
+		o.PelvisCol.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.3f, 0.3f); // the ragdoll's pelvis bone
 		o.PelvisCol.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		KnockoutSpot(o.HeadCol.gameObject);
 		return o;

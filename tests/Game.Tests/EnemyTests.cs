@@ -198,9 +198,11 @@ public class EnemyTests : SceneTest
 	}
 
 	// The stealth challenge's Orc sees the player ahead: the challenge is lost; it comes at him and its dagger's swing (its
-	// clip's StartDamage) takes 10. Killed, it falls as a ragdoll and counts a kill.
+	// clip's StartDamage) takes 10. As he runs off it leaps after him: still, then a spring of 15 m/s (its clip's SetSpeed0
+	// and SetSpeed15). Killed, it falls as a ragdoll that comes to rest on the floor (none of it falls on to the kill plane,
+	// which sends the player to the spawn), and counts a kill.
 	[Fact]
-	public void OrcSeesThePlayerLosesTheStealthChallengeStabsAndDiesAsARagdoll()
+	public void OrcSeesThePlayerLosesTheStealthChallengeStabsLeapsAndDiesAsARagdoll()
 	{
 		Enter(400f, 0f, -4f);
 		Orc o = Get<Orc>("Orc");
@@ -211,11 +213,26 @@ public class EnemyTests : SceneTest
 		for (int i = 0; i < 600 && pc.health == 100f; i++)
 			EngineHost.Step();
 		Assert.Equal(90f, pc.health);
+		Press(KeyCode.Tab);
+		EngineHost.Hold(KeyCode.A);
+		Animation anim = o.GetComponent<Animation>();
+		for (int i = 0; i < 120 && !anim.IsPlaying("Leap") && !anim.IsPlaying("LeapHor"); i++)
+			EngineHost.Step();
+		EngineHost.Hold();
+		Vector3 from = o.transform.position;
+		EngineHost.Run(0.19f);
+		Assert.Equal(from, o.transform.position);
+		EngineHost.Run(0.1f);
+		Assert.InRange(Vector3.Distance(from, o.transform.position), 1.2f, 1.6f);
 		o.GetComponent<Enemy>().GetHit(300f, 0f, false, o.GetComponent<Collider>(), o.transform.position, Vector3.forward, 100f, 1);
 		EngineHost.Step();
 		Assert.True(o == null);
-		Assert.Null(Find("PelvisCol").transform.parent);
+		Transform body = Find("PelvisCol").transform;
+		Assert.Null(body.parent);
 		Assert.Equal(1, pc.RecentKills);
+		EngineHost.Run(4f);
+		Assert.Equal(0.16f, body.position.y, 2);
+		Assert.Equal(400f, pc.transform.position.x, 0);
 	}
 
 	// In the fight, its dagger drawn from its belt, the player's kicks (30 stamina each) knock the Orc out: it sheathes the
@@ -356,13 +373,15 @@ public class EnemyTests : SceneTest
 		Assert.True(lantern == null);
 	}
 
-	// The player's kick wakes the Blind Sentinel ("WakeUp" calls Woken): its HUD and music; its slam (Smash) on the ground
-	// ahead takes 15 health from a player stepped back out of its hammer's reach. Its death opens the elevator.
+	// In the Boss level the player's kick wakes the Blind Sentinel ("WakeUp" calls Woken): its HUD and music; its slam (Smash)
+	// on the ground ahead takes 15 health from a player stepped back out of its hammer's reach. Its death opens the elevator
+	// 30 m north, whose ride, walked into, loads the epilogue.
 	[Fact]
-	public void HammerBossWakesToAKickSlamsAndItsDeathOpensTheElevator()
+	public void HammerBossWakesToAKickSlamsAndItsDeathOpensTheElevatorToTheEpilogue()
 	{
-		Enter(600f, -2f, 0f);
-		HammerBoss b = Get<HammerBoss>("HammerBoss");
+		LoadLevel("Boss");
+		PlacePlayer(38f, -30f);
+		HammerBoss b = Get<HammerBoss>("Boss");
 		Kick();
 		EngineHost.Hold(KeyCode.S);
 		EngineHost.Run(0.6f);
@@ -380,23 +399,40 @@ public class EnemyTests : SceneTest
 		b.GetComponent<Enemy>().GetHit(900f, 0f, false, b.GetComponent<Collider>(), b.transform.position, Vector3.forward, 100f, 1);
 		Assert.False(pc.BossMeter.activeSelf);
 		EngineHost.Run(4.1f);
-		Assert.True(Find("Elevator Open").activeSelf);
-		Assert.False(Find("Elevator Closed").activeSelf);
+		Assert.True(b.Elv2.activeSelf);
+		Assert.False(b.Elv1.activeSelf);
+		Mouse(-0.225f, 0f); // faces +z
+		EngineHost.Hold(KeyCode.W);
+		for (int i = 0; i < 1200 && pc.transform.position.z < -1.5f; i++)
+			EngineHost.Step();
+		EngineHost.Hold(KeyCode.D);
+		EngineHost.Run(1f);
+		EngineHost.Hold();
+		Assert.True(b.Elv2.GetComponent<Animation>().IsPlaying("Close"));
+		EngineHost.Run(6.5f);
+		Assert.Equal("Epilogue", EngineHost.CurrentScene);
 	}
 
 	// Coming into its cell wakes the Wraith: its entrance (its default clip) calls Enemy.WakeUp; it screams (a detection),
-	// rises from under the floor, comes at the player behind its shield and its scythe hurts. Its death saves the
-	// checkpoint, gains the achievement and unlocks its door.
+	// rises from under the floor, comes at the player behind its shield, off which a pistol shot bounces (the ricochet's
+	// sound, its health kept), and its scythe hurts. Its death saves the checkpoint, gains the achievement and unlocks its door.
 	[Fact]
 	public void WraithEntersFightsAndOnDeathSavesAndUnlocksItsDoor()
 	{
-		Enter(700f, -10f, -10f);
+		PlayerPrefs.SetInt("PistolLevel", 1);
+		Enter(700f, -10f, 0f);
 		Wraith w = Get<Wraith>("Wraith");
 		EngineHost.Run(0.2f);
 		Assert.True(w.awake);
 		Assert.Equal(1, pc.Detections);
+		Press(KeyCode.Alpha2);
 		EngineHost.Run(2.6f);
 		Assert.Equal(1f, w.transform.position.y, 1);
+		EngineHost.Run(0.6f);
+		Press(KeyCode.Mouse0);
+		Assert.True(w.shieldTime);
+		Assert.Equal(200f, w.health);
+		Assert.Contains(EngineHost.AllObjects, g => g.name == "Sound3D(Clone)" && g.GetComponent<AudioSource>().clip == pc.sounds[30]);
 		for (int i = 0; i < 600 && pc.health == 100f; i++)
 			EngineHost.Step();
 		Assert.Equal(90f, pc.health);
