@@ -26,7 +26,9 @@ public static partial class Scenes
 		Door oneSide = LoDoor("One Side Door", -40f);
 		foreach (Door d in oneSide.GetComponentsInChildren<Door>())
 			d.oneSide = true;
-		LoBox("Door Side", oneSide.transform, new Vector3(0f, -0.5f, 2.5f), new Vector3(3f, 2f, 1.5f), true).AddComponent<DoorTrigger>();
+		GameObject side = LoBox("Door Side", oneSide.transform, new Vector3(0f, -0.5f, 2.5f), new Vector3(3f, 2f, 1.5f), true);
+		side.layer = IgnoreRaycast;
+		side.AddComponent<DoorTrigger>();
 		// Its warden (LevelFoes) comes out when the player reaches the approach's trigger.
 		Door fight = LoDoor("Fight Door", -50f);
 		foreach (Door d in fight.GetComponentsInChildren<Door>())

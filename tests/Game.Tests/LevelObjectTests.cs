@@ -120,7 +120,7 @@ public class LevelObjectTests : SceneTest
 		Assert.Equal(6, pc.message);
 		Assert.False(DoorOf("One Side Door").isOpening);
 
-		At(-40f, 46f, true);
+		At(-40f, 46.42f, true); // at its trigger's back edge, the use ray starts outside the trigger
 		Door door = DoorOf("One Side Door");
 		Assert.True(door.onTheSide);
 		Press(KeyCode.F);
