@@ -97,11 +97,11 @@ public static partial class Scenes
 		float[] spots = { 100f, 70f, 75f };
 		for (int i = 0; i < 3; i++)
 		{
+			LoBox(props[i] + " Shelf", null, new Vector3(-58f, 0.73f, spots[i]), new Vector3(1f, 1.46f, 1f), false);
 			GameObject prop = Obj(props[i], null, new Vector3(-58f, 1.72f, spots[i]));
 			prop.layer = layers[i];
 			prop.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
 			Rigidbody body = prop.AddComponent<Rigidbody>();
-			body.useGravity = false;
 			if (i == 2)
 				body.mass = 20f;
 		}

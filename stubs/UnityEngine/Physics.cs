@@ -259,8 +259,9 @@ namespace UnityEngine
 
 		public void Sleep() { velocity = angularVelocity = Vector3.zero; }
 
-		// One physics step: gravity, then the move, stopped (and the velocity into the surface taken away) by solid colliders
-		// outside its own hierarchy (its jointed or carried parts do not collide with it).
+		// One physics step: gravity, then the move, stopped by solid colliders outside its own hierarchy (its jointed or carried
+		// parts do not collide with it): the velocity into the surface is taken away, the default material's friction (0.6) slows
+		// the rest by 0.6 of that, and the rest of the move slides along the surface.
 		internal void Integrate(float dt)
 		{
 			if (useGravity) velocity += Physics.Gravity * dt;
@@ -269,12 +270,22 @@ namespace UnityEngine
 			Collider own = GetComponent<Collider>();
 			float len = step.magnitude, r;
 			RaycastHit hit;
-			if (own != null && !own.isTrigger && len > 0f && Physics.Sweep(own.World().Samples(out r), r, step / len, len + Physics.Skin, Physics.AllLayers, transform.root, true, out hit)) {
-				transform.position += step / len * Mathf.Clamp(hit.distance - Physics.Skin, 0f, len);
+			for (int i = 0; i < 3 && len > 1e-6f; i++) {
+				if (own == null || own.isTrigger || !Physics.Sweep(own.World().Samples(out r), r, step / len, len + Physics.Skin, Physics.AllLayers, transform.root, true, out hit)) {
+					transform.position += step;
+					break;
+				}
+				float moved = Mathf.Clamp(hit.distance - Physics.Skin, 0f, len);
+				transform.position += step / len * moved;
+				step = step / len * (len - moved);
+				step -= hit.normal * Vector3.Dot(step, hit.normal);
+				len = step.magnitude;
 				float into = Vector3.Dot(velocity, hit.normal);
-				if (into < 0f) velocity -= hit.normal * into;
-			} else {
-				transform.position += step;
+				if (into < 0f) {
+					velocity -= hit.normal * into;
+					float speed = velocity.magnitude;
+					velocity = speed > -0.6f * into ? velocity * (1f + 0.6f * into / speed) : Vector3.zero;
+				}
 			}
 			if (angularVelocity.sqrMagnitude > 0f) transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
 		}
