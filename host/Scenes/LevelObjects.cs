@@ -196,9 +196,19 @@ public static partial class Scenes
 		endTrigger.DestroyAfterUse = true;
 		LoTrigger("EndTrigger", -90f, -28f).AddComponent<EndTutorial>();
 
+		// Level_3's door on the row: inaccessible, and in its doorway the normal door that PC1.Start swaps in with the story off.
+		PC1 pc = player.GetComponent<PC1>();
+		if (pc.CurrentLevel == 2)
+		{
+			pc.InaccDoor = LoDoor("InaccDoor", -10f).gameObject;
+			foreach (Door d in pc.InaccDoor.GetComponentsInChildren<Door>())
+				d.inaccessible = true;
+			pc.NormDoor = LoDoor("NormDoor", -10f).gameObject;
+			pc.NormDoor.SetActive(false);
+		}
+
 		// The first level's: its beginning door (one-sided once the player skips Shell's talk, PC1.Start), Ed's intro (Crouched,
 		// then StandUp, then the player takes over), and the opening's overlay, faded out at the end of the hands' opening clip.
-		PC1 pc = player.GetComponent<PC1>();
 		if (pc.CurrentLevel != 0)
 			return;
 		LoDoor("BeginningDoor", -10f);

@@ -11,9 +11,9 @@ public class LevelObjectTests : SceneTest
 
 	// The level with the player at a station from its first frame (setup then too), aiming +z (or -z), run past its load;
 	// ahead/back are the keys that walk that way.
-	void At(float x, float z, bool turned = false, Action setup = null)
+	void At(float x, float z, bool turned = false, Action setup = null, string scene = "Level_2")
 	{
-		pc = LoadLevel("Level_2", () => {
+		pc = LoadLevel(scene, () => {
 			Transform player = Find("Player").transform;
 			Vector3 aim = Find("AimNode").transform.forward;
 			bool forward = Math.Abs(aim.x) > 0.5f;
@@ -126,6 +126,23 @@ public class LevelObjectTests : SceneTest
 		Press(KeyCode.F);
 		Assert.Equal(3, pc.message);
 		Assert.True(door.sideUnlocked && door.isOpening);
+	}
+
+	// Level_3's door is inaccessible with the story on; with it off (saved: the first run saved
+	// its settings) the normal door is there and opens.
+	[Fact]
+	public void Level3sDoorIsInaccessibleUnlessTheStoryIsOff()
+	{
+		At(-10f, 40.9f, false, null, "Level_3");
+		Press(KeyCode.F);
+		Assert.Equal("Inaccessible", pc.tooltipText.text);
+		Assert.True(Heard("Sound2D", pc.sounds[31]));
+		Assert.False(DoorOf("InaccDoor").isOpening);
+
+		At(-10f, 40.9f, false, () => PlayerPrefs.SetInt("Dialogue", 0), "Level_3");
+		Assert.False(Find("InaccDoor").activeSelf);
+		Press(KeyCode.F);
+		Assert.True(DoorOf("NormDoor").isOpening);
 	}
 
 	[Fact]
