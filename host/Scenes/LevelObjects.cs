@@ -65,11 +65,14 @@ public static partial class Scenes
 		elevator.wordsFirst = true;
 		LoElevator("Boss Elevator", -80f);
 
-		// L4 pickups in a row: a health pack, the pistol, shotgun shells, a clearance card.
+		// L4 pickups in a row: a health pack, the pistol, shotgun shells, a clearance card that Shell talks of (words 3-4).
 		LoPickup("Health Pack", new Vector3(-90f, 1f, 41f), 1, 0, 25).isSpinning = true;
 		LoPickup("Pistol Pickup", new Vector3(-90f, 1f, 42f), 3, 2, 8);
 		LoPickup("Shotgun Shells", new Vector3(-90f, 1f, 43f), 3, 3, 4);
-		LoPickup("Clearance Card", new Vector3(-90f, 1f, 44f), 5, 0, 1);
+		Pickup card = LoPickup("Clearance Card", new Vector3(-90f, 1f, 44f), 5, 0, 1);
+		card.shellOnPickup = true;
+		card.shellWords = new[] { 3 };
+		card.shellWordGroup = new[] { 1 };
 
 		// L5: a checkpoint, a teleporting kill plane that re-culls the level, and a lethal pit.
 		LoBox("CheckPoint", null, new Vector3(-20f, 1f, -28f), new Vector3(3f, 2f, 1f), true).AddComponent<CheckPoint>();

@@ -416,6 +416,8 @@ public partial class PC1 : MonoBehaviour
 	// A Shell talk shows words[] from line firstLine to the line before the next empty one (or the end).
 	public void BeginShellTalk(int firstLine, int group)
 	{
+		if (dialogue == 0)
+			return;
 		isShellTalking = true;
 		currentWords = firstLine;
 		dialogueGroup = group;
