@@ -26,7 +26,9 @@ public static partial class Scenes
 		Door oneSide = LoDoor("One Side Door", -40f);
 		foreach (Door d in oneSide.GetComponentsInChildren<Door>())
 			d.oneSide = true;
-		LoBox("Door Side", oneSide.transform, new Vector3(0f, -0.5f, 2.5f), new Vector3(3f, 2f, 1.5f), true).AddComponent<DoorTrigger>();
+		GameObject side = LoBox("Door Side", oneSide.transform, new Vector3(0f, -0.5f, 2.5f), new Vector3(3f, 2f, 1.5f), true);
+		side.layer = IgnoreRaycast;
+		side.AddComponent<DoorTrigger>();
 		// Its warden (LevelFoes) comes out when the player reaches the approach's trigger.
 		Door fight = LoDoor("Fight Door", -50f);
 		foreach (Door d in fight.GetComponentsInChildren<Door>())
@@ -63,11 +65,14 @@ public static partial class Scenes
 		elevator.wordsFirst = true;
 		LoElevator("Boss Elevator", -80f);
 
-		// L4 pickups in a row: a health pack, the pistol, shotgun shells, a clearance card.
+		// L4 pickups in a row: a health pack, the pistol, shotgun shells, a clearance card that Shell talks of (words 3-4).
 		LoPickup("Health Pack", new Vector3(-90f, 1f, 41f), 1, 0, 25).isSpinning = true;
 		LoPickup("Pistol Pickup", new Vector3(-90f, 1f, 42f), 3, 2, 8);
 		LoPickup("Shotgun Shells", new Vector3(-90f, 1f, 43f), 3, 3, 4);
-		LoPickup("Clearance Card", new Vector3(-90f, 1f, 44f), 5, 0, 1);
+		Pickup card = LoPickup("Clearance Card", new Vector3(-90f, 1f, 44f), 5, 0, 1);
+		card.shellOnPickup = true;
+		card.shellWords = new[] { 3 };
+		card.shellWordGroup = new[] { 1 };
 
 		// L5: a checkpoint, a teleporting kill plane that re-culls the level, and a lethal pit.
 		LoBox("CheckPoint", null, new Vector3(-20f, 1f, -28f), new Vector3(3f, 2f, 1f), true).AddComponent<CheckPoint>();
@@ -194,9 +199,19 @@ public static partial class Scenes
 		endTrigger.DestroyAfterUse = true;
 		LoTrigger("EndTrigger", -90f, -28f).AddComponent<EndTutorial>();
 
+		// Level_3's door on the row: inaccessible, and in its doorway the normal door that PC1.Start swaps in with the story off.
+		PC1 pc = player.GetComponent<PC1>();
+		if (pc.CurrentLevel == 2)
+		{
+			pc.InaccDoor = LoDoor("InaccDoor", -10f).gameObject;
+			foreach (Door d in pc.InaccDoor.GetComponentsInChildren<Door>())
+				d.inaccessible = true;
+			pc.NormDoor = LoDoor("NormDoor", -10f).gameObject;
+			pc.NormDoor.SetActive(false);
+		}
+
 		// The first level's: its beginning door (one-sided once the player skips Shell's talk, PC1.Start), Ed's intro (Crouched,
 		// then StandUp, then the player takes over), and the opening's overlay, faded out at the end of the hands' opening clip.
-		PC1 pc = player.GetComponent<PC1>();
 		if (pc.CurrentLevel != 0)
 			return;
 		LoDoor("BeginningDoor", -10f);
