@@ -59,16 +59,24 @@ public abstract class SceneTest : IDisposable
 		EngineHost.Step();
 	}
 
-	// The arena's game started: its first wave's guard, dropped in from the sky, fighting on the centre node 15 m ahead; then
-	// the wave spawner off.
-	protected static Guard FirstWaveGuard()
+	// The arena's game started: its first wave's first enemy, once dropped in.
+	protected static GameObject FirstWaveEnemy()
 	{
 		Find<VRMenu>().StartGame();
 		WaveMaster wm = Find<WaveMaster>();
-		for (int i = 0; i < 1200 && (wm.WaveMembers.Length == 0 || wm.WaveMembers[0] == null || wm.WaveMembers[0].GetComponent<Guard>().action != 2); i++)
+		for (int i = 0; i < 600 && (wm.WaveMembers.Length == 0 || wm.WaveMembers[0] == null); i++)
 			EngineHost.Step();
-		wm.enabled = false;
-		return wm.WaveMembers[0].GetComponent<Guard>();
+		return wm.WaveMembers[0];
+	}
+
+	// The first wave's guard, dropped in from the sky, fighting on the centre node 15 m ahead; then the wave spawner off.
+	protected static Guard FirstWaveGuard()
+	{
+		Guard guard = FirstWaveEnemy().GetComponent<Guard>();
+		for (int i = 0; i < 1200 && guard.action != 2; i++)
+			EngineHost.Step();
+		Find<WaveMaster>().enabled = false;
+		return guard;
 	}
 
 	protected static void Press(params KeyCode[] keys)

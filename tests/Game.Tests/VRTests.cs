@@ -268,10 +268,7 @@ public class VRTests : SceneTest
 		Arena();
 		foreach (string toggle in toggles)
 			ShootButton(toggle);
-		menu.StartGame();
-		for (int i = 0; i < 600 && (wm.WaveMembers.Length == 0 || wm.WaveMembers[0] == null); i++)
-			EngineHost.Step();
-		return wm.WaveMembers[0];
+		return FirstWaveEnemy();
 	}
 
 	// The first wave's guard falls in from the sky, runs to the centre node and stops on it (PZAZStopRun1's SetPZAZSpeedLow
