@@ -388,6 +388,7 @@ public static partial class Scenes
 			"Origin", "Pelvis", "Head", "Neck", "Spine1", "Spine2", "ShoulderR", "ArmR1", "ArmR2", "HandR", "ShoulderL", "ArmL1", "ArmL2", "HandL", "LegR1", "LegR2", "FootR", "LegL1", "LegL2", "FootL", "melscr1");
 		HitBox(d.Spine1Col, new Vector3(0f, 0.6f, 0f), 0.5f, false);
 		HitBox(d.HeadCol, new Vector3(0f, 0.8f, 0.5f), 0.15f, true);
+		d.PelvisCol.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.3f, 0.6f); // the ragdoll's pelvis bone
 		d.PelvisCol.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		d.melscr1.transform.localPosition = new Vector3(0f, 0.6f, 0.8f);
 		d.melscr1.gameObject.layer = IgnoreRaycast;

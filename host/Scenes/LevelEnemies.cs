@@ -276,8 +276,9 @@ public static partial class Scenes
 	}
 
 	// The Blind Sentinel, asleep ("Waiting") until woken ("WakeUp" calls Woken), its attacks (the hammer's StartDamage, the
-	// slam's Smash on the ground 4 m ahead, the range swing's FireWave), with the elevator its death opens: 30 m north, closed
-	// (Elv1) and the elevator that takes the player on (Elv2, its doors; its ride waits for the boss).
+	// slam's Smash on the ground 4 m ahead, the range swing's FireWave), with the elevator its death opens 27 m north: closed
+	// (Elv1, solid over the elevator's mouth and ride) and the elevator that takes the player on (Elv2, its doors; its ride
+	// waits for the boss).
 	static HammerBoss HammerBossAt(Vector3 position)
 	{
 		HammerBoss b = Foe<HammerBoss>("HammerBoss", position, null, "WakeUp:1:Woken@0.9", "Die:2", "Slam:1.5:StartDamage@0.7:Smash@0.75",
@@ -288,7 +289,7 @@ public static partial class Scenes
 		b.melscr2 = Weapon(b.transform, "Hammer Head Hitbox");
 		b.RingEffect = b.StepRingEffect = Obj("Ring Effect", enemyPrefabs);
 		b.RingEffect.AddComponent<Destroy>().timer = 1f;
-		b.Elv1 = Obj("Elevator Closed", null, position + new Vector3(0f, 0.5f, 30f));
+		b.Elv1 = LoBox("Elevator Closed", null, new Vector3(position.x, 1.5f, position.z + 28.8f), new Vector3(2.6f, 3f, 2.8f), false);
 		Elevator ride = LoElevator("Sentinel Elevator", position.x, position.z + 27f);
 		ride.boss = b;
 		b.Elv2 = ride.anim;

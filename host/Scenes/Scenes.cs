@@ -44,7 +44,8 @@ public static partial class Scenes
 	}
 
 	// The menu canvas's sliders and toggles as its inspector wires them: each one's On Value Changed calls a handler on
-	// MainMenuControl ("widget:Handler" or "widget:Handler:ARG"), the toggles of a line in one toggle group.
+	// MainMenuControl ("widget:Handler" or "widget:Handler:ARG"), the toggles of a line in one toggle group; SetTexRes and
+	// SetAA set their line's other toggles and take each call as that option chosen, so only a toggle coming on calls them.
 	static readonly string[] MenuWidgets = {
 		"fovSlider:SetFOV", "sensSlider:SetSensitivity", "masterSlider:SetMasterVol", "musicSlider:SetMusicVol", "fxSlider:SetFxVol",
 		"ambientSlider:SetAmbientVol", "primRSlider:SetPrimR", "primGSlider:SetPrimG", "primBSlider:SetPrimB",
@@ -75,7 +76,7 @@ public static partial class Scenes
 				{
 					if (line.Contains(' '))
 						toggle.group = group ?? (group = toggle.transform.parent.gameObject.AddComponent<ToggleGroup>());
-					toggle.onValueChanged.AddListener(on => Call(menu, w[1], arg));
+					toggle.onValueChanged.AddListener(on => { if (on || (w[1] != "SetTexRes" && w[1] != "SetAA")) Call(menu, w[1], arg); });
 				}
 			}
 		}

@@ -23,7 +23,8 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic
 	{
-		public float fillAmount = 1f;
+		float m_FillAmount = 1f;
+		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } } // kept between 0 and 1
 		public Sprite sprite;
 	}
 

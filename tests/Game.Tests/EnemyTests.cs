@@ -374,14 +374,21 @@ public class EnemyTests : SceneTest
 	}
 
 	// In the Boss level the player's kick wakes the Blind Sentinel ("WakeUp" calls Woken): its HUD and music; its slam (Smash)
-	// on the ground ahead takes 15 health from a player stepped back out of its hammer's reach. Its death opens the elevator
-	// 30 m north, whose ride, walked into, loads the epilogue.
+	// on the ground ahead takes 15 health from a player stepped back out of its hammer's reach. While it lives its elevator
+	// 27 m north stands closed and solid; its death opens it, and its ride, walked into, loads the epilogue.
 	[Fact]
 	public void HammerBossWakesToAKickSlamsAndItsDeathOpensTheElevatorToTheEpilogue()
 	{
 		LoadLevel("Boss");
 		PlacePlayer(38f, -30f);
 		HammerBoss b = Get<HammerBoss>("Boss");
+		WalkIntoTheElevator();
+		Assert.InRange(pc.transform.position.x, 37.5f, 38.5f);
+		EngineHost.Hold(KeyCode.S);
+		for (int i = 0; i < 1200 && pc.transform.position.z > -30f; i++)
+			EngineHost.Step();
+		EngineHost.Hold();
+		Mouse(0.225f, 0f); // faces +x
 		Kick();
 		EngineHost.Hold(KeyCode.S);
 		EngineHost.Run(0.6f);
@@ -401,6 +408,16 @@ public class EnemyTests : SceneTest
 		EngineHost.Run(4.1f);
 		Assert.True(b.Elv2.activeSelf);
 		Assert.False(b.Elv1.activeSelf);
+		Assert.False(b.Elv2.GetComponent<Animation>().IsPlaying("Close"));
+		WalkIntoTheElevator();
+		Assert.True(b.Elv2.GetComponent<Animation>().IsPlaying("Close"));
+		EngineHost.Run(6.5f);
+		Assert.Equal("Epilogue", EngineHost.CurrentScene);
+	}
+
+	// From the Sentinel's side, north to its elevator's mouth and east into it.
+	static void WalkIntoTheElevator()
+	{
 		Mouse(-0.225f, 0f); // faces +z
 		EngineHost.Hold(KeyCode.W);
 		for (int i = 0; i < 1200 && pc.transform.position.z < -1.5f; i++)
@@ -408,14 +425,12 @@ public class EnemyTests : SceneTest
 		EngineHost.Hold(KeyCode.D);
 		EngineHost.Run(1f);
 		EngineHost.Hold();
-		Assert.True(b.Elv2.GetComponent<Animation>().IsPlaying("Close"));
-		EngineHost.Run(6.5f);
-		Assert.Equal("Epilogue", EngineHost.CurrentScene);
 	}
 
 	// Coming into its cell wakes the Wraith: its entrance (its default clip) calls Enemy.WakeUp; it screams (a detection),
 	// rises from under the floor, comes at the player behind its shield, off which a pistol shot bounces (the ricochet's
-	// sound, its health kept), and its scythe hurts. Its death saves the checkpoint, gains the achievement and unlocks its door.
+	// sound, its health kept), and its scythe hurts. Its death saves the checkpoint, gains the achievement (not the one for a
+	// fight without damage) and unlocks its door.
 	[Fact]
 	public void WraithEntersFightsAndOnDeathSavesAndUnlocksItsDoor()
 	{
@@ -441,6 +456,7 @@ public class EnemyTests : SceneTest
 		EngineHost.Run(1f);
 		Assert.True(w == null);
 		Assert.Contains(Output, l => l.StartsWith("WraithAchieve -"));
+		Assert.DoesNotContain(Output, l => l.StartsWith("WraithAchieve3"));
 		Assert.False(Find("Wraith Door").GetComponent<Door>().isLocked);
 	}
 

@@ -195,6 +195,16 @@ public class MenuTests : SceneTest
 		Title();
 		PC1 pc = menu.pcscr;
 		Click("OpenSettingsMenu");
+		Click("OpenRenderingTab");
+		Click("SetAA", "8");
+		Click("ApplyGraphics");
+		Click("RestoreDefaults");
+		Click("CancelButton");
+		Click("DiscardChanges");
+		Click("OpenSettingsMenu");
+		Assert.Equal(8, PlayerPrefs.GetInt("AntiAliasing"));
+		Assert.True(menu.aa8.isOn && !menu.aa2.isOn);
+		Click("OpenGameplayTab");
 		Program.Feed("slide fovSlider 110");
 		Click("CancelButton");
 		Assert.True(menu.SaveChangesPopUp.activeSelf && menu.SettingsMenu.activeSelf);

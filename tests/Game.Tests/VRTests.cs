@@ -318,7 +318,7 @@ public class VRTests : SceneTest
 
 	// With guards and drones toggled off the first wave is a dog: it drops in and chases, a shot at its running head crits (the
 	// bite box around the head lets the shot through), and its leap (LeapAttack's SetLeapSpeed18/0) carries its bite to the
-	// player; killed, it falls as a ragdoll and scores.
+	// player; killed, it scores and falls as a ragdoll onto the floor.
 	[Fact]
 	public void V7_DogDropsInChasesAndItsLeapBitesThenDies()
 	{
@@ -333,11 +333,14 @@ public class VRTests : SceneTest
 		Assert.Equal(2f, pc.health);
 		Assert.True(dog.GetComponent<Animation>().IsPlaying("LeapAttack"));
 		Thumb(0f, 1f);
+		Transform pelvis = dog.PelvisCol;
 		Shoot(dog.HeadCol.position);
 		Assert.Equal(2, pc.Crits);
 		Assert.True(dog == null);
 		Assert.True(EngineHost.AllObjects.First(go => go.GetComponent<OutGuard>() != null).GetComponent<OutGuard>().isDead);
 		Assert.Equal(220, pc.Score);
+		EngineHost.Run(3f);
+		Assert.InRange(pelvis.position.y, 0f, 0.5f);
 	}
 
 	// With guards and dogs toggled off the first wave is a drone: it flies in and hovers; a shot at its edge staggers it, turned

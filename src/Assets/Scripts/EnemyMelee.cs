@@ -10,6 +10,8 @@ public class EnemyMelee : MonoBehaviour {
 			GameObject root = hit.transform.root.gameObject;
 			if (root.GetComponent<PC1>() != null) {
 				root.GetComponent<PC1>().GetHit(damage, 1);
+				if (GetComponentInParent<Wraith>() != null)
+					GetComponentInParent<Wraith>().HasDamagedPlayer = true;
 				isPowered = false;
 			} else if (root.GetComponent<PC2>() != null) {
 				//the VR player's health counts hits
