@@ -289,8 +289,8 @@ public static partial class Scenes
 		b.melscr2 = Weapon(b.transform, "Hammer Head Hitbox");
 		b.RingEffect = b.StepRingEffect = Obj("Ring Effect", enemyPrefabs);
 		b.RingEffect.AddComponent<Destroy>().timer = 1f;
-		b.Elv1 = LoBox("Elevator Closed", null, new Vector3(position.x, 1.5f, position.z + 28.8f), new Vector3(2.6f, 3f, 2.8f), false);
 		Elevator ride = LoElevator("Sentinel Elevator", position.x, position.z + 27f);
+		b.Elv1 = LoBox("Elevator Closed", null, ride.transform.position + new Vector3(0f, 0.5f, 0f), new Vector3(2.6f, 3f, 2.8f), false);
 		ride.boss = b;
 		b.Elv2 = ride.anim;
 		b.Elv2.SetActive(false);
