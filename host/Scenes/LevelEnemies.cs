@@ -16,7 +16,7 @@ public static partial class Scenes
 	static void LevelEnemies(GameObject player)
 	{
 		Obj("PlayerNodeLow", player.transform, new Vector3(0f, -0.6f, 0f));
-		Obj("Enemy Floor", null, new Vector3(600f, -0.5f, 0f)).AddComponent<BoxCollider>().size = new Vector3(820f, 1f, 200f);
+		Obj("Enemy Floor", null, new Vector3(620f, -0.5f, 0f)).AddComponent<BoxCollider>().size = new Vector3(860f, 1f, 200f);
 		for (int i = 0; i < 10; i++)
 			LoBox("Enemy Wall", null, new Vector3(150f + 100f * i, 10f, 35f), new Vector3(1f, 20f, 130f), false);
 		enemyPrefabs = Obj("Enemy Prefabs").transform;

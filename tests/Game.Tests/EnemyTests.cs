@@ -179,6 +179,18 @@ public class EnemyTests : SceneTest
 		Assert.True(back.GetComponent<Enemy>().CullWhenPossible);
 	}
 
+	// The easternmost cell has floor up to its east wall (x 1050): the player walks (running) east to it and stays on it.
+	[Fact]
+	public void ThePlayerWalksToTheEastWallOfTheLastCell()
+	{
+		Enter(1000f, 20f, 0f);
+		Press(KeyCode.Tab);
+		EngineHost.Hold(KeyCode.W);
+		EngineHost.Run(7f);
+		Assert.InRange(pc.transform.position.x, 1045f, 1050f);
+		Assert.InRange(pc.transform.position.y, 0.9f, 1.1f);
+	}
+
 	[Fact]
 	public void SimpleBotWalksItsRouteAndWakesAsAWardenWhenItHears()
 	{

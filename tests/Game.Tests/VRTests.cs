@@ -193,6 +193,20 @@ public class VRTests : SceneTest
 		Assert.Equal(2f, pc.bloomscr.bloomIntensity);
 	}
 
+	// An initial typed, then deleted, is not saved with the score.
+	[Fact]
+	public void V4_ADeletedInitialIsNotSaved()
+	{
+		Arena();
+		menu.StartGame();
+		pc.Score = 420;
+		pc.GetHit(3, 1);
+		EngineHost.Step();
+		foreach (string key in new[] { "A", "B", "C", "Delete!", "Submit" })
+			ShootButton(key);
+		Assert.Equal("AB-", PlayerPrefs.GetString("ScoreName0"));
+	}
+
 	// The options shot, then Quit: Unity writes the prefs as it quits, so the next start (a fresh engine reading the prefs
 	// file) has them.
 	[Fact]

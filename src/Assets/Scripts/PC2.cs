@@ -110,7 +110,7 @@ public class PC2 : MonoBehaviour
 
     public Renderer LaserMatR, LaserMatL;
 
-    bool shotAButton = true;
+    bool shotAButton = false;
 
     public GameObject MuzzleFlash, MuzzleFlashPurple, DDOSHitEffect, PurpleLaserHit;
 
@@ -1350,7 +1350,7 @@ public class PC2 : MonoBehaviour
             {
                 ranSize = Random.Range(0.6f, 0.8f);
             }
-            NewHit.transform.localScale = new Vector3(NewHit.transform.localScale.x, NewHit.transform.localScale.y, NewHit.transform.localScale.z );
+            NewHit.transform.localScale = new Vector3(NewHit.transform.localScale.x * ranSize, NewHit.transform.localScale.y * ranSize, NewHit.transform.localScale.z * ranSize);
         }
         else
         {
@@ -1360,7 +1360,7 @@ public class PC2 : MonoBehaviour
             {
                 ranSize = Random.Range(0.6f, 0.8f);
             }
-            NewHit.transform.localScale = new Vector3(NewHit.transform.localScale.x, NewHit.transform.localScale.y, NewHit.transform.localScale.z);
+            NewHit.transform.localScale = new Vector3(NewHit.transform.localScale.x * ranSize, NewHit.transform.localScale.y * ranSize, NewHit.transform.localScale.z * ranSize);
         }
     }
 

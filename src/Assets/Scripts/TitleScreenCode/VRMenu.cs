@@ -259,16 +259,19 @@ public class VRMenu : MonoBehaviour {
 			//Delete initial 1
 			else if (currentLetter == 2) {
 				Letter1Text.text = " ";
+				Letter1 = "-";
 				currentLetter = 1;
 			}
 			//Delete initial 2
 			else if (currentLetter == 3) {
 				Letter2Text.text = " ";
+				Letter2 = "-";
 				currentLetter = 2;
 			}
 			//delete initial 3
 			else if (currentLetter == 4) {
 				Letter3Text.text = " ";
+				Letter3 = "-";
 				currentLetter = 3;
 			}
 		}

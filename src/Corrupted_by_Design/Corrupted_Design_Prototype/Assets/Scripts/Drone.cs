@@ -484,7 +484,7 @@ public class Drone : MonoBehaviour {
 		float oldHealth = health;
 		health -= damage;
 
-		if (health <= 0) {
+		if (health <= 0 && oldHealth > 0) {
 			Explode ();
 		} else if (oldHealth > 80 && health <= 80) {
 			DropShrapnel ();
@@ -588,7 +588,7 @@ public class Drone : MonoBehaviour {
 				}
 			}else if(Target.position.y < transform.position.y){
 				if (Target.position.y >= transform.position.y - (correctSpeed * Time.deltaTime)) {
-					transform.Translate (transform.up * (transform.position.y - Target.position.y), Space.World);
+					transform.Translate (transform.up * (Target.position.y - transform.position.y), Space.World);
 					lineUpHeight = false;
 				} else {
 					transform.Translate (transform.up * -correctSpeed * Time.deltaTime, Space.World);
