@@ -103,10 +103,10 @@ public partial class PC1 : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("SetSound") == 1)
 		{
-			mastervol = PlayerPrefs.GetFloat("MasterVol");
+			mastervol = PlayerPrefs.GetFloat("MasterVol", 1f);
 			musicvol = PlayerPrefs.GetFloat("MusicVol");
 			soundvol = PlayerPrefs.GetFloat("SoundVol");
-			ambientvol = PlayerPrefs.GetFloat("AmbientVol");
+			ambientvol = PlayerPrefs.GetFloat("AmbientVol", 0.75f);
 			mute = PlayerPrefs.GetInt("Mute");
 			ApplySound();
 		}

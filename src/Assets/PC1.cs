@@ -137,7 +137,7 @@ public partial class PC1 : MonoBehaviour
 		lockVerticalLooking = false;
 		
 		
-		RotationX = transform.localRotation.y;								// Prevents weirdness down the road by setting values properly
+		RotationX = 0f;								// Prevents weirdness down the road by setting values properly
 		OriginalRotation = transform.localRotation;
 	}
 	
@@ -158,7 +158,8 @@ public partial class PC1 : MonoBehaviour
 		
 		PlayerPrefs.SetFloat("LevelRunTime", LevelRunTime);
 		
-		KillPlane deathZones = GameObject.Find("KillPlane").GetComponent<KillPlane>();
+		GameObject killPlane = GameObject.Find("KillPlane");
+		KillPlane deathZones = killPlane != null ? killPlane.GetComponent<KillPlane>() : null;
 		
 		if (deathZones != null)
 			if (deathZones.Destination != null)
@@ -314,6 +315,14 @@ public partial class PC1 : MonoBehaviour
 
 			
 			ResetUpdatedGraphicsOnly();
+			if (PlayerPrefs.GetInt("SetUpdatedGraphics") == 1)
+			{
+				lights = PlayerPrefs.GetInt("Lights");
+				shadows = PlayerPrefs.GetInt("Shadows");
+				bloom = PlayerPrefs.GetInt("Bloom");
+				chrom = PlayerPrefs.GetInt("Chrom");
+				vignette = PlayerPrefs.GetInt("Vignette");
+			}
 			
 			tilePrimR = PlayerPrefs.GetFloat("TilePrimR");
 			tilePrimG = PlayerPrefs.GetFloat("TilePrimG");
@@ -467,8 +476,10 @@ public partial class PC1 : MonoBehaviour
 
 		if (PlayerPrefs.GetInt("SetSound") == 1)
 		{
+			mastervol = PlayerPrefs.GetFloat("MasterVol", 1f);
 			musicvol = PlayerPrefs.GetFloat("MusicVol");		
 			soundvol = PlayerPrefs.GetFloat("SoundVol");
+			ambientvol = PlayerPrefs.GetFloat("AmbientVol", 0.75f);
 			
 			mute = PlayerPrefs.GetInt("Mute");
 		} else {

@@ -134,7 +134,7 @@ public partial class PC1 : MonoBehaviour
 		if (ring) {
 			GameObject gameObject = Instantiate (HitRing, hitPoint, Quaternion.identity) as GameObject;
 			gameObject.transform.LookAt (aimNode);
-			gameObject.transform.Translate (gameObject.transform.forward * 0.2f);
+			gameObject.transform.Translate (gameObject.transform.forward * 0.2f, Space.World);
 		}
 		for (int i = 0; i < offShoots; i++) {
 			GameObject gameObject2 = Instantiate (HitEffect, hitPoint, Quaternion.identity) as GameObject;

@@ -63,7 +63,7 @@ public class EndScene : MonoBehaviour {
 		GameObject hit = Instantiate(HitRing, hitPoint, Quaternion.identity) as GameObject;
 		
 		hit.transform.LookAt(Barrel);
-		hit.transform.Translate(hit.transform.forward * .1f);
+		hit.transform.Translate(hit.transform.forward * .1f, Space.World);
 		}
 		
 		for (int i = 0; i < offShoots; i++){

@@ -25,8 +25,8 @@ public class EndTutorial : MonoBehaviour {
 			pcscr.classicTheme.SetActive(false);
 		}
 		else {
-			pcscr.blackTheme.SetActive(true);
-			pcscr.classicTheme.SetActive(false);
+			pcscr.blackTheme.SetActive(false);
+			pcscr.classicTheme.SetActive(true);
 		}
 		pcscr.GUIscr.OpenTutorialCompleteMenu();
 		Destroy (gameObject);
@@ -49,8 +49,8 @@ public class EndTutorial : MonoBehaviour {
 			pcscr.classicTheme.SetActive(false);
 		}
 		else {
-			pcscr.blackTheme.SetActive(true);
-			pcscr.classicTheme.SetActive(false);
+			pcscr.blackTheme.SetActive(false);
+			pcscr.classicTheme.SetActive(true);
 		}
 		pcscr.GUIscr.OpenTutorialCompleteMenu();
 		Destroy (gameObject);

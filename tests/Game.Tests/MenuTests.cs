@@ -221,6 +221,8 @@ public class MenuTests : SceneTest
 		Assert.True(menu.SaveColorsPopUp.activeSelf);
 		Click("DiscardColors");
 		Assert.Equal(before, pc.PrimeColor);
+		Assert.Equal(before, menu.PreviewPrime);
+		Assert.Equal(1, pc.menu);
 		Assert.Equal(before.g, PlayerPrefs.GetFloat("PreTilePrimG"));
 		Click("OpenColorTab");
 		Click("SetPrimeColor", "3");
@@ -377,8 +379,11 @@ public class MenuTests : SceneTest
 		Gui("Gameplay");
 		Program.Feed("gui Field of View=100");
 		Gui("Apply");
+		Gui("Sound");
+		Gui("Apply");
 		PC1 pc = LoadLevel();
 		Assert.Equal(100f, pc.gameCam.fieldOfView);
+		Assert.Equal(new[] { 1f, 0.75f }, new[] { pc.mastervol, pc.ambientvol });
 		Assert.Equal(new[] { KeyCode.K, KeyCode.Tab, KeyCode.C }, new[] { pc.forward, pc.toggleSpeed, pc.Holler });
 		Assert.Equal("Tab", PlayerPrefs.GetString("toggleSpeed"));
 	}

@@ -163,7 +163,7 @@ public class MainMenuControl : MonoBehaviour {
 		}
 		if(PlayerPrefs.GetInt("SetSound")==1){
 			float musicVol = PlayerPrefs.GetFloat("MusicVol");
-			float masterVol = PlayerPrefs.GetFloat("MasterVol");
+			float masterVol = PlayerPrefs.GetFloat("MasterVol", 1f);
 			MusicLoop.volume = (musicVol*masterVol*0.55f);
 		}else{
 			MusicLoop.volume = 0.33f;
@@ -573,8 +573,8 @@ public class MainMenuControl : MonoBehaviour {
 		invertOff.isOn = true;
 		themeBlack.isOn = true;
 		themeClassic.isOn = false;
-		pcscr.blackTheme.SetActive(false);
-		pcscr.classicTheme.SetActive(true);
+		pcscr.blackTheme.SetActive(true);
+		pcscr.classicTheme.SetActive(false);
 		pcscr.ResetKeybinds();
 	}
 	void RevertColors(){
@@ -761,10 +761,12 @@ public class MainMenuControl : MonoBehaviour {
 		UnsavedColors = false;
 	}
 	public void DiscardColors() {
+		RevertColors();
 		SaveColorsPopUp.SetActive(false);
 		ColorTab.SetActive(false);
 		RenderingTab.SetActive(true);
 		TabsWindow.SetActive(true);
+		pcscr.menu = 1;
 		UnsavedColors = false;
 	}
 	public void SaveChanges() {
@@ -1146,6 +1148,7 @@ public class MainMenuControl : MonoBehaviour {
 		PlayerPrefs.SetFloat("PlayTime",0.0f);
 		PlayerPrefs.SetInt("HasDied",0);
 		PlayerPrefs.SetInt("HasBeenDetected",0);
+		PlayerPrefs.SetInt("Detections",0);
 		SceneToLoad = "PreLevel1";
 		MainMenu.SetActive(false);
 		LoadingScreen.SetActive(true);
@@ -1250,9 +1253,10 @@ public class MainMenuControl : MonoBehaviour {
 				}else if(lev == 8){
 					BestTime = PlayerPrefs.GetFloat("Level9Time");
 				}
+				BestTime = Mathf.RoundToInt(BestTime);
 				float BestMinutes = 0.0f;
 				float BestSeconds = BestTime;
-				if(BestTime/60 > 1){
+				if(BestTime/60 >= 1){
 					if(Mathf.FloorToInt(BestTime/60) > BestTime/60){
 						BestSeconds = 0.0f;
 					}

@@ -195,7 +195,8 @@ public class MainMenu : MonoBehaviour
 		///ESC menu references
 		if(Input.GetKeyDown(Pause))
 		{
-			if(menu == 2 || menu == 3 || menu == 8 || menu == 9 || menu == 11)
+			isBindingKeys = false;
+			if(menu == 2 || menu == 3 || menu == 8 || menu == 9 || menu == 10 || menu == 11)
 			{
 				menu = 1;
 			}

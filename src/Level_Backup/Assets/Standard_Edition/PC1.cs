@@ -166,7 +166,7 @@ public partial class PC1 : MonoBehaviour
 
 			if (tutorialEndTimer <= 0)
 			{
-				tutorialEndTimer = 20f;
+				tutorialEndTimer = -20f;
 				GameObject.Find("EndTrigger").GetComponent<EndTutorial>().EndTut();
 			}
 		}
@@ -1068,7 +1068,7 @@ public partial class PC1 : MonoBehaviour
 					weaponDown = false;
 				}
 
-				if (clip[weapon] <= 0 && ammo[weapon] > 0 && !isDodging && !isCarrying && !weaponDown && !pcanim.GetComponent<Animation>().IsPlaying("EquipShotgun") && !pcanim.GetComponent<Animation>().IsPlaying("EquipPistol") && !pcanim.GetComponent<Animation>().IsPlaying("UnEquipShotgun") && !pcanim.GetComponent<Animation>().IsPlaying("UnEquipPistol") && !pcanim.GetComponent<Animation>().IsPlaying("FirePistol") && !pcanim.GetComponent<Animation>().IsPlaying("FirePistol2") && !pcanim.GetComponent<Animation>().IsPlaying("FirePistol3") && !pcanim.GetComponent<Animation>().IsPlaying("FireShotgun2"))
+				if (clip[weapon] <= 0 && ammo[weapon] > 0 && !isDodging && !isCarrying && !weaponDown && !pcanim.GetComponent<Animation>().IsPlaying("EquipShotgun") && !pcanim.GetComponent<Animation>().IsPlaying("EquipPistol") && !pcanim.GetComponent<Animation>().IsPlaying("UnEquipShotgun") && !pcanim.GetComponent<Animation>().IsPlaying("UnEquipPistol") && !pcanim.GetComponent<Animation>().IsPlaying("FirePistol1") && !pcanim.GetComponent<Animation>().IsPlaying("FirePistol2") && !pcanim.GetComponent<Animation>().IsPlaying("FirePistol3") && !pcanim.GetComponent<Animation>().IsPlaying("FireShotgun2"))
 				{
 					if (weapon == 2)
 					{
@@ -1545,8 +1545,8 @@ public partial class PC1 : MonoBehaviour
 					}
 					else
 					{
-						blackTheme.SetActive(true);
-						classicTheme.SetActive(false);
+						blackTheme.SetActive(false);
+						classicTheme.SetActive(true);
 					}
 				}
 
@@ -1728,7 +1728,7 @@ public partial class PC1 : MonoBehaviour
 					{
 						bool okayToJump = false;
 
-						if (!Physics.Raycast(contactPoint + Vector3.up, -Vector3.up, out hitCeiling,  fallMask) || Vector3.Angle(hitCeiling.normal, Vector3.up) <= controller.slopeLimit)
+						if (!Physics.Raycast(contactPoint + Vector3.up, -Vector3.up, out hitCeiling, Mathf.Infinity, fallMask) || Vector3.Angle(hitCeiling.normal, Vector3.up) <= controller.slopeLimit)
 						{
 							okayToJump = true;
 						}

@@ -126,8 +126,8 @@ public partial class PC1 : MonoBehaviour
 			}
 			else
 			{
-				blackTheme.SetActive(true);
-				classicTheme.SetActive(false);
+				blackTheme.SetActive(false);
+				classicTheme.SetActive(true);
 			}
 			GUIscr.LoadDelay();
 			loadDelay = 10;
