@@ -314,6 +314,49 @@ public class EnemyTests : SceneTest
 		Assert.True(body.position.y > 2f);
 	}
 
+	// A GridBug set to investigate (action 4, searchStage 1) runs its search route to each point in turn, then looks around
+	// (LookAround) and goes back to its patrol (action 1).
+	[Fact]
+	public void GridBugRunsItsSearchRouteLooksAroundAndPatrols()
+	{
+		GridBug g = null;
+		LoadLevel("Level_2", () =>
+		{
+			g = Get<GridBug>("GridBug");
+			g.action = 4;
+			g.searchStage = 1;
+			g.searchRoute = new[] { new Vector3(502f, 1f, -10f), new Vector3(502f, 1f, -8f) };
+		});
+		PlacePlayer(460f, -30f);
+		EngineHost.Step();
+		PlacePlayer(500f, -25f);
+		EngineHost.Run(1f);
+		Assert.Equal(1, g.searchStage);
+		Assert.Equal(0, g.searchPoint);
+		for (int i = 0; i < 900 && g.action == 4; i++)
+			EngineHost.Step();
+		Assert.Equal(1, g.searchPoint);
+		Assert.Equal(1, g.action);
+		Assert.True(g.transform.position.x > 501f);
+	}
+
+	// A moving player seen out of the GridBug's shot range (100 m): the shot that cannot reach him still waits out its
+	// cooldown, not a shot's sound every frame.
+	[Fact]
+	public void GridBugShootsAtAPlayerOutOfRangeOnlyAsItsCooldownAllows()
+	{
+		Enter(500f, -48f, 98f);
+		GridBug g = Get<GridBug>("GridBug");
+		EngineHost.Hold(KeyCode.W);
+		for (int i = 0; i < 600 && g.action != 2; i++)
+			EngineHost.Step();
+		EngineHost.Hold();
+		EngineHost.Run(3f);
+		Assert.Equal(2, g.action);
+		Assert.Null(Find("Enemy Shot(Clone)"));
+		Assert.InRange(EngineHost.AllObjects.Count(go => go.name == "EnemySound3D(Clone)"), 2, 4);
+	}
+
 	// A11: the player's kicks through his keys and the Kick/Stomp clips' events. With the view pitched to Look.RotationY
 	// -45 or less (the game's stomp angle) the Melee key stomps (KickCol2, meleeType 2): from behind, on the Orc's
 	// "Knockout" box, it knocks the Orc out. A kick (KickCol1, meleeType 1) on the Warden's "Head" takes 60 health and 90
@@ -425,6 +468,29 @@ public class EnemyTests : SceneTest
 		EngineHost.Hold(KeyCode.D);
 		EngineHost.Run(1f);
 		EngineHost.Hold();
+	}
+
+	// Sentinels awake from the start (set so) plan their patrols from their nav nodes: the one with a single node walks to it
+	// and looks around there, the one with none stands. With no second hitbox (melscr2) the Sentinel lets go of its hammer.
+	[Fact]
+	public void HammerBossPatrolsOneNavNodeOrNoneAndReleasesItsHammerWithOneHitbox()
+	{
+		HammerBoss b = null;
+		LoadLevel("Level_2", () =>
+		{
+			b = Get<HammerBoss>("HammerBoss");
+			b.isAwakened = Get<HammerBoss>("Elevator Boss").isAwakened = true;
+			b.GetComponent<Navigate>().Nodes = new[] { b.GetComponent<Navigate>().Nodes[1] };
+			Get<Navigate>("Elevator Boss").Nodes = new Transform[0];
+			b.melscr2 = null;
+		});
+		PlacePlayer(560f, -30f);
+		EngineHost.Step();
+		PlacePlayer(600f, -20f);
+		EngineHost.Run(6f);
+		Assert.InRange(b.transform.position.x, 608.5f, 610.5f);
+		b.ReleaseHammer();
+		Assert.Null(b.Hammer.parent);
 	}
 
 	// Coming into its cell wakes the Wraith: its entrance (its default clip) calls Enemy.WakeUp; it screams (a detection),

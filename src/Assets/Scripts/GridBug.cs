@@ -178,7 +178,10 @@ public class GridBug : MonoBehaviour {
 			distance = Vector3.Distance (playerNoY, transform.position);
 		}
 
-		if (route.Length > 0) {
+		if (action == 4 && searchPoint < searchRoute.Length) {
+			Vector3 searchNoY = new Vector3 (searchRoute[searchPoint].x, transform.position.y, searchRoute[searchPoint].z);
+			targetDistance = Vector3.Distance (searchNoY, transform.position);
+		} else if (route.Length > 0) {
 			Vector3 routeNoY = new Vector3(0,0,0);
 			routeNoY = new Vector3 (route[currentPoint].position.x, transform.position.y, route[currentPoint].position.z);
 			targetDistance = Vector3.Distance (routeNoY, transform.position);
@@ -204,10 +207,14 @@ public class GridBug : MonoBehaviour {
 			} else {
 				isFlinching = false;
 			}
+			if (GetComponent<Animation>().IsPlaying("LookAround")) {
+				isSearching = true;
+			} else {
+				isSearching = false;
+			}
 			if (stepSoundDelay > 0) {
 				stepSoundDelay -= 1.0f * Time.deltaTime;
 			}
-			shotCooldown -= 1.0f * Time.deltaTime;
 			coverCheckTimer -= 1.0f * Time.deltaTime;
 			if (coverCheckTimer <= 0.0f && down == false && isFlinching == false && action != 3) {
 				CoverCheck.LookAt(lowPlayer);
@@ -306,7 +313,7 @@ public class GridBug : MonoBehaviour {
 											} else {
 												detectSpeed = 1.75f;
 											}
-										} else if (PCAngle <= 40.0f && distance <= 20.0f) {
+										} else if (PCAngle <= 40.0f && distance <= 20.0f && distance > 7.0f) {
 											detectSpeed = 2.0f;
 										} else if (PCAngle <= 40.0f && distance <= 7.0f) {
 											detectSpeed = 4.0f;
@@ -339,7 +346,7 @@ public class GridBug : MonoBehaviour {
 										} else {
 											detectSpeed = 1.75f;
 										}
-									} else if (PCAngle <= 40.0f && distance <= 20.0f) {
+									} else if (PCAngle <= 40.0f && distance <= 20.0f && distance > 7.0f) {
 										detectSpeed = 2.0f;
 									} else if (PCAngle <= 40.0f && distance <= 7.0f) {
 										detectSpeed = 4.0f;
@@ -515,6 +522,8 @@ public class GridBug : MonoBehaviour {
 								} else if (pcscript.GameDifficulty == 3) {
 									if (GuardPostTime[oldPoint] > 2.0f) {
 										postTimer = 2f;
+									} else {
+										postTimer = GuardPostTime[oldPoint];
 									}
 								}
 							}
@@ -987,12 +996,12 @@ public class GridBug : MonoBehaviour {
 		if (Physics.Raycast(fireNode.position, fireNode.forward, out hit, 100.0f, shotMask)) {
 			if (hit.collider.transform.root.GetComponent<PC1>() != null) {
 				GameObject clone = Instantiate(Fireball, fireNode.position, fireNode.rotation) as GameObject;
-				shotCooldown = (Random.Range(3, 5));
 				if (pcscript.GameDifficulty == 1) {
 					clone.GetComponent<Projectile>().damage = EasyRange;
 				}
 			}
 		}
+		shotCooldown = (Random.Range(3, 5));
 		MakeNoise(fireNode.position, true, 30.0f, 6.0f, 1.0f, sounds[0]);
 	}
 }

@@ -307,6 +307,7 @@ void Update()
             {
               if(LastSeen != null)
                 Destroy (LastSeen.gameObject);
+              lastPos = Player.position;
               playerSeen = true;
               checkedSpot = true;
             }
@@ -395,7 +396,7 @@ void Update()
                       else
                       {
 
-                        if (circularRoute)
+                        if (circularRoute || route.Length == 1)
                         {
                           currentPoint = 0;
                         }
@@ -415,7 +416,7 @@ void Update()
                       else
                       {
 
-                        if (circularRoute)
+                        if (circularRoute || route.Length == 1)
                         {
                           currentPoint = route.Length - 1;
                         }
@@ -430,7 +431,7 @@ void Update()
                     anim.CrossFade("LookAround", 1);
                   }
                 }
-                if(!anim.IsPlaying("LookAround"))
+                if(!anim.IsPlaying("LookAround") && route.Length > 0)
                 {
                   isRunning = false;
                   anim.CrossFade("Patrol", 0.4f);
@@ -483,7 +484,7 @@ void Update()
             if(pointAngle < 10 && lastDist >= 2)
               controller.Move(moveDirection * speed * Time.deltaTime);
             
-            if(targetDistance <= 4)
+            if(lastDist <= 4)
             {
               checkedSpot = true;
               Destroy (LastSeen.gameObject);
@@ -675,7 +676,7 @@ public void ReleaseHammer()
 {
   if(melscr1.gameObject != null)
     Destroy (melscr1.gameObject);
-  if(melscr2.gameObject != null)
+  if(melscr2 != null)
     Destroy (melscr2.gameObject);
 
   CapsuleCollider[] hammerChildren = Hammer.GetComponentsInChildren<CapsuleCollider>();
