@@ -164,6 +164,7 @@ public class EnemyTests : SceneTest
 	public void EnemyCullsToASimpleBotAtItsTriggerAndComesBackAtTheOther()
 	{
 		Enter(1000f, -30f, 0f);
+		Get<Warden>("Culled Warden").circularRoute = true;
 		EngineHost.Step();
 		PlacePlayer(960f, -33f);
 		EngineHost.Run(0.1f);
@@ -176,6 +177,7 @@ public class EnemyTests : SceneTest
 		Assert.True(bot == null);
 		Warden back = Find("Warden(Clone)").GetComponent<Warden>();
 		Assert.Equal(1, back.action);
+		Assert.True(back.circularRoute);
 		Assert.True(back.GetComponent<Enemy>().CullWhenPossible);
 	}
 
@@ -183,6 +185,7 @@ public class EnemyTests : SceneTest
 	public void SimpleBotWalksItsRouteAndWakesAsAWardenWhenItHears()
 	{
 		Enter(1000f, -30f, 0f);
+		Get<Warden>("Culled Warden").isTough = true;
 		EngineHost.Step();
 		PlacePlayer(960f, -33f);
 		EngineHost.Run(0.1f);
@@ -195,6 +198,22 @@ public class EnemyTests : SceneTest
 		Warden w = Find("Warden(Clone)").GetComponent<Warden>();
 		Assert.True(w.soundHeard);
 		Assert.Equal(-33f, w.soundPos.z, 0);
+		Assert.True(w.isTough);
+	}
+
+	// A Warden whose patrol route is a single point stands there, its route's index kept on that point.
+	[Fact]
+	public void WardenOnAOnePointRouteStaysOnIt()
+	{
+		LoadLevel();
+		Warden w = Mine("Warden").GetComponent<Warden>();
+		w.route = new[] { w.route[0] };
+		PlacePlayer(260f, -30f);
+		EngineHost.Step();
+		PlacePlayer(260f, -33f);
+		EngineHost.Run(3f);
+		Assert.Equal(1, w.action);
+		Assert.Equal(0, w.currentPoint);
 	}
 
 	// The stealth challenge's Orc sees the player ahead: the challenge is lost; it comes at him and its dagger's swing (its
@@ -553,6 +572,22 @@ public class EnemyTests : SceneTest
 		Assert.Equal(2, woken.action);
 		Assert.Equal(90f, woken.health);
 		Assert.Equal(95f, woken.stamina);
+	}
+
+	// A10: a wall (in the guard's InTheWayMask) 0.8 m on the player's right of the body: the guard gets up where it lay.
+	[Fact]
+	public void A10_AShotGuardGetsUpClearOfAWallOnThePlayersRight()
+	{
+		Guard g = WaveGuard();
+		Transform spine = g.Spine2Col;
+		OutGuard body = KnockOut(g, 100f);
+		EngineHost.Run(1f);
+		float x = body.transform.position.x;
+		GameObject wall = Scenes.Obj("Wall", null, body.transform.position + new Vector3(0.9f, 1f, 0f));
+		wall.layer = 8;
+		wall.AddComponent<BoxCollider>().size = new Vector3(0.2f, 2f, 2f);
+		Shoot(Find<PC2>(), spine.position);
+		Assert.InRange(Woken().transform.position.x, x - 0.1f, x + 0.1f);
 	}
 
 	// A10's rule: a lethal shot on a downed guard kills it (its Enemy removed, no guard back, the OutGuard gone after 5 s).

@@ -447,7 +447,7 @@ public class Orc : MonoBehaviour {
 						range = 100f;
 					} else if (distance >= 40f && distance < 150f) {
 						range = 200f;
-					} else if (distance >= 150f && distance < 30f) {
+					} else if (distance >= 150f && distance < 400f) {
 						range = 400f;
 					} else if (distance >= 400f && distance < 800f) {
 						range = 900f;
@@ -770,7 +770,7 @@ public class Orc : MonoBehaviour {
 											currentPoint = 0;
 										} else {
 											routeDir = 2;
-											currentPoint --;
+											currentPoint = currentPoint > 0 ? currentPoint - 1 : 0;
 											if (GuardPostTime[prevPoint] <= 0f) {
 												GetComponent<Animation>().CrossFade("EndOfRoute", 0.7f);
 											} else {
@@ -789,7 +789,7 @@ public class Orc : MonoBehaviour {
 											currentPoint = route.Length - 1;
 										} else {
 											routeDir = 1;
-											currentPoint ++;
+											currentPoint = Mathf.Min(currentPoint + 1, route.Length - 1);
 											if (GuardPostTime[prevPoint] <= 0f) {
 												GetComponent<Animation>().CrossFade("EndOfRoute", 0.7f);
 											} else {
@@ -809,6 +809,8 @@ public class Orc : MonoBehaviour {
 									} else if (pcscript.GameDifficulty == 3) {
 										if (GuardPostTime[prevPoint] > 2f) {
 											postTimer = 2f;
+										} else {
+											postTimer = GuardPostTime[prevPoint];
 										}
 									}
 								}
@@ -1030,7 +1032,8 @@ public class Orc : MonoBehaviour {
 									shootingBreakTimer -= 1f * Time.deltaTime;
 									if (shootingBreakTimer <= 0f) {
 										holdFire = true;
-										shootingBreak = Random.Range(1, 2);
+										shootingBreak = Random.Range(1f, 2f);
+										shootingBreakTimer = 5f;
 									}
 									if (shootingBreak > 0f) {
 										shootingBreak -= 1f * Time.deltaTime;
@@ -1078,7 +1081,7 @@ public class Orc : MonoBehaviour {
 									shootingBreakTimer -= 1f * Time.deltaTime;
 									if (shootingBreakTimer <= 0f) {
 										holdFire = true;
-										shootingBreak = Random.Range(1, 2);
+										shootingBreak = Random.Range(1f, 2f);
 										shootingBreakTimer = 5f;
 									}
 									if (shootingBreak > 0f) {
@@ -1364,12 +1367,12 @@ public class Orc : MonoBehaviour {
 		bool rightCheck = true;
 		int theDir = 1;
 		GameObject theTemp1 = Instantiate(PointHolder, sideCheck.position, sideCheck.rotation) as GameObject;
-		theTemp1.transform.Translate(theTemp1.transform.right * -1f);
+		theTemp1.transform.Translate(theTemp1.transform.right * -1f, Space.World);
 		theTemp1.AddComponent<Destroy>();
 		theTemp1.GetComponent<Destroy>().timer = 2f;
 		theTemp1.transform.LookAt(Player.position);
 		GameObject theTemp2 = Instantiate(PointHolder, sideCheck.position, sideCheck.rotation) as GameObject;
-		theTemp2.transform.Translate(theTemp2.transform.right);
+		theTemp2.transform.Translate(theTemp2.transform.right, Space.World);
 		theTemp2.AddComponent<Destroy>();
 		theTemp2.GetComponent<Destroy>().timer = 2f;
 		theTemp2.transform.LookAt(Player.position);
@@ -1434,7 +1437,7 @@ public class Orc : MonoBehaviour {
 		if (hasShield) {
 			stepTimer = Random.Range(2, 5);
 		} else {
-			stepTimer = Random.Range(1, 2);
+			stepTimer = Random.Range(1f, 2f);
 		}
 		if (ran <= 3) {
 			stepTimer = Random.Range(5, 8);
@@ -1448,12 +1451,12 @@ public class Orc : MonoBehaviour {
 		bool rightCheck = true;
 		int theDir = 1;
 		GameObject theTemp1 = Instantiate(PointHolder, sideCheck.position, sideCheck.rotation) as GameObject;
-		theTemp1.transform.Translate(theTemp1.transform.right * -1f);
+		theTemp1.transform.Translate(theTemp1.transform.right * -1f, Space.World);
 		theTemp1.AddComponent<Destroy>();
 		theTemp1.GetComponent<Destroy>().timer = 2f;
 		theTemp1.transform.LookAt(Player.position);
 		GameObject theTemp2 = Instantiate(PointHolder, sideCheck.position, sideCheck.rotation) as GameObject;
-		theTemp2.transform.Translate(theTemp2.transform.right);
+		theTemp2.transform.Translate(theTemp2.transform.right, Space.World);
 		theTemp2.AddComponent<Destroy>();
 		theTemp2.GetComponent<Destroy>().timer = 2f;
 		theTemp2.transform.LookAt(Player.position);
@@ -1618,7 +1621,7 @@ public class Orc : MonoBehaviour {
 			if (theAngle > 45f || otherGuardPaused) {
 				bool leftCheck = true;
 				GameObject theTemp1 = Instantiate(PointHolder, sideCheck.position, sideCheck.rotation) as GameObject;
-				theTemp1.transform.Translate(theTemp1.transform.right);
+				theTemp1.transform.Translate(theTemp1.transform.right, Space.World);
 				theTemp1.AddComponent<Destroy>();
 				theTemp1.GetComponent<Destroy>().timer = 2f;
 				if (Physics.Raycast(sideCheck.position, transform.right, out hit, 2f, StepMask)) {
@@ -1662,7 +1665,7 @@ public class Orc : MonoBehaviour {
 			range = 100f;
 		} else if (distance >= 40f && distance < 150f) {
 			range = 200f;
-		} else if (distance >= 150f && distance < 30f) {
+		} else if (distance >= 150f && distance < 400f) {
 			range = 400f;
 		} else if (distance >= 400f && distance < 800f) {
 			range = 900f;

@@ -59,6 +59,7 @@ public class OutGuard : MonoBehaviour {
 			if(ShotgunDelay != 10 && health > 0){
 				ShotgunDelay -= 1 * Time.deltaTime;
 				if(ShotgunDelay <= 0){
+					ShotgunDelay = 10;
 					Respawn(true);
 				}
 			}
@@ -118,6 +119,7 @@ public class OutGuard : MonoBehaviour {
 			isSpawning = true;
 			if(Physics.Raycast (theIcon.transform.position, Vector3.up, 2.0f, VentMask)){
 				timer = 90;
+				hasSpawned = false;
 				blinkSpeed = 1;
 				blinkTimer = 1;
 				SetColors("Yellow");
@@ -230,7 +232,7 @@ public class OutGuard : MonoBehaviour {
 	}
 
 	public int CheckSpawnClear(){
-		Vector3 dir = new Vector3(0, pcscr.transform.right.y, 0);
+		Vector3 dir = new Vector3(pcscr.transform.right.x, 0, pcscr.transform.right.z);
 		RaycastHit hit;
 		if(Physics.CapsuleCast(transform.position + Vector3.up * 0.25f, transform.position + Vector3.up * 1.25f, 0.4f, dir, out hit, 2, InTheWayMask)){
 			if(!CheckCloseSpawn()){
@@ -243,7 +245,7 @@ public class OutGuard : MonoBehaviour {
 	}
 	
 	public bool CheckCloseSpawn(){
-		Vector3 dir = new Vector3(0, pcscr.transform.right.y, 0);
+		Vector3 dir = new Vector3(pcscr.transform.right.x, 0, pcscr.transform.right.z);
 		RaycastHit hit;
 		if(Physics.CapsuleCast(transform.position + Vector3.up * 0.25f, transform.position + Vector3.up * 1.25f, 0.4f, dir, out hit, 1, InTheWayMask)){
 			return false;

@@ -69,7 +69,7 @@ public class SimpleAI : MonoBehaviour {
 							currentPoint = 0;
 						}else{
 							routeDir = 2;
-							currentPoint--;
+							currentPoint = currentPoint > 0 ? currentPoint - 1 : 0;
 							targetSpot = new Vector3(route[currentPoint].position.x, transform.position.y, route[currentPoint].position.z);
 							transform.LookAt(route[currentPoint].position);
 							transform.eulerAngles = new Vector3(0, transform.rotation.eulerAngles.y, 0);
@@ -83,7 +83,7 @@ public class SimpleAI : MonoBehaviour {
 							currentPoint = (route.Length - 1);
 						}else{
 							routeDir = 1;
-							currentPoint++;
+							currentPoint = Mathf.Min(currentPoint + 1, route.Length - 1);
 							targetSpot = new Vector3(route[currentPoint].position.x, transform.position.y, route[currentPoint].position.z);
 							transform.LookAt(route[currentPoint].position);
 							transform.eulerAngles = new Vector3(0, transform.rotation.eulerAngles.y, 0);
@@ -118,6 +118,8 @@ public class SimpleAI : MonoBehaviour {
 			tempscr.route = route;
 			tempscr.hasKey = hasKey;
 			tempscr.currentPoint = currentPoint;
+			tempscr.routeDir = routeDir;
+			tempscr.circularRoute = circularRoute;
 			tempscr.willPoint = WillPoint;
 			Enemy tempscr2 = temp.GetComponent<Enemy>();
 			tempscr2.CullWhenPossible = true;
@@ -139,6 +141,8 @@ public class SimpleAI : MonoBehaviour {
 			tempscr.action = formerAction;
 			tempscr.route = route;
 			tempscr.currentPoint = currentPoint;
+			tempscr.routeDir = routeDir;
+			tempscr.circularRoute = circularRoute;
 			Enemy tempscr2 = temp.GetComponent<Enemy>();
 			tempscr2.CullWhenPossible = true;
 			tempscr.GetComponent<Enemy>().CanCull = false;
@@ -158,6 +162,8 @@ public class SimpleAI : MonoBehaviour {
 			tempscr.action = formerAction;
 			tempscr.route = route;
 			tempscr.currentPoint = currentPoint;
+			tempscr.routeDir = routeDir;
+			tempscr.circularRoute = circularRoute;
 			Enemy tempscr2 = temp.GetComponent<Enemy>();
 			tempscr2.CullWhenPossible = true;
 			tempscr.GetComponent<Enemy>().CanCull = false;
@@ -214,6 +220,7 @@ public class SimpleAI : MonoBehaviour {
 			spawning = true;
 			Warden tempscr = temp.GetComponent<Warden>();
 			tempscr.soundHeard = true;
+			tempscr.isTough = isTough;
 			tempscr.health = health;
 			tempscr.stamina = stamina;
 			tempscr.action = formerAction;

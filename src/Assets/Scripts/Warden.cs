@@ -933,7 +933,7 @@ public class Warden : MonoBehaviour {
 									}
 									else{
 										routeDir=2;
-										currentPoint -= 1;
+										currentPoint = currentPoint > 0 ? currentPoint - 1 : 0;
 										
 										if(GuardPostTime[nextPoint]<=0){
 											GetComponent<Animation>()["EndOfRoute"].AddMixingTransform(Pelvis, true);
@@ -958,7 +958,7 @@ public class Warden : MonoBehaviour {
 									}
 									else{
 										routeDir=1;
-										currentPoint += 1;
+										currentPoint = Mathf.Min(currentPoint + 1, route.Length - 1);
 										
 										if(GuardPostTime[nextPoint]<=0){
 											GetComponent<Animation>()["EndOfRoute"].AddMixingTransform(Pelvis, true);
@@ -984,6 +984,9 @@ public class Warden : MonoBehaviour {
 								else if(pcscript.GameDifficulty==3){
 									if(GuardPostTime[nextPoint]>2){//Hard or Hardest
 										postTimer = 2;
+									}
+									else{
+										postTimer = GuardPostTime[nextPoint];
 									}
 									
 								}
@@ -1405,13 +1408,13 @@ public class Warden : MonoBehaviour {
 		int stepPriority = 1;
 
 		GameObject testObj1 = Instantiate (PointHolder, sideCheck.position, sideCheck.rotation) as GameObject;
-		testObj1.transform.Translate (testObj1.transform.right*-1);
+		testObj1.transform.Translate (testObj1.transform.right*-1, Space.World);
 		testObj1.AddComponent<Destroy>();
 		testObj1.GetComponent<Destroy>().timer=2;
 		testObj1.transform.LookAt (Player.position);
 
 		GameObject testObj2 = Instantiate (PointHolder, sideCheck.position, sideCheck.rotation) as GameObject;
-		testObj2.transform.Translate (testObj2.transform.right);
+		testObj2.transform.Translate (testObj2.transform.right, Space.World);
 		testObj2.AddComponent<Destroy>();
 		testObj2.GetComponent<Destroy>().timer=2;
 		testObj2.transform.LookAt (Player.position);
@@ -1488,7 +1491,7 @@ public class Warden : MonoBehaviour {
 		if(hasShield){
 			stepTimer = Random.Range (2, 5);
 		}else{
-			stepTimer = Random.Range (1, 2);
+			stepTimer = Random.Range (1f, 2f);
 		}
 		if(randomShuffle<=3){
 			stepTimer = Random.Range (5, 8);
@@ -1541,7 +1544,7 @@ public class Warden : MonoBehaviour {
 				bool step1Ok = true;
 
 				GameObject testObj1 = Instantiate (PointHolder, sideCheck.position, sideCheck.rotation) as GameObject;
-				testObj1.transform.Translate (testObj1.transform.right);
+				testObj1.transform.Translate (testObj1.transform.right, Space.World);
 				testObj1.AddComponent<Destroy>();
 				testObj1.GetComponent<Destroy>().timer=2;
 

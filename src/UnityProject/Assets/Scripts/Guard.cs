@@ -776,7 +776,7 @@ public class Guard : MonoBehaviour
                                         else
                                         {
                                             routeDir = 2;
-                                            currentPoint--;
+                                            currentPoint = currentPoint > 0 ? currentPoint - 1 : 0;
                                             if( GuardPostTime[posHold] <= 0)
                                             {
                                                 if(weapon != 3)
@@ -813,7 +813,7 @@ public class Guard : MonoBehaviour
                                         else
                                         {
                                             routeDir = 1;
-                                            currentPoint++;
+                                            currentPoint = Mathf.Min(currentPoint + 1, route.Length - 1);
                                             if (GuardPostTime[posHold] <= 0)
                                             {
                                                 if (weapon != 3)
@@ -1556,12 +1556,12 @@ public class Guard : MonoBehaviour
         bool leftOpen = true;
         int stepStart = 1;
         GameObject rightCover = (GameObject)Instantiate(PointHolder, sideCheck.position, sideCheck.rotation);
-        rightCover.transform.Translate(rightCover.transform.right * -1f);
+        rightCover.transform.Translate(rightCover.transform.right * -1f, Space.World);
         rightCover.AddComponent<Destroy>();
         rightCover.GetComponent<Destroy>().timer = 2f;
         rightCover.transform.LookAt(Player.position);
         GameObject leftCover = (GameObject)Instantiate(PointHolder, sideCheck.position, sideCheck.rotation);
-        leftCover.transform.Translate(leftCover.transform.right * 1f);
+        leftCover.transform.Translate(leftCover.transform.right * 1f, Space.World);
         leftCover.AddComponent<Destroy>();
         leftCover.GetComponent<Destroy>().timer = 2f;
         leftCover.transform.LookAt(Player.position);
@@ -1693,7 +1693,7 @@ public class Guard : MonoBehaviour
         }
         else
         {
-            stepTimer = Random.Range(1, 2);
+            stepTimer = Random.Range(1f, 2f);
         }
         if (newStepTime <= 3)
         {
@@ -2551,7 +2551,7 @@ public class Guard : MonoBehaviour
             {
                 bool isSideOpen = true;
                 GameObject rightCheck = (GameObject)Instantiate(PointHolder, sideCheck.position, sideCheck.rotation);
-                rightCheck.transform.Translate(rightCheck.transform.right);
+                rightCheck.transform.Translate(rightCheck.transform.right, Space.World);
                 rightCheck.AddComponent<Destroy>();
                 rightCheck.GetComponent<Destroy>().timer = 2f;
                 if (Physics.Raycast(sideCheck.position, transform.right, out sideHit, 2f, StepMask))
@@ -3050,9 +3050,9 @@ public class Guard : MonoBehaviour
         HelmetCol.gameObject.layer = 31;
         HelmetCol.GetComponent< Rigidbody >().AddForce(direction * 4000);
         HelmetCol.GetComponent< Rigidbody >().AddForce(transform.up * 12000);
-        float rand1 = (float)Random.Range(-1, 1);
-        float rand2 = (float)Random.Range(-1, 1);
-        float rand3 = (float)Random.Range(-1, 1);
+        float rand1 = (float)Random.Range(-1f, 1f);
+        float rand2 = (float)Random.Range(-1f, 1f);
+        float rand3 = (float)Random.Range(-1f, 1f);
         HelmetCol.GetComponent< Rigidbody >().AddTorque(new Vector3(rand1, rand2, rand3) * 5000);
         HelmetCol.gameObject.AddComponent<BecomeTransPhys>();
         HelmetCol.gameObject.AddComponent<Destroy>();
