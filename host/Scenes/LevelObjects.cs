@@ -223,7 +223,6 @@ public static partial class Scenes
 		edAnim.Play("Crouched");
 		FadeOutMaterial overlay = Obj("Intro Overlay").AddComponent<FadeOutMaterial>();
 		overlay.partSyst = new Material((Shader)null);
-		overlay.fadingIn = false;
 		pc.pcanim.GetComponent<ArmsEvents>().opening = overlay;
 	}
 

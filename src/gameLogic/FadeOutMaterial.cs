@@ -21,10 +21,10 @@ public class FadeOutMaterial : MonoBehaviour {
 	void Update() {
 		
 		if (fadingIn){
-			if (alpha < 255){
-				alpha += 400 * Time.deltaTime;
-				if (alpha > 255) {
-					alpha = 255;
+			if (alpha < 1){
+				alpha += 400 / 255f * Time.deltaTime;
+				if (alpha > 1) {
+					alpha = 1;
 					fadingIn = false;
 				}
 				Color emitColor = new Color (partSyst.color.r, partSyst.color.g, partSyst.color.b, alpha);

@@ -26,7 +26,7 @@ public class FadeOutParticle : MonoBehaviour {
 					fadingIn = false;
 				}
 				for (int i = 0; i < partSyst.Length; i++){
-					Color emitColor = new Color (partSyst[i].startColor.r, partSyst[i].startColor.g, partSyst[i].startColor.b, alpha);
+					Color emitColor = new Color (partSyst[i].startColor.r, partSyst[i].startColor.g, partSyst[i].startColor.b, alpha / 255);
 					partSyst[i].startColor = emitColor;
 				}
 			}
@@ -37,13 +37,13 @@ public class FadeOutParticle : MonoBehaviour {
 				if (alpha < 0){
 					alpha = 0;
 					for (int i = 0; i < partSyst.Length; i++){
-						Color emitColor = new Color (partSyst[i].startColor.r, partSyst[i].startColor.g, partSyst[i].startColor.b, alpha);
+						Color emitColor = new Color (partSyst[i].startColor.r, partSyst[i].startColor.g, partSyst[i].startColor.b, alpha / 255);
 						partSyst[i].startColor = emitColor;
 					}
 				
 				}
 				for (int i = 0; i < partSyst.Length; i++){
-						Color emitColor = new Color (partSyst[i].startColor.r, partSyst[i].startColor.g, partSyst[i].startColor.b, alpha);
+						Color emitColor = new Color (partSyst[i].startColor.r, partSyst[i].startColor.g, partSyst[i].startColor.b, alpha / 255);
 						partSyst[i].startColor = emitColor;
 					}
 				

@@ -45,7 +45,9 @@ public class FireWall : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter(Collider hit){
-		playerHasBeenHere = true;
+		if (hit.gameObject.GetComponent<PC1>()){
+			playerHasBeenHere = true;
+		}
 		if (hit.gameObject.GetComponent<PC1>() && !unlocked){
 			playerIn = true;
 			

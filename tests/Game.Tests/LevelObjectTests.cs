@@ -201,7 +201,7 @@ public class LevelObjectTests : SceneTest
 		Assert.Equal(1, PlayerPrefs.GetInt("StartWords"));
 		Assert.Contains(Output, l => l.StartsWith("Level2Achieve - Achieved"));
 		EngineHost.Run(2.5f);
-		Assert.Equal("Level_5", EngineHost.CurrentScene);
+		Assert.Equal("Level_3", EngineHost.CurrentScene);
 	}
 
 	[Fact]
@@ -253,15 +253,26 @@ public class LevelObjectTests : SceneTest
 		Assert.Equal(1, pc.Clearance);
 		Assert.Equal("Clearance", pc.thePickup);
 		Assert.True(new[] { "Health Pack", "Pistol Pickup", "Shotgun Shells", "Clearance Card" }.All(n => Find(n) == null));
+
+		// A plant dropped on a health pack on the floor leaves it for the player.
+		At(-85f, -30.1f, false, () => {
+			Find("Player").GetComponent<PC1>().health = 50f;
+			Find("Health Pack").transform.position = new Vector3(-85f, 0.5f, -28.2f);
+		});
+		Press(KeyCode.F);
+		Press(KeyCode.Mouse1);
+		EngineHost.Run(1f);
+		Assert.Equal(50f, pc.health);
+		Assert.NotNull(Find("Health Pack"));
 	}
 
 	[Fact]
-	public void FullHealthWastesThePackAndAHeldKeysPickupBobsThenGoes()
+	public void FullHealthLeavesThePackAndAHeldKeysPickupBobsThenGoes()
 	{
 		At(-90f, 40f);
 		Walk(0.4f);
 		Assert.Equal(100f, pc.health);
-		Assert.Null(Find("Health Pack"));
+		Assert.NotNull(Find("Health Pack"));
 		Assert.NotEqual(1f, Find("Key").transform.position.y);
 		pc.keys[3] = true;
 		EngineHost.Step();
@@ -362,6 +373,13 @@ public class LevelObjectTests : SceneTest
 		Assert.True(Find("Tile Stage0").activeSelf);
 		Assert.Null(Find("TileBig").GetComponent<Breakable>());
 		Assert.True(Heard("Sound3D", pc.sounds[27]) && Heard("Sound3D", pc.sounds[28]));
+
+		// A shotgun blast's pellets crumble it to its last stage at once, and no further.
+		At(-73f, -29.5f, false, () => PlayerPrefs.SetInt("ShotgunLevel", 1));
+		Press(KeyCode.Alpha3);
+		EngineHost.Run(0.8f);
+		Press(KeyCode.Mouse0);
+		Assert.True(Find("Tile Stage0").activeSelf);
 	}
 
 	[Fact]

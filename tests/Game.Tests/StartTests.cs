@@ -68,7 +68,7 @@ public class StartTests : SceneTest
 	{
 		EngineHost.LoadScene("Level_1");
 		EngineHost.Run(1f);
-		Assert.Equal(255f, Find<ParticleSystem>().startColor.a);
+		Assert.Equal(1f, Find<ParticleSystem>().startColor.a);
 		EngineHost.Run(3.5f);
 		Assert.Null(Find("Sparks"));
 		Assert.DoesNotContain(Output, l => l.Contains("Cant resolve texture"));

@@ -108,6 +108,9 @@ public class Pickup : MonoBehaviour {
 	private PC1 pcscr;
 	void OnTriggerEnter( Collider hit  ){
 		PC1 pcscr = player.GetComponent<PC1>();
+		if(!hit.gameObject.GetComponent<PC1>()){
+			return;
+		}
 		
 
 		if(PickupType == 1){
@@ -120,6 +123,8 @@ public class Pickup : MonoBehaviour {
 				if(sound != null){
 					var hit1 = Instantiate(sound, transform.position, transform.rotation);
 				}
+			}else{
+				return;
 			}
 		}else if(PickupType == 3){
 			pcscr.MakeNoise(transform.position, false, 0.5f, pcscr.sounds[20], false);

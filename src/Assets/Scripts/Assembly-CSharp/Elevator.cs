@@ -221,7 +221,7 @@ public class Elevator : MonoBehaviour
 					else if (player.CurrentLevel == 2)
 					{
 						GainAchievement("Level2Achieve");
-						pcscr.StartLoad("Level_5");
+						pcscr.StartLoad("Level_3");
 					}
 					else if (player.CurrentLevel == 3)
 					{
@@ -242,7 +242,7 @@ public class Elevator : MonoBehaviour
 					{
 						GainAchievement("Level6Achieve");
 						PlayerPrefs.SetInt("AtWraith1", 0);
-						pcscr.StartLoad("Main Menu");
+						pcscr.StartLoad("Level_7");
 					}
 					else if (player.CurrentLevel == 7)
 					{
@@ -324,6 +324,10 @@ public class Elevator : MonoBehaviour
 
 	private void OnTriggerEnter(Collider hit)
 	{
+		if (!hit.gameObject.GetComponent<PC1>())
+		{
+			return;
+		}
 		triggered = true;
 		if (!anim.GetComponent<Animation>().IsPlaying("Close") && !anim.GetComponent<Animation>().IsPlaying("Open") && !anim.GetComponent<Animation>().IsPlaying("StayClosed") && isTheTrigger)
 		{

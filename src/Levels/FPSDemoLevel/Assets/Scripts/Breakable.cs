@@ -34,7 +34,7 @@ public class Breakable : MonoBehaviour {
 	}
 	
 	public void GetHit(float damage, float force, Vector3 direction) {
-		if (BreakType == 2) {
+		if (BreakType == 2 && breakStage >= 0) {
 			BreakDown ();
 		}
 		if (health > 0 && BreakType == 1) {
@@ -100,13 +100,13 @@ public class Breakable : MonoBehaviour {
 		if (breakStage == 0) {
 			Rigidbody[] reps = Replacements[breakStage].GetComponentsInChildren<Rigidbody>();
 			foreach (Rigidbody rep in reps) {
-				float randRot = Random.Range (-1,1);
-				float randRot1 = Random.Range (-1,1);
-				float randRot2 = Random.Range (-1,1);
+				float randRot = Random.Range (-1f,1f);
+				float randRot1 = Random.Range (-1f,1f);
+				float randRot2 = Random.Range (-1f,1f);
 				rep.AddTorque (new Vector3(randRot,randRot1,randRot2)*100);
-				randRot = Random.Range (-1,1);
-				randRot1 = Random.Range (-1,1);
-				randRot2 = Random.Range (-1,1);
+				randRot = Random.Range (-1f,1f);
+				randRot1 = Random.Range (-1f,1f);
+				randRot2 = Random.Range (-1f,1f);
 				rep.AddForce (new Vector3(randRot,randRot1,randRot2)*50);
 			}
 			Destroy (gameObject.GetComponent<Breakable>());
