@@ -35,10 +35,9 @@ public class LogoScreen : MonoBehaviour {
 			else {
 				vol = 0;
 				sound.volume = 0;
+				Application.LoadLevel("Main Menu");
 			}
 			
-			
-			Application.LoadLevel("Main Menu");
 			
 			
 		}

@@ -49,7 +49,7 @@ public class MenuTests : SceneTest
 		EngineHost.LoadScene("LogoScreen");
 		EngineHost.Step();
 		Press(KeyCode.Space);
-		EngineHost.Step();
+		EngineHost.Run(1.1f);
 		menu = Find<MainMenuControl>();
 		Assert.True(menu.LogoScreen.activeSelf && menu.MusicLoop.isPlaying);
 		Press(KeyCode.Return);
@@ -86,7 +86,7 @@ public class MenuTests : SceneTest
 	public void OneRunGoesFromTheLogoThroughTheMenuIntoATutorialLevel()
 	{
 		EngineHost.LoadScene("LogoScreen");
-		EngineHost.Run(7f);
+		EngineHost.Run(8f);
 		EngineHost.Step();
 		Press(KeyCode.Space);
 		EngineHost.Step();

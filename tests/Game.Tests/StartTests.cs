@@ -11,13 +11,14 @@ public class StartTests : SceneTest
 		EngineHost.LoadScene("LogoScreen");
 		EngineHost.Run(6.6f);
 		Assert.Equal("LogoScreen", EngineHost.CurrentScene);
-		EngineHost.Run(0.2f);
+		EngineHost.Run(1.2f);
 		Assert.Contains("[scene] loading Main Menu", Output);
 
 		EngineHost.LoadScene("LogoScreen");
 		EngineHost.Step();
 		Output.Clear();
 		Press(KeyCode.Space);
+		EngineHost.Run(1.1f);
 		Assert.Contains("[scene] loading Main Menu", Output);
 	}
 

@@ -215,6 +215,7 @@ public class GridBug : MonoBehaviour {
 			if (stepSoundDelay > 0) {
 				stepSoundDelay -= 1.0f * Time.deltaTime;
 			}
+			shotCooldown -= 1.0f * Time.deltaTime;
 			coverCheckTimer -= 1.0f * Time.deltaTime;
 			if (coverCheckTimer <= 0.0f && down == false && isFlinching == false && action != 3) {
 				CoverCheck.LookAt(lowPlayer);
