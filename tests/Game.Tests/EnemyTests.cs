@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Valve.VR;
@@ -27,10 +28,11 @@ public class EnemyTests : SceneTest
 		Find("Player").transform.position = new Vector3(x, 1.02f, z);
 	}
 
-	// Loads the level and comes into the cell at x through its door (x - 40, -30), waking its enemies, then stands at (x + dx, z).
-	static void Enter(float x, float dx, float z)
+	// Loads the level (setup run on its objects before the first frame) and comes into the cell at x through its door
+	// (x - 40, -30), waking its enemies, then stands at (x + dx, z).
+	static void Enter(float x, float dx, float z, Action setup = null)
 	{
-		LoadLevel();
+		LoadLevel("Level_2", setup);
 		PlacePlayer(x - 40f, -30f);
 		EngineHost.Step();
 		PlacePlayer(x + dx, z);
@@ -217,12 +219,12 @@ public class EnemyTests : SceneTest
 	[Fact]
 	public void WardenOnAOnePointRouteStaysOnIt()
 	{
-		LoadLevel();
-		Warden w = Mine("Warden").GetComponent<Warden>();
-		w.route = new[] { w.route[0] };
-		PlacePlayer(260f, -30f);
-		EngineHost.Step();
-		PlacePlayer(260f, -33f);
+		Warden w = null;
+		Enter(300f, -40f, -33f, () =>
+		{
+			w = Mine("Warden").GetComponent<Warden>();
+			w.route = new[] { w.route[0] };
+		});
 		EngineHost.Run(3f);
 		Assert.Equal(1, w.action);
 		Assert.Equal(0, w.currentPoint);
@@ -351,16 +353,13 @@ public class EnemyTests : SceneTest
 	public void GridBugRunsItsSearchRouteLooksAroundAndPatrols()
 	{
 		GridBug g = null;
-		LoadLevel("Level_2", () =>
+		Enter(500f, 0f, -25f, () =>
 		{
 			g = Get<GridBug>("GridBug");
 			g.action = 4;
 			g.searchStage = 1;
 			g.searchRoute = new[] { new Vector3(502f, 1f, -10f), new Vector3(502f, 1f, -8f) };
 		});
-		PlacePlayer(460f, -30f);
-		EngineHost.Step();
-		PlacePlayer(500f, -25f);
 		EngineHost.Run(1f);
 		Assert.Equal(1, g.searchStage);
 		Assert.Equal(0, g.searchPoint);
@@ -507,7 +506,7 @@ public class EnemyTests : SceneTest
 	public void HammerBossPatrolsOneNavNodeOrNoneAndReleasesItsHammerWithOneHitbox()
 	{
 		HammerBoss b = null;
-		LoadLevel("Level_2", () =>
+		Enter(600f, 0f, -20f, () =>
 		{
 			b = Get<HammerBoss>("HammerBoss");
 			b.isAwakened = Get<HammerBoss>("Elevator Boss").isAwakened = true;
@@ -515,9 +514,6 @@ public class EnemyTests : SceneTest
 			Get<Navigate>("Elevator Boss").Nodes = new Transform[0];
 			b.melscr2 = null;
 		});
-		PlacePlayer(560f, -30f);
-		EngineHost.Step();
-		PlacePlayer(600f, -20f);
 		EngineHost.Run(6f);
 		Assert.InRange(b.transform.position.x, 608.5f, 610.5f);
 		b.ReleaseHammer();
