@@ -150,9 +150,9 @@ public partial class PC1 : MonoBehaviour
 				{
 					GUI.skin = hatness;
 					GUI.color = Color.white;
-					float oo = 0.0106f*HUDSize;
-					float oo2 = oo/2;
-					GUI.DrawTexture(new Rect(Screen.width*0.5f-Screen.width*(oo2),Screen.height*0.5f-Screen.height*(oo2),Screen.width*oo,Screen.height*oo),HUD[0] as Texture, ScaleMode.ScaleToFit, true);
+					float crosshairSize = 0.0106f*HUDSize;
+					float crosshairHalf = crosshairSize/2;
+					GUI.DrawTexture(new Rect(Screen.width*0.5f-Screen.width*(crosshairHalf),Screen.height*0.5f-Screen.height*(crosshairHalf),Screen.width*crosshairSize,Screen.height*crosshairSize),HUD[0] as Texture, ScaleMode.ScaleToFit, true);
 				}
 			}
 		}
@@ -161,9 +161,8 @@ public partial class PC1 : MonoBehaviour
 		{
 			Rect healthRect = new Rect(width *0.05f,height *0.9f,width *0.01f,height *0.04f);
 			GUI.skin = hatness;
-			float nn = 1;
-			Color alpha = new Color(0.2f, 1, 1, 1);
-			GUI.color = alpha;
+			float fontScale = 1;
+			GUI.color = new Color(0.2f, 1, 1, 1);
 			
 			if(loadDelay<=0)
 			{
@@ -178,13 +177,13 @@ public partial class PC1 : MonoBehaviour
 
 							if(weapon == 2 || weapon == 3)
 							{
-								hatness.label.fontSize = Mathf.RoundToInt(15*nn);
+								hatness.label.fontSize = Mathf.RoundToInt(15*fontScale);
 								clipText.text = "" + clip[weapon];
-								int ammoo = ammo[weapon]-clip[weapon];
-								if(ammoo<0)
-									ammoo = 0;
+								int spareAmmo = ammo[weapon]-clip[weapon];
+								if(spareAmmo<0)
+									spareAmmo = 0;
 	
-								ammoText.text = "" + ammoo ;
+								ammoText.text = "" + spareAmmo ;
 								float clipNum = clip[weapon];
 								float clipSizeNum = clipSize[weapon];
 								ammoMeter.localScale = new Vector3(clipNum/clipSizeNum,ammoMeter.localScale.y,ammoMeter.localScale.z);
@@ -196,49 +195,49 @@ public partial class PC1 : MonoBehaviour
 								ammoText.text = " ";
 							}
 
-							hatness.label.fontSize = Mathf.RoundToInt(12*nn);
+							hatness.label.fontSize = Mathf.RoundToInt(12*fontScale);
 							clearanceText.text = "" + Clearance;
 
 							
 							
-							int ar = 0;
+							int keycards = 0;
 							
 							if(keys[0]) 
 							{
-								ar++;
+								keycards++;
 							}
 							if(keys[1]) 
 							{
-								ar++;
+								keycards++;
 							}
 							if(keys[2]) 
 							{
-								ar++;
+								keycards++;
 							}
 							if(keys[3]) 
 							{
-								ar++;
+								keycards++;
 							}
 							if(keys[4]) 
 							{
-								ar++;
+								keycards++;
 							}
 							if(keys[5]) 
 							{
-								ar++;
+								keycards++;
 							}
-							keycardText.text = "" + ar;
+							keycardText.text = "" + keycards;
 							GUI.skin = hatness;
 							GUI.color = Color.white;
-							float hh = 0.0106f*HUDSize;
-							float hhh = hh/2;
+							float crosshairSize = 0.0106f*HUDSize;
+							float crosshairHalf = crosshairSize/2;
 							if(KeepCrosshair || !noHUD)
 							{
 								if(!OpeningSequence || HUDMaster.activeSelf)
 								{
 									if(healthWindow.activeSelf && CurrentLevel!=-20)
 									{
-								   		GUI.DrawTexture(new Rect(Screen.width*0.5f-Screen.width*(hhh),Screen.height*0.5f-Screen.height*(hhh),Screen.width*hh,Screen.height*hh),HUD[0] as Texture, ScaleMode.ScaleToFit, true);
+								   		GUI.DrawTexture(new Rect(Screen.width*0.5f-Screen.width*(crosshairHalf),Screen.height*0.5f-Screen.height*(crosshairHalf),Screen.width*crosshairSize,Screen.height*crosshairSize),HUD[0] as Texture, ScaleMode.ScaleToFit, true);
 									}
 								}
 							}
@@ -279,7 +278,7 @@ public partial class PC1 : MonoBehaviour
 				
 						if(!BlackBars && !isShellTalking)
 						{
-							hatness.label.fontSize = Mathf.RoundToInt(15*nn);
+							hatness.label.fontSize = Mathf.RoundToInt(15*fontScale);
 							if(!isRunning)
 							{
 								sneakText.text = "SNEAKING";
@@ -289,7 +288,7 @@ public partial class PC1 : MonoBehaviour
 								sneakText.text = "RUNNING";
 							}
 							
-							hatness.label.fontSize = Mathf.RoundToInt(22*nn);
+							hatness.label.fontSize = Mathf.RoundToInt(22*fontScale);
 						}
 						
 						if(aHitTimer>0 && KeepCrosshair && healthWindow.activeSelf && CurrentLevel!=-20)
@@ -372,7 +371,7 @@ public partial class PC1 : MonoBehaviour
 							{
 								tooltipText.text = specialMessage;	
 							}
-							hatness.label.fontSize = Mathf.RoundToInt(22*nn);
+							hatness.label.fontSize = Mathf.RoundToInt(22*fontScale);
 						}
 					}
 		
@@ -411,34 +410,34 @@ public partial class PC1 : MonoBehaviour
 								}
 								else if(Event.current.isMouse)
 								{
-									KeyCode numbb = KeyCode.Mouse0;
-									int notNum = Event.current.button;
-									if(notNum==0)
+									KeyCode buttonKey = KeyCode.Mouse0;
+									int button = Event.current.button;
+									if(button==0)
 									{
-										numbb=KeyCode.Mouse0;
+										buttonKey=KeyCode.Mouse0;
 									}
-									else if(notNum==1)
+									else if(button==1)
 									{
-										numbb=KeyCode.Mouse1;
+										buttonKey=KeyCode.Mouse1;
 									}
-									else if(notNum==2)
+									else if(button==2)
 									{
-										numbb=KeyCode.Mouse2;
+										buttonKey=KeyCode.Mouse2;
 									}
-									else if(notNum==3)
+									else if(button==3)
 									{
-										numbb=KeyCode.Mouse3;
+										buttonKey=KeyCode.Mouse3;
 									}
-									else if(notNum==4)
+									else if(button==4)
 									{
-										numbb=KeyCode.Mouse4;
+										buttonKey=KeyCode.Mouse4;
 									}
-									else if(notNum==5)
+									else if(button==5)
 									{
-										numbb=KeyCode.Mouse5;
+										buttonKey=KeyCode.Mouse5;
 									}
 						
-									BindKey(KeyToBeBound,numbb);
+									BindKey(KeyToBeBound,buttonKey);
 								}
 								GUIscr.CloseBindPopUp();
 							}
