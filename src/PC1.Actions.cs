@@ -26,10 +26,10 @@ public partial class PC1 : MonoBehaviour
 			}
 			if (hitInfo.transform.root.gameObject.GetComponent<Enemy> () != null) {
 				if (hitInfo.collider.gameObject.tag == "Head") {
-					hitInfo.transform.root.gameObject.GetComponent<Enemy> ().GetHit (damage * 2f, impact * 2f, false, hitInfo.collider, hitInfo.point, aimNode.forward, 200f, 1);
+					hitInfo.transform.root.gameObject.GetComponent<Enemy> ().GetHit (damage * 2f, impact * 2f, false, hitInfo.collider, hitInfo.point, aimNode.forward, 200f, Enemy.DamageType.PLAYER);
 					PlayerPrefs.SetInt ("Headshots", PlayerPrefs.GetInt ("Headshots") + 1);
 				} else {
-					hitInfo.transform.root.gameObject.GetComponent<Enemy> ().GetHit (damage, impact, false, hitInfo.collider, hitInfo.point, aimNode.forward, 200f, 1);
+					hitInfo.transform.root.gameObject.GetComponent<Enemy> ().GetHit (damage, impact, false, hitInfo.collider, hitInfo.point, aimNode.forward, 200f, Enemy.DamageType.PLAYER);
 				}
 				if (hitInfo.transform.root.gameObject.GetComponent<Enemy> () == CurrentEnemy && enemyCheckDelay <= 0.1f) {
 					UpdateCurrentEnemy ();
@@ -114,10 +114,10 @@ public partial class PC1 : MonoBehaviour
 				if (hitInfo.transform.root.gameObject.GetComponent<Enemy> () != null) {
 					hitEnemy = true;
 					if (hitInfo.collider.gameObject.tag == "Head") {
-						hitInfo.transform.root.gameObject.GetComponent<Enemy> ().GetHit (damage * 2f, 1f, true, hitInfo.collider, hitInfo.point, direction, force, 1);
+						hitInfo.transform.root.gameObject.GetComponent<Enemy> ().GetHit (damage * 2f, 1f, true, hitInfo.collider, hitInfo.point, direction, force, Enemy.DamageType.PLAYER);
 						PlayerPrefs.SetInt ("Headshots", PlayerPrefs.GetInt ("Headshots") + 1);
 					} else {
-						hitInfo.transform.root.gameObject.GetComponent<Enemy> ().GetHit (damage, 1f, true, hitInfo.collider, hitInfo.point, direction, force, 1);
+						hitInfo.transform.root.gameObject.GetComponent<Enemy> ().GetHit (damage, 1f, true, hitInfo.collider, hitInfo.point, direction, force, Enemy.DamageType.PLAYER);
 					}
 					if (hitInfo.transform.root.gameObject.GetComponent<Enemy> () == CurrentEnemy && enemyCheckDelay <= 0.1f) {
 						UpdateCurrentEnemy ();
