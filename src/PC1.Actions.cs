@@ -14,9 +14,9 @@ public partial class PC1 : MonoBehaviour
 		float impact = 5f;
 		RaycastHit hitInfo;
 		if (Physics.Raycast (aimNode.position, aimNode.forward, out hitInfo, 1000f, GunMask)) {
-			GameObject gameObject = Instantiate (Line, aimNode.position, aimNode.rotation) as GameObject;
-			gameObject.GetComponent<LineRenderer> ().SetPosition (0, muzzle [weapon].position);
-			gameObject.GetComponent<LineRenderer> ().SetPosition (1, hitInfo.point);
+			GameObject shotLine = Instantiate (Line, aimNode.position, aimNode.rotation) as GameObject;
+			shotLine.GetComponent<LineRenderer> ().SetPosition (0, muzzle [weapon].position);
+			shotLine.GetComponent<LineRenderer> ().SetPosition (1, hitInfo.point);
 			if (hitInfo.collider.gameObject.tag == "Shield") {
 				BounceShot (hitInfo.point);
 				MakeNoise (hitInfo.point, true, 0.5f, sounds [30], false);
@@ -84,9 +84,9 @@ public partial class PC1 : MonoBehaviour
 			Vector3 direction = aimNode.TransformDirection (x, y, 1f);
 			if (Physics.Raycast (aimNode.position, direction, out hitInfo, 1000f, GunMask)) {
 				SpawnHitEffect (hitInfo.point, hitInfo.normal, 1, false);
-				GameObject gameObject = Instantiate (Line, aimNode.position, aimNode.rotation) as GameObject;
-				gameObject.GetComponent<LineRenderer> ().SetPosition (0, muzzle [weapon].position);
-				gameObject.GetComponent<LineRenderer> ().SetPosition (1, hitInfo.point);
+				GameObject shotLine = Instantiate (Line, aimNode.position, aimNode.rotation) as GameObject;
+				shotLine.GetComponent<LineRenderer> ().SetPosition (0, muzzle [weapon].position);
+				shotLine.GetComponent<LineRenderer> ().SetPosition (1, hitInfo.point);
 				if (hitInfo.collider.gameObject.tag == "Shield") {
 					BounceShot (hitInfo.point);
 					if (!shieldSoundPlayed) {
@@ -132,16 +132,16 @@ public partial class PC1 : MonoBehaviour
 	private void SpawnHitEffect(Vector3 hitPoint, Vector3 hitRot, int offShoots, bool ring)
 	{
 		if (ring) {
-			GameObject gameObject = Instantiate (HitRing, hitPoint, Quaternion.identity) as GameObject;
-			gameObject.transform.LookAt (aimNode);
-			gameObject.transform.Translate (gameObject.transform.forward * 0.2f, Space.World);
+			GameObject ringEffect = Instantiate (HitRing, hitPoint, Quaternion.identity) as GameObject;
+			ringEffect.transform.LookAt (aimNode);
+			ringEffect.transform.Translate (ringEffect.transform.forward * 0.2f, Space.World);
 		}
 		for (int i = 0; i < offShoots; i++) {
-			GameObject gameObject2 = Instantiate (HitEffect, hitPoint, Quaternion.identity) as GameObject;
-			gameObject2.transform.LookAt (aimNode);
+			GameObject effect = Instantiate (HitEffect, hitPoint, Quaternion.identity) as GameObject;
+			effect.transform.LookAt (aimNode);
 			float x = UnityEngine.Random.Range (-30, 30);
 			float y = UnityEngine.Random.Range (-30, 30);
-			gameObject2.transform.Rotate (new Vector3 (x, y, 0f));
+			effect.transform.Rotate (new Vector3 (x, y, 0f));
 		}
 	}
 
@@ -161,14 +161,13 @@ public partial class PC1 : MonoBehaviour
 	{
 		float x = UnityEngine.Random.Range (90, 270);
 		float y = UnityEngine.Random.Range (90, 270);
-		Vector3 vector = new Vector3 (x, y, 0f);
-		GameObject gameObject = Instantiate (MoveHolder, pos, aimNode.rotation) as GameObject;
-		gameObject.transform.Rotate (vector, Space.World);
-		gameObject.transform.Translate (gameObject.transform.forward * 20f, Space.World);
-		GameObject gameObject2 = Instantiate (Line, pos, aimNode.rotation) as GameObject;
-		gameObject2.GetComponent<LineRenderer> ().SetPosition (0, pos);
-		gameObject2.GetComponent<LineRenderer> ().SetPosition (1, gameObject.transform.position);
-		Destroy (gameObject);
+		GameObject ricochetEnd = Instantiate (MoveHolder, pos, aimNode.rotation) as GameObject;
+		ricochetEnd.transform.Rotate (new Vector3 (x, y, 0f), Space.World);
+		ricochetEnd.transform.Translate (ricochetEnd.transform.forward * 20f, Space.World);
+		GameObject ricochetLine = Instantiate (Line, pos, aimNode.rotation) as GameObject;
+		ricochetLine.GetComponent<LineRenderer> ().SetPosition (0, pos);
+		ricochetLine.GetComponent<LineRenderer> ().SetPosition (1, ricochetEnd.transform.position);
+		Destroy (ricochetEnd);
 	}
 
 	public void CameraShake(int shake)
@@ -314,9 +313,8 @@ public partial class PC1 : MonoBehaviour
 					hitInfo.transform.Translate (aimNode.forward * (1.5f - hitInfo.distance), Space.World);
 				}
 				isCarriedHeavy = false;
-				Transform[] componentsInChildren = carriedObject.transform.GetComponentsInChildren<Transform> ();
-				foreach (Transform transform in componentsInChildren) {
-					transform.gameObject.layer = 23;
+				foreach (Transform child in carriedObject.transform.GetComponentsInChildren<Transform> ()) {
+					child.gameObject.layer = 23;
 				}
 				isCarrying = true;
 				if (weapon == 3 && isLoadingShotgun) {
@@ -338,11 +336,9 @@ public partial class PC1 : MonoBehaviour
 				} else if (hitInfo.collider.gameObject.layer == 22) {
 					isBody = true;
 				}
-				GameObject gameObject = Instantiate (MoveHolder, hitInfo.point, Quaternion.identity) as GameObject;
-				carryPoint1 = gameObject.transform;
+				carryPoint1 = (Instantiate (MoveHolder, hitInfo.point, Quaternion.identity) as GameObject).transform;
 				carryPoint1.parent = aimNode;
-				GameObject gameObject2 = Instantiate (MoveHolder, hitInfo.point, Quaternion.identity) as GameObject;
-				carryPoint2 = gameObject2.transform;
+				carryPoint2 = (Instantiate (MoveHolder, hitInfo.point, Quaternion.identity) as GameObject).transform;
 				carryPoint2.parent = carriedObject.transform;
 				isCarrying = true;
 				if (weapon == 3 && isLoadingShotgun) {
@@ -374,9 +370,8 @@ public partial class PC1 : MonoBehaviour
 				isCarriedHeavy = true;
 				carriedObject.transform.parent = aimNode;
 				carriedObject.layer = 23;
-				Transform[] componentsInChildren = carriedObject.transform.GetComponentsInChildren<Transform> ();
-				foreach (Transform transform in componentsInChildren) {
-					transform.gameObject.layer = 23;
+				foreach (Transform child in carriedObject.transform.GetComponentsInChildren<Transform> ()) {
+					child.gameObject.layer = 23;
 				}
 				isCarrying = true;
 				if (weapon == 3 && isLoadingShotgun) {
@@ -440,12 +435,12 @@ public partial class PC1 : MonoBehaviour
 			carriedObject.transform.parent = null;
 			Transform[] componentsInChildren = carriedObject.transform.GetComponentsInChildren<Transform> ();
 			if (isCarriedHeavy) {
-				foreach (Transform transform in componentsInChildren) {
-					transform.gameObject.layer = 20;
+				foreach (Transform child in componentsInChildren) {
+					child.gameObject.layer = 20;
 				}
 			} else if (!isCarriedHeavy) {
-				foreach (Transform transform2 in componentsInChildren) {
-					transform2.gameObject.layer = 30;
+				foreach (Transform child in componentsInChildren) {
+					child.gameObject.layer = 30;
 				}
 			}
 			carriedObject.AddComponent<Thrown> ();
@@ -520,12 +515,12 @@ public partial class PC1 : MonoBehaviour
 			carriedObject.transform.parent = null;
 			Transform[] componentsInChildren = carriedObject.transform.GetComponentsInChildren<Transform> ();
 			if (isCarriedHeavy) {
-				foreach (Transform transform in componentsInChildren) {
-					transform.gameObject.layer = 20;
+				foreach (Transform child in componentsInChildren) {
+					child.gameObject.layer = 20;
 				}
 			} else if (!isCarriedHeavy) {
-				foreach (Transform transform2 in componentsInChildren) {
-					transform2.gameObject.layer = 16;
+				foreach (Transform child in componentsInChildren) {
+					child.gameObject.layer = 16;
 				}
 			}
 		}
@@ -542,11 +537,11 @@ public partial class PC1 : MonoBehaviour
 
 	public void MakeSound(Transform place, float radius)
 	{
-		Collider[] array = Physics.OverlapSphere (place.position, radius, EnemyMask);
+		Collider[] hits = Physics.OverlapSphere (place.position, radius, EnemyMask);
 		GameObject soundMarker = Instantiate (navTemp, transform.position, Quaternion.identity) as GameObject;
-		for (int i = 0; i < array.Length; i++) {
-			if (array [i].transform.root.gameObject.GetComponent<Enemy> () != null) {
-				Enemy enemy = array [i].transform.root.gameObject.GetComponent<Enemy> ();
+		for (int i = 0; i < hits.Length; i++) {
+			if (hits [i].transform.root.gameObject.GetComponent<Enemy> () != null) {
+				Enemy enemy = hits [i].transform.root.gameObject.GetComponent<Enemy> ();
 				float reactionDelay = 0.5f;
 				if (!enemy.soundHeard) {
 					if (enemy.distance < 20f) {
