@@ -20,7 +20,7 @@ public class Melee : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider hit) {
 		if(isKickPowered&&meleeType==2){ // spike
-			float with=15;
+			float damage=15;
 			float force=30f;
 			Vector3 colPoint;
 			colPoint=hit.GetComponent<Collider>().ClosestPointOnBounds(transform.position);
@@ -31,20 +31,20 @@ public class Melee : MonoBehaviour {
 		
 				if(hit.GetComponent<Collider>().gameObject.tag=="Knockout"&&hit.transform.root.gameObject.GetComponent<Enemy>().PCAngle>120){
 					if(hit.transform.root.gameObject.GetComponent<GridBug>()!=null){
-						with=4;
+						damage=4;
 					}
 					// knock out
-					hit.transform.root.gameObject.GetComponent<Enemy>().GetHit(with,force*100f,false,hit.GetComponent<Collider>(),colPoint,transform.forward,100,Enemy.DamageType.PLAYER);
+					hit.transform.root.gameObject.GetComponent<Enemy>().GetHit(damage,force*100f,false,hit.GetComponent<Collider>(),colPoint,transform.forward,100,Enemy.DamageType.PLAYER);
 					hitHead=true;
 					pcscr.MakeNoise(pcscr.transform.position,false,1f,pcscr.sounds[6]);
 				}
 				else if(hit.GetComponent<Collider>().gameObject.tag=="Head"&&!firstHit){
-					hit.transform.root.gameObject.GetComponent<Enemy>().GetHit(with*2f,force*2f,false,hit.GetComponent<Collider>(),colPoint,transform.forward,100,Enemy.DamageType.PLAYER);
+					hit.transform.root.gameObject.GetComponent<Enemy>().GetHit(damage*2f,force*2f,false,hit.GetComponent<Collider>(),colPoint,transform.forward,100,Enemy.DamageType.PLAYER);
 					pcscr.MakeNoise(pcscr.transform.position,false,1f,pcscr.sounds[6]);
 				}
 				else if(!firstHit){
 					// push
-					hit.transform.root.gameObject.GetComponent<Enemy>().GetHit(with,force,false,hit.GetComponent<Collider>(),colPoint,transform.forward,100,Enemy.DamageType.PLAYER);
+					hit.transform.root.gameObject.GetComponent<Enemy>().GetHit(damage,force,false,hit.GetComponent<Collider>(),colPoint,transform.forward,100,Enemy.DamageType.PLAYER);
 					pcscr.MakeNoise(pcscr.transform.position,false,1f,pcscr.sounds[6]);
 				}
 			}
@@ -65,7 +65,7 @@ public class Melee : MonoBehaviour {
 	}
 	void OnTriggerStay(Collider hit) {
 		if(isKickPowered&&meleeType==1){
-			float with=20;
+			float damage=20;
 			float force=30f;
 			Vector3 colPoint;
 			colPoint=hit.GetComponent<Collider>().ClosestPointOnBounds(transform.position);
@@ -83,25 +83,25 @@ public class Melee : MonoBehaviour {
 						hit.transform.root.gameObject.GetComponent<Guard>().helmetHealth=1;
 					}
 					
-					hit.transform.root.gameObject.GetComponent<Enemy>().GetHit(with*.5f,force*.5f,true,hit.GetComponent<Collider>(),colPoint,transform.forward,250,Enemy.DamageType.KICK);
+					hit.transform.root.gameObject.GetComponent<Enemy>().GetHit(damage*.5f,force*.5f,true,hit.GetComponent<Collider>(),colPoint,transform.forward,250,Enemy.DamageType.KICK);
 					pcscr.MakeNoise(pcscr.transform.position,false,1f,pcscr.sounds[6]);
 				}
 				else if(hit.GetComponent<Collider>().gameObject.tag=="Head"){
 					Guard guardScr;
 					if(hit.transform.root.gameObject.GetComponent<Guard>()!=null){
 						guardScr=hit.transform.root.gameObject.GetComponent<Guard>();
-						if(with*3>guardScr.health){
+						if(damage*3>guardScr.health){
 							pcscr.GainAchievement("KickAchieve");
 						}
 						
 					}
 					// stun and push
-					hit.transform.root.gameObject.GetComponent<Enemy>().GetHit(with*3f,force*3,true,hit.GetComponent<Collider>(),colPoint,transform.forward,250,Enemy.DamageType.KICK);
+					hit.transform.root.gameObject.GetComponent<Enemy>().GetHit(damage*3f,force*3,true,hit.GetComponent<Collider>(),colPoint,transform.forward,250,Enemy.DamageType.KICK);
 					pcscr.MakeNoise(pcscr.transform.position,false,1f,pcscr.sounds[6]);
 				}
 				else{ // LEG
 					// stun and push
-					hit.transform.root.gameObject.GetComponent<Enemy>().GetHit(with,force,true,hit.GetComponent<Collider>(),colPoint,transform.forward,250,Enemy.DamageType.KICK);
+					hit.transform.root.gameObject.GetComponent<Enemy>().GetHit(damage,force,true,hit.GetComponent<Collider>(),colPoint,transform.forward,250,Enemy.DamageType.KICK);
 					pcscr.MakeNoise(pcscr.transform.position,false,1f,pcscr.sounds[6]);
 				}
 				
