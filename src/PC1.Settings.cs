@@ -434,11 +434,11 @@ public partial class PC1 : MonoBehaviour
 				tempEffects[i].GetComponent<AudioSource>().volume = (tempEffects[i].GetComponent<SoundEffectVolume>().vol * soundvol * mastervol);
 		}
 
-		GameObject[] tempEffects2 = GameObject.FindGameObjectsWithTag("AmbientSound");
-		for (int i = 0; i < tempEffects2.Length; i++)
+		GameObject[] tempAmbient = GameObject.FindGameObjectsWithTag("AmbientSound");
+		for (int i = 0; i < tempAmbient.Length; i++)
 		{
-			if (tempEffects2[i].GetComponent<AudioSource>() != null)
-				tempEffects2[i].GetComponent<AudioSource>().volume = (tempEffects2[i].GetComponent<AmbientSoundVolume>().vol * ambientvol * mastervol);
+			if (tempAmbient[i].GetComponent<AudioSource>() != null)
+				tempAmbient[i].GetComponent<AudioSource>().volume = (tempAmbient[i].GetComponent<AmbientSoundVolume>().vol * ambientvol * mastervol);
 		}
 		
 		
