@@ -234,50 +234,50 @@ public class GridBug : MonoBehaviour {
 				RaycastHit hit;
 				if (Physics.CapsuleCast (CoverCheck.position + (Vector3.up*0.1f), CoverCheck.position - (Vector3.up*0.1f), 0.1f, CoverCheck.forward, out hit, checkRange, coverAndPlayerMask)) {
 					if (hit.transform.root.gameObject.name == "Player") {
-						bool nullsee = true;
+						bool seePlayer = true;
 						bool aimMore = false;
 						if (PCAngle < 100.0f && PCAngle >= 80.0f) {
-							float tempAngle = 1.0f;
+							float distFactor = 1.0f;
 							if (distance < 20.0f) {
-								tempAngle = 1.0f - (distance / 20.0f);
+								distFactor = 1.0f - (distance / 20.0f);
 							} else {
-								tempAngle = 0.0f;
+								distFactor = 0.0f;
 							}
-							float tempDist = 1.0f;
+							float angleFactor = 1.0f;
 
 							if (PCAngle < 100.0f) {
-								tempDist = 1.0f - ((PCAngle-80.0f)/20.0f);
+								angleFactor = 1.0f - ((PCAngle-80.0f)/20.0f);
 							} else {
-								tempAngle = 0.0f;
+								distFactor = 0.0f;
 							}
 							if (pcscript.speed == 5) {
 								if (pcscript.moving == true || pcscript.jumping == true) {
-									tempDist *= 1.5f;
+									angleFactor *= 1.5f;
 								}
 							}
-							if (tempAngle + tempDist >= 1.0f) {
+							if (distFactor + angleFactor >= 1.0f) {
 								aimMore = true;
 							} else {
 								aimMore = false;
 							}
 						}
 						if (PCAngle < 80.0f || aimMore == true) {
-							nullsee = true;
+							seePlayer = true;
 						} else {
 							if (distance < 8.0f && pcscript.speed == 5) {
 								if (pcscript.moving == true || pcscript.jumping == true) {
-									nullsee = true;
+									seePlayer = true;
 								} else {
-									nullsee = false;
+									seePlayer = false;
 								}
 							} else {
-								nullsee = false;
+								seePlayer = false;
 							}
 						}
 						if (pcscript.moving == false && pcscript.jumping == false) {
-							nullsee = false;
+							seePlayer = false;
 						}
-						if (nullsee == true) {
+						if (seePlayer == true) {
 							if ((action == 1 || action == 6) && pcscript.GameDifficulty <= 2) {
 								DetectCanvas.SetActive (true);
 								RingIcon.SetActive (true);
