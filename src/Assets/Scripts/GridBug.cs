@@ -676,8 +676,7 @@ public class GridBug : MonoBehaviour {
 					} else if (searchPoint >= searchRoute.Length - 1) {
 						if (targetDistance < 5.0f) {
 							if (investigateCheckTimer <= 0.0f) {
-								bool checkFrontCheck = GuardCheckFront();
-								if (checkFrontCheck == true) {
+								if (GuardCheckFront() == true) {
 									searchStage = 2;
 									isLooking = true;
 									SearchAnim();
@@ -907,8 +906,7 @@ public class GridBug : MonoBehaviour {
 			if (route.Length > 0) {
 				Vector3 point = CastDown(route[0]);
 				Vector3 place = new Vector3(point.x, point.y + 0.2f, point.z);
-				GameObject TeleportClone2 = Instantiate(TeleportEffect, place, transform.rotation) as GameObject;
-				SpawnedTeleportEffect2 = TeleportClone2;
+				SpawnedTeleportEffect2 = Instantiate(TeleportEffect, place, transform.rotation) as GameObject;
 				if (SpawnedTeleportEffect2.GetComponent<FadeOutParticle>() != null) {
 					FadeOutParticle fadeOut = SpawnedTeleportEffect2.GetComponent<FadeOutParticle>();
 					fadeOut.lifeTime = 5.0f;
@@ -922,8 +920,7 @@ public class GridBug : MonoBehaviour {
 	
 	public void SpawnFinalTeleportEffect() {
 		if (TeleportEffect != null) {
-			GameObject TeleportClone1 = Instantiate(TeleportEffect, transform.position, transform.rotation) as GameObject;
-			SpawnedTeleportEffect1 = TeleportClone1;
+			SpawnedTeleportEffect1 = Instantiate(TeleportEffect, transform.position, transform.rotation) as GameObject;
 		}
 	}
 	
