@@ -68,14 +68,14 @@ public class Symlink : MonoBehaviour {
 		moveDirection3 = transform.TransformDirection(moveDirection3);
 		
 		if(Player != null){
-			Vector3 tempScales3 = new Vector3(Player.position.x, transform.position.y, Player.position.z);
-			distance = Vector3.Distance(tempScales3, transform.position);
+			Vector3 playerNoY = new Vector3(Player.position.x, transform.position.y, Player.position.z);
+			distance = Vector3.Distance(playerNoY, transform.position);
 		}
 		
 		if(route.Length > 0){
-			Vector3 tempScales3 = new Vector3(0, 0, 0);
-			tempScales3 = new Vector3(route[currentPoint].position.x, transform.position.y, route[currentPoint].position.z);
-			targetDistance = Vector3.Distance(tempScales3, transform.position);
+			Vector3 routeNoY = new Vector3(0, 0, 0);
+			routeNoY = new Vector3(route[currentPoint].position.x, transform.position.y, route[currentPoint].position.z);
+			targetDistance = Vector3.Distance(routeNoY, transform.position);
 		}
 		
 		PCAngle = Quaternion.Angle(Pointer.transform.rotation, HeadForward.rotation);
@@ -111,24 +111,24 @@ public class Symlink : MonoBehaviour {
 						bool cornercase = false;
 						
 						if(PCAngle < 100 && PCAngle >= 80){
-							float tempangl1 = 1.0f;
+							float distFactor = 1.0f;
 							if(distance < 20){
-								tempangl1 = 1.0f-(distance/20);
+								distFactor = 1.0f-(distance/20);
 							}else{
-								tempangl1 = 0;
+								distFactor = 0;
 							}
-							float tempangl2 = 1.0f;
+							float angleFactor = 1.0f;
 							if(PCAngle < 100){
-								tempangl2 = 1.0f-((PCAngle-80)/20);
+								angleFactor = 1.0f-((PCAngle-80)/20);
 							}else{
-								tempangl1 = 0;
+								distFactor = 0;
 							}
 							if(pcscript.speed == 5){
 								if(pcscript.moving == true || pcscript.jumping == true){
-									tempangl2 *= 1.5f;
+									angleFactor *= 1.5f;
 								}
 							}
-							if(tempangl1 + tempangl2 >= 1){
+							if(distFactor + angleFactor >= 1){
 								cornercase = true;
 							}else{
 								cornercase = false;
