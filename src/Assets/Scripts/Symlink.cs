@@ -255,29 +255,29 @@ public class Symlink : MonoBehaviour {
 		GameObject newNavParent = Instantiate(navTemp, transform.position, Quaternion.identity) as GameObject;
 		for(int j=0; j<colliders.Length; j++){
 			if(colliders[j].transform.root.gameObject.GetComponent<Enemy>() != null){
-				Enemy hearmove = colliders[j].transform.root.gameObject.GetComponent<Enemy>();
+				Enemy enemy = colliders[j].transform.root.gameObject.GetComponent<Enemy>();
 				
 				float calcNavTimer = 0.50f;
 				
-				if(hearmove.soundHeard == false){
-					if(hearmove.distance < 20){
+				if(enemy.soundHeard == false){
+					if(enemy.distance < 20){
 						calcNavTimer = Random.Range(0.1f,0.5f);
-					}else if(hearmove.distance >= 20 && hearmove.distance < 40){
+					}else if(enemy.distance >= 20 && enemy.distance < 40){
 						calcNavTimer = Random.Range(0.5f,1.5f);
-					}else if(hearmove.distance >= 40){
+					}else if(enemy.distance >= 40){
 						calcNavTimer = Random.Range(2.5f,5.5f);
 					}
 				}
 				
-				hearmove.DetectSound(place.position, newNavParent, calcNavTimer);
+				enemy.DetectSound(place.position, newNavParent, calcNavTimer);
 			}
 		}
 	}
 	
 	void SummonGuard(){
 		Collider[] colliders = Physics.OverlapSphere(transform.position, 15, navMask);
-		float distance = 16.0f;
-		int dataindex = -1;
+		float nearestDist = 16.0f;
+		int nearestIndex = -1;
 		
 		for(int j=0; j<colliders.Length; j++){
 			float yDist = 0;
@@ -286,19 +286,19 @@ public class Symlink : MonoBehaviour {
 			}else{
 				yDist = colliders[j].transform.position.y - transform.position.y;
 			}
-			Vector3 Player = new Vector3(colliders[j].transform.position.x, transform.position.y, colliders[j].transform.position.z);
-			float neardistance = Vector3.Distance(transform.position, Player);
-			if(neardistance < distance){
-				if(dataindex == -1 || (neardistance > 2.0f && yDist < 10)){
-					dataindex = j;
-					distance = neardistance;
+			Vector3 nodeNoY = new Vector3(colliders[j].transform.position.x, transform.position.y, colliders[j].transform.position.z);
+			float nodeDist = Vector3.Distance(transform.position, nodeNoY);
+			if(nodeDist < nearestDist){
+				if(nearestIndex == -1 || (nodeDist > 2.0f && yDist < 10)){
+					nearestIndex = j;
+					nearestDist = nodeDist;
 				}
 			}
 		}
-		if(dataindex != -1){
-			GameObject symlink = Instantiate(SummonedGuard, colliders[dataindex].transform.position, colliders[dataindex].transform.rotation) as GameObject;
-			symlink.transform.LookAt(Player.transform.position);
-			symlink.transform.eulerAngles = new Vector3(0, symlink.transform.eulerAngles.y, 0);
+		if(nearestIndex != -1){
+			GameObject guard = Instantiate(SummonedGuard, colliders[nearestIndex].transform.position, colliders[nearestIndex].transform.rotation) as GameObject;
+			guard.transform.LookAt(Player.transform.position);
+			guard.transform.eulerAngles = new Vector3(0, guard.transform.eulerAngles.y, 0);
 		}
 	}
 	
