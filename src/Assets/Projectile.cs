@@ -186,10 +186,10 @@ public class Projectile : MonoBehaviour {
 								pcscr.Score += 30;
 								pcscr.SpawnScorePopup(30, hit.transform.root, true);
 								}
-								scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward, 200, 1);
+								scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward, 200, Enemy.DamageType.PLAYER);
 							}
 							else{
-								scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward, 200, 1);	
+								scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward, 200, Enemy.DamageType.PLAYER);	
 							}
 							
 							
@@ -297,10 +297,10 @@ public class Projectile : MonoBehaviour {
 								pcscr.Score += 30;
 								pcscr.SpawnScorePopup(30, hit.transform.root, true);
 								}
-								scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward , 200, 1);
+								scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward , 200, Enemy.DamageType.PLAYER);
 							}
 							else{
-								scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward , 200, 1);	
+								scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward , 200, Enemy.DamageType.PLAYER);	
 							}
 							
 							HitSomething(hit);
@@ -467,10 +467,10 @@ public class Projectile : MonoBehaviour {
 									pcscr.Score += 30;
 									pcscr.SpawnScorePopup(30, hit.transform.root, true);
 									}
-									scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward , 200, 1);
+									scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward , 200, Enemy.DamageType.PLAYER);
 								}
 								else{
-									scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward , 200, 1);	
+									scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward , 200, Enemy.DamageType.PLAYER);	
 								}
 								
 			
@@ -573,10 +573,10 @@ public class Projectile : MonoBehaviour {
 								pcscr.Score += 30;
 								pcscr.SpawnScorePopup(30, hit.transform.root, true);
 								}
-								scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward , 200, 1);
+								scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward , 200, Enemy.DamageType.PLAYER);
 							}
 							else{
-								scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward , 200, 1);	
+								scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward , 200, Enemy.DamageType.PLAYER);	
 							}
 							
 							
