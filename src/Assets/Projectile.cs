@@ -42,8 +42,7 @@ public class Projectile : MonoBehaviour {
 
 		
 		if (PointHolder != null){
-			GameObject g = Instantiate(PointHolder , transform.position, transform.rotation) as GameObject;
-			ShotOrigin = g;
+			ShotOrigin = Instantiate(PointHolder , transform.position, transform.rotation) as GameObject;
 			
 			DirectionLine.SetActive(true);
 			
