@@ -42,8 +42,7 @@ public class Projectile : MonoBehaviour {
 
 		
 		if (PointHolder != null){
-			GameObject g = Instantiate(PointHolder , transform.position, transform.rotation) as GameObject;
-			ShotOrigin = g;
+			ShotOrigin = Instantiate(PointHolder , transform.position, transform.rotation) as GameObject;
 			
 			DirectionLine.SetActive(true);
 			
@@ -186,10 +185,10 @@ public class Projectile : MonoBehaviour {
 								pcscr.Score += 30;
 								pcscr.SpawnScorePopup(30, hit.transform.root, true);
 								}
-								scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward, 200, 1);
+								scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward, 200, Enemy.DamageType.PLAYER);
 							}
 							else{
-								scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward, 200, 1);	
+								scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward, 200, Enemy.DamageType.PLAYER);	
 							}
 							
 							
@@ -297,10 +296,10 @@ public class Projectile : MonoBehaviour {
 								pcscr.Score += 30;
 								pcscr.SpawnScorePopup(30, hit.transform.root, true);
 								}
-								scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward , 200, 1);
+								scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward , 200, Enemy.DamageType.PLAYER);
 							}
 							else{
-								scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward , 200, 1);	
+								scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward , 200, Enemy.DamageType.PLAYER);	
 							}
 							
 							HitSomething(hit);
@@ -467,10 +466,10 @@ public class Projectile : MonoBehaviour {
 									pcscr.Score += 30;
 									pcscr.SpawnScorePopup(30, hit.transform.root, true);
 									}
-									scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward , 200, 1);
+									scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward , 200, Enemy.DamageType.PLAYER);
 								}
 								else{
-									scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward , 200, 1);	
+									scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward , 200, Enemy.DamageType.PLAYER);	
 								}
 								
 			
@@ -573,10 +572,10 @@ public class Projectile : MonoBehaviour {
 								pcscr.Score += 30;
 								pcscr.SpawnScorePopup(30, hit.transform.root, true);
 								}
-								scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward , 200, 1);
+								scr.GetHit(friendlyDamage * 2, 0, false, hit.collider, hit.point, transform.forward , 200, Enemy.DamageType.PLAYER);
 							}
 							else{
-								scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward , 200, 1);	
+								scr.GetHit(friendlyDamage, 0, false, hit.collider, hit.point, transform.forward , 200, Enemy.DamageType.PLAYER);	
 							}
 							
 							
