@@ -858,15 +858,13 @@ public class PC2 : MonoBehaviour
 
         if (pulseDurR > 0)
         {
-            var system = SteamVR_Controller.Input((int)trackedObjR.index);
-            system.TriggerHapticPulse(pulseStrR, Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad);
+            SteamVR_Controller.Input((int)trackedObjR.index).TriggerHapticPulse(pulseStrR, Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad);
             pulseDurR -= 1 * Time.deltaTime;
         }
 
         if (pulseDurL > 0)
         {
-            var system2 = SteamVR_Controller.Input((int)trackedObjL.index);
-            system2.TriggerHapticPulse(pulseStrL, Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad);
+            SteamVR_Controller.Input((int)trackedObjL.index).TriggerHapticPulse(pulseStrL, Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad);
             pulseDurL -= 1 * Time.deltaTime;
         }
 
@@ -1260,14 +1258,12 @@ public class PC2 : MonoBehaviour
 
     void PulseR(ushort str)
     {
-        var system = SteamVR_Controller.Input((int)trackedObjR.index);
-        system.TriggerHapticPulse(str, Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad);
+        SteamVR_Controller.Input((int)trackedObjR.index).TriggerHapticPulse(str, Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad);
 
     }
     void PulseL(ushort str)
     {
-        var system = SteamVR_Controller.Input((int)trackedObjL.index);
-        system.TriggerHapticPulse(str, Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad);
+        SteamVR_Controller.Input((int)trackedObjL.index).TriggerHapticPulse(str, Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad);
 
     }
 
