@@ -412,20 +412,20 @@ public class PC2 : MonoBehaviour
         {
             if (GunHeatL > 0 && OverHeatDelayL <= 0)
             {
-                float numb = 0;
+                float fill = 0;
                 if (GunHeatL > 100)
                 {
-                    numb = 1;
+                    fill = 1;
                 }
                 else if (GunHeatL <= 0)
                 {
-                    numb = 0;
+                    fill = 0;
                 }
                 else
                 {
-                    numb = (GunHeatL / 100);
+                    fill = (GunHeatL / 100);
                 }
-                HeatFillL.fillAmount = numb;
+                HeatFillL.fillAmount = fill;
             }
             if (blastfillL > 0)
             {
@@ -461,20 +461,20 @@ public class PC2 : MonoBehaviour
         {
             if (GunHeatR > 0 && OverHeatDelayR <= 0)
             {
-                float numb = 0;
+                float fill = 0;
                 if (GunHeatR > 100)
                 {
-                    numb = 1;
+                    fill = 1;
                 }
                 else if (GunHeatR <= 0)
                 {
-                    numb = 0;
+                    fill = 0;
                 }
                 else
                 {
-                    numb = (GunHeatR / 100);
+                    fill = (GunHeatR / 100);
                 }
-                HeatFillR.fillAmount = numb;
+                HeatFillR.fillAmount = fill;
             }
             if (blastfillR > 0)
             {
@@ -1336,11 +1336,11 @@ public class PC2 : MonoBehaviour
         }
     }
 
-    void SpawnNewHitEffect(Vector3 pos, Transform aimnode, float shotType)
+    void SpawnNewHitEffect(Vector3 pos, Transform muzzle, float shotType)
     {
         if(shotType != 4)
         {
-            GameObject NewHit = Instantiate(DDOSHitEffect, pos, aimnode.rotation) as GameObject;
+            GameObject NewHit = Instantiate(DDOSHitEffect, pos, muzzle.rotation) as GameObject;
             float ranSize = Random.Range(1f, 1.2f);
             if(shotType == 1)
             {
@@ -1350,7 +1350,7 @@ public class PC2 : MonoBehaviour
         }
         else
         {
-            GameObject NewHit = Instantiate(PurpleLaserHit, pos, aimnode.rotation) as GameObject;
+            GameObject NewHit = Instantiate(PurpleLaserHit, pos, muzzle.rotation) as GameObject;
             float ranSize = Random.Range(1f, 1.2f);
             if (shotType == 1)
             {
@@ -1709,16 +1709,16 @@ public class PC2 : MonoBehaviour
                     MakeNoise(muzzle.position, false, 0.3f, sounds[9], false);
                 }
 
-                float upForceStr = 1200;
+                float forceStr = 1200;
 
                 if(shotType == 2 || shotType == 4)
                 {
-                    upForceStr = 4000;
+                    forceStr = 4000;
                 }
 
                 if (hit.rigidbody != null)
                 {
-                    hit.rigidbody.AddForceAtPosition(muzzle.forward * upForceStr, hit.point);
+                    hit.rigidbody.AddForceAtPosition(muzzle.forward * forceStr, hit.point);
                 }
 
                 if (hit.transform.root.gameObject.GetComponent<Enemy>() != null)
