@@ -819,12 +819,12 @@ public class Drone : MonoBehaviour {
 	}
 
 	public void StartCharging(){
-		GameObject spawnedProjectile = Instantiate(ChargeEffect, FireNode.transform.position, FireNode.transform.rotation) as GameObject;
-		spawnedProjectile.transform.parent = FireNode;
+		GameObject newCharge = Instantiate(ChargeEffect, FireNode.transform.position, FireNode.transform.rotation) as GameObject;
+		newCharge.transform.parent = FireNode;
 		if (currentCharge != null) {
 			Destroy (currentCharge);
 		}
-		currentCharge = spawnedProjectile;
+		currentCharge = newCharge;
 	}
 
     private void Fire(Transform barrel, Transform effectPos){
@@ -858,16 +858,16 @@ public class Drone : MonoBehaviour {
 	{
 		if(pcscr.SoundOn){
 		if(is3D == false){ //filters if the sound is 2d or 3d.
-			GameObject spawnedProjectile = Instantiate(pcscr.Sound2D, spot, transform.rotation) as GameObject; //spawn the temporary audio source prefab.
-			spawnedProjectile.GetComponent<AudioSource>().clip = theSound; //set the clip and volume of the audio source.
-			spawnedProjectile.GetComponent<AudioSource>().volume = vol * pcscr.soundvol * pcscr.mastervol;
-			spawnedProjectile.GetComponent<AudioSource>().Play(); //play the sound from the audio source.
-			spawnedProjectile.AddComponent<SoundEffectVolume>(); //give it the same volume changer script as the music, but separated into a different tag.
-			spawnedProjectile.GetComponent<SoundEffectVolume>().vol = vol;
-			spawnedProjectile.gameObject.tag = "SoundEffect";
+			GameObject newSound = Instantiate(pcscr.Sound2D, spot, transform.rotation) as GameObject; //spawn the temporary audio source prefab.
+			newSound.GetComponent<AudioSource>().clip = theSound; //set the clip and volume of the audio source.
+			newSound.GetComponent<AudioSource>().volume = vol * pcscr.soundvol * pcscr.mastervol;
+			newSound.GetComponent<AudioSource>().Play(); //play the sound from the audio source.
+			newSound.AddComponent<SoundEffectVolume>(); //give it the same volume changer script as the music, but separated into a different tag.
+			newSound.GetComponent<SoundEffectVolume>().vol = vol;
+			newSound.gameObject.tag = "SoundEffect";
 		} else {
-			GameObject spawnedProjectile = Instantiate(pcscr.Sound3D, spot, transform.rotation) as GameObject; //spawn the temporary audio source prefab.
-			AudioSource audiosource = spawnedProjectile.GetComponent<AudioSource>(); //set the clip and volume of the audio source.
+			GameObject newSound = Instantiate(pcscr.Sound3D, spot, transform.rotation) as GameObject; //spawn the temporary audio source prefab.
+			AudioSource audiosource = newSound.GetComponent<AudioSource>(); //set the clip and volume of the audio source.
 			audiosource.clip = theSound;
 			if(minDist != 0){
 				audiosource.minDistance = minDist; //set the clip and volume of the audio source.
@@ -875,9 +875,9 @@ public class Drone : MonoBehaviour {
 			}
 			audiosource.volume = vol * pcscr.soundvol * pcscr.mastervol;
 			audiosource.Play(); //play the 3d sound from the audio source.
-			spawnedProjectile.AddComponent<SoundEffectVolume>(); //give it the same volume changer script as the music, but separated into a different tag.
-			spawnedProjectile.GetComponent<SoundEffectVolume>().vol = vol;
-			spawnedProjectile.gameObject.tag = "SoundEffect";
+			newSound.AddComponent<SoundEffectVolume>(); //give it the same volume changer script as the music, but separated into a different tag.
+			newSound.GetComponent<SoundEffectVolume>().vol = vol;
+			newSound.gameObject.tag = "SoundEffect";
 		}
 		}
 	}
