@@ -128,7 +128,7 @@ public class WaveMaster : MonoBehaviour {
 				}
 										
 					int newScore = pcscr.Score;
-					bool doneFlag = false;
+					bool isHighScore = false;
 					
 					if (PlayerPrefs.GetInt("LoggingScores")== 1)
 					{
@@ -139,7 +139,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(0,PlayerPrefs.GetInt("LocalHighScore0"));
 						PlayerPrefs.SetInt("LocalHighScore0",newScore);
 						PlayerPrefs.SetInt("LocalCrits0",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 0;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore1"))
@@ -147,7 +147,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(1,PlayerPrefs.GetInt("LocalHighScore1"));
 						PlayerPrefs.SetInt("LocalHighScore1",newScore);
 						PlayerPrefs.SetInt("LocalCrits1",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 1;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore2"))
@@ -155,7 +155,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(2,PlayerPrefs.GetInt("LocalHighScore2"));
 						PlayerPrefs.SetInt("LocalHighScore2",newScore);
 						PlayerPrefs.SetInt("LocalCrits2",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 2;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore3"))
@@ -163,7 +163,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(3,PlayerPrefs.GetInt("LocalHighScore3"));
 						PlayerPrefs.SetInt("LocalHighScore3",newScore);
 						PlayerPrefs.SetInt("LocalCrits3",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 3;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore4"))
@@ -171,7 +171,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(4,PlayerPrefs.GetInt("LocalHighScore4"));
 						PlayerPrefs.SetInt("LocalHighScore4",newScore);
 						PlayerPrefs.SetInt("LocalCrits4",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 4;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore5"))
@@ -179,7 +179,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(5,PlayerPrefs.GetInt("LocalHighScore5"));
 						PlayerPrefs.SetInt("LocalHighScore5",newScore);
 						PlayerPrefs.SetInt("LocalCrits5",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 5;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore6"))
@@ -187,7 +187,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(6,PlayerPrefs.GetInt("LocalHighScore6"));
 						PlayerPrefs.SetInt("LocalHighScore6",newScore);
 						PlayerPrefs.SetInt("LocalCrits6",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 6;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore7"))
@@ -195,7 +195,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(7,PlayerPrefs.GetInt("LocalHighScore7"));
 						PlayerPrefs.SetInt("LocalHighScore7",newScore);
 						PlayerPrefs.SetInt("LocalCrits7",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 7;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore8"))
@@ -203,18 +203,18 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(8,PlayerPrefs.GetInt("LocalHighScore8"));
 						PlayerPrefs.SetInt("LocalHighScore8",newScore);
 						PlayerPrefs.SetInt("LocalCrits8",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 8;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore9"))
 					{
 						PlayerPrefs.SetInt("LocalHighScore9",newScore);
 						PlayerPrefs.SetInt("LocalCrits9",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 9;
 					}
 					}
-					if (doneFlag){menuscr.OpenKeyboard();}
+					if (isHighScore){menuscr.OpenKeyboard();}
 					else{menuscr.OpenGameOverScreen();}
 					
 					menuscr.ItsClobberinTime = false;
@@ -1053,8 +1053,7 @@ public class WaveMaster : MonoBehaviour {
 	public void SpawnTeleportEffect(Transform node)
 	{
 		if (TeleportEffect != null){
-		GameObject telep2 = Instantiate(TeleportEffect, node.position, node.rotation) as GameObject;
-		SpawnedTeleportEffect2 = telep2;
+		SpawnedTeleportEffect2 = Instantiate(TeleportEffect, node.position, node.rotation) as GameObject;
 		if (SpawnedTeleportEffect2.GetComponent<FadeOutParticle>() != null){
 		FadeOutParticle FOP = SpawnedTeleportEffect2.GetComponent<FadeOutParticle>();
 		FOP.lifeTime = 3;
@@ -1132,18 +1131,18 @@ public class WaveMaster : MonoBehaviour {
 	
 	void CheckWave()
 	{
-		bool isWaveComplete = false;
-		for(int i = 0; i < WaveMembers.Length && isWaveComplete == false; i++)
+		bool isEnemyLeft = false;
+		for(int i = 0; i < WaveMembers.Length && isEnemyLeft == false; i++)
 		{
 			if(WaveMembers[i] != null)
 			{
 				if (WaveMembers[i].GetComponent<Enemy>() != null){
-				isWaveComplete = true;
+				isEnemyLeft = true;
 				}
 			}
 		}
 		
-		if (!isWaveComplete)
+		if (!isEnemyLeft)
 		{
 			CurrentWave ++;
 			NextWaveDelay = 5;
