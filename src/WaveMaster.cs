@@ -835,9 +835,9 @@ public class WaveMaster : MonoBehaviour {
 			NewD.currentNode = NewFormIndex;
 			
 			if (delay > 0){
-			GameObject A2D = Instantiate(SpawnUnfreezer, spawnNode.position, spawnNode.rotation) as GameObject;
-			A2D.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2D.GetComponent<ActivateAfterDelay>().Target = dr.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = dr.gameObject;
 			dr.SetActive(false);
 			}
 			}
@@ -883,9 +883,9 @@ public class WaveMaster : MonoBehaviour {
 			NewG.action = -2;
 			WaveMembers[MemberNumber] = guar;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
 			guar.SetActive(false);
 			}
 			else{
@@ -903,9 +903,9 @@ public class WaveMaster : MonoBehaviour {
 			NewG.action = -2;
 			WaveMembers[MemberNumber] = guar;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
 			guar.SetActive(false);
 			}
 			else{
@@ -923,9 +923,9 @@ public class WaveMaster : MonoBehaviour {
 			NewG.action = -2;
 			WaveMembers[MemberNumber] = guar;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
 			guar.SetActive(false);
 			}
 			else{
@@ -943,9 +943,9 @@ public class WaveMaster : MonoBehaviour {
 			NewG.action = -2;
 			WaveMembers[MemberNumber] = guar;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
 			guar.SetActive(false);
 			}
 			else{
@@ -963,9 +963,9 @@ public class WaveMaster : MonoBehaviour {
 			NewG.action = -2;
 			WaveMembers[MemberNumber] = guar;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
 			guar.SetActive(false);
 			}
 			else{
@@ -986,9 +986,9 @@ public class WaveMaster : MonoBehaviour {
 			NewD.action = -2;
 			WaveMembers[MemberNumber] = gdog;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = gdog.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = gdog.gameObject;
 			gdog.SetActive(false);
 			}
 			else{
@@ -1007,9 +1007,9 @@ public class WaveMaster : MonoBehaviour {
 			NewD.action = -2;
 			WaveMembers[MemberNumber] = dog;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = dog.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = dog.gameObject;
 			dog.SetActive(false);
 			}
 			else{
@@ -1018,18 +1018,18 @@ public class WaveMaster : MonoBehaviour {
 			}
 		}
 		else if (enemy == "Dog" && PlayerPrefs.GetInt("SpawnDogs") == 0 && PlayerPrefs.GetInt("SpawnGuards")== 1){
-			GameObject gdog = Instantiate(ShotgunGuard, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			gdog.name = "ShotgunGuard";
-			Guard NewD = gdog.GetComponent<Guard>();
-			NewD.formationNode = target;
-			NewD.continueRunningDelay = runTime;
-			NewD.action = -2;
-			WaveMembers[MemberNumber] = gdog;
+			GameObject guar = Instantiate(ShotgunGuard, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			guar.name = "ShotgunGuard";
+			Guard NewG = guar.GetComponent<Guard>();
+			NewG.formationNode = target;
+			NewG.continueRunningDelay = runTime;
+			NewG.action = -2;
+			WaveMembers[MemberNumber] = guar;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = gdog.gameObject;
-			gdog.SetActive(false);
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
+			guar.SetActive(false);
 			}
 			else{
 			MakeNoise(spawnNode.position, true, 1f, pcscr.sounds[10],50,500);
