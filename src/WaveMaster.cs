@@ -128,7 +128,7 @@ public class WaveMaster : MonoBehaviour {
 				}
 										
 					int newScore = pcscr.Score;
-					bool doneFlag = false;
+					bool isHighScore = false;
 					
 					if (PlayerPrefs.GetInt("LoggingScores")== 1)
 					{
@@ -139,7 +139,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(0,PlayerPrefs.GetInt("LocalHighScore0"));
 						PlayerPrefs.SetInt("LocalHighScore0",newScore);
 						PlayerPrefs.SetInt("LocalCrits0",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 0;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore1"))
@@ -147,7 +147,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(1,PlayerPrefs.GetInt("LocalHighScore1"));
 						PlayerPrefs.SetInt("LocalHighScore1",newScore);
 						PlayerPrefs.SetInt("LocalCrits1",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 1;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore2"))
@@ -155,7 +155,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(2,PlayerPrefs.GetInt("LocalHighScore2"));
 						PlayerPrefs.SetInt("LocalHighScore2",newScore);
 						PlayerPrefs.SetInt("LocalCrits2",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 2;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore3"))
@@ -163,7 +163,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(3,PlayerPrefs.GetInt("LocalHighScore3"));
 						PlayerPrefs.SetInt("LocalHighScore3",newScore);
 						PlayerPrefs.SetInt("LocalCrits3",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 3;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore4"))
@@ -171,7 +171,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(4,PlayerPrefs.GetInt("LocalHighScore4"));
 						PlayerPrefs.SetInt("LocalHighScore4",newScore);
 						PlayerPrefs.SetInt("LocalCrits4",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 4;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore5"))
@@ -179,7 +179,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(5,PlayerPrefs.GetInt("LocalHighScore5"));
 						PlayerPrefs.SetInt("LocalHighScore5",newScore);
 						PlayerPrefs.SetInt("LocalCrits5",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 5;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore6"))
@@ -187,7 +187,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(6,PlayerPrefs.GetInt("LocalHighScore6"));
 						PlayerPrefs.SetInt("LocalHighScore6",newScore);
 						PlayerPrefs.SetInt("LocalCrits6",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 6;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore7"))
@@ -195,7 +195,7 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(7,PlayerPrefs.GetInt("LocalHighScore7"));
 						PlayerPrefs.SetInt("LocalHighScore7",newScore);
 						PlayerPrefs.SetInt("LocalCrits7",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 7;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore8"))
@@ -203,18 +203,18 @@ public class WaveMaster : MonoBehaviour {
 						BumpScores(8,PlayerPrefs.GetInt("LocalHighScore8"));
 						PlayerPrefs.SetInt("LocalHighScore8",newScore);
 						PlayerPrefs.SetInt("LocalCrits8",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 8;
 					}
 					else if (newScore > PlayerPrefs.GetInt("LocalHighScore9"))
 					{
 						PlayerPrefs.SetInt("LocalHighScore9",newScore);
 						PlayerPrefs.SetInt("LocalCrits9",pcscr.Crits);
-						doneFlag = true;
+						isHighScore = true;
 						menuscr.HighScoreID = 9;
 					}
 					}
-					if (doneFlag){menuscr.OpenKeyboard();}
+					if (isHighScore){menuscr.OpenKeyboard();}
 					else{menuscr.OpenGameOverScreen();}
 					
 					menuscr.ItsClobberinTime = false;
@@ -835,9 +835,9 @@ public class WaveMaster : MonoBehaviour {
 			NewD.currentNode = NewFormIndex;
 			
 			if (delay > 0){
-			GameObject A2D = Instantiate(SpawnUnfreezer, spawnNode.position, spawnNode.rotation) as GameObject;
-			A2D.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2D.GetComponent<ActivateAfterDelay>().Target = dr.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = dr.gameObject;
 			dr.SetActive(false);
 			}
 			}
@@ -883,9 +883,9 @@ public class WaveMaster : MonoBehaviour {
 			NewG.action = -2;
 			WaveMembers[MemberNumber] = guar;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
 			guar.SetActive(false);
 			}
 			else{
@@ -903,9 +903,9 @@ public class WaveMaster : MonoBehaviour {
 			NewG.action = -2;
 			WaveMembers[MemberNumber] = guar;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
 			guar.SetActive(false);
 			}
 			else{
@@ -923,9 +923,9 @@ public class WaveMaster : MonoBehaviour {
 			NewG.action = -2;
 			WaveMembers[MemberNumber] = guar;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
 			guar.SetActive(false);
 			}
 			else{
@@ -943,9 +943,9 @@ public class WaveMaster : MonoBehaviour {
 			NewG.action = -2;
 			WaveMembers[MemberNumber] = guar;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
 			guar.SetActive(false);
 			}
 			else{
@@ -963,9 +963,9 @@ public class WaveMaster : MonoBehaviour {
 			NewG.action = -2;
 			WaveMembers[MemberNumber] = guar;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
 			guar.SetActive(false);
 			}
 			else{
@@ -986,9 +986,9 @@ public class WaveMaster : MonoBehaviour {
 			NewD.action = -2;
 			WaveMembers[MemberNumber] = gdog;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = gdog.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = gdog.gameObject;
 			gdog.SetActive(false);
 			}
 			else{
@@ -1007,9 +1007,9 @@ public class WaveMaster : MonoBehaviour {
 			NewD.action = -2;
 			WaveMembers[MemberNumber] = dog;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = dog.gameObject;
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = dog.gameObject;
 			dog.SetActive(false);
 			}
 			else{
@@ -1018,18 +1018,18 @@ public class WaveMaster : MonoBehaviour {
 			}
 		}
 		else if (enemy == "Dog" && PlayerPrefs.GetInt("SpawnDogs") == 0 && PlayerPrefs.GetInt("SpawnGuards")== 1){
-			GameObject gdog = Instantiate(ShotgunGuard, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			gdog.name = "ShotgunGuard";
-			Guard NewD = gdog.GetComponent<Guard>();
-			NewD.formationNode = target;
-			NewD.continueRunningDelay = runTime;
-			NewD.action = -2;
-			WaveMembers[MemberNumber] = gdog;
+			GameObject guar = Instantiate(ShotgunGuard, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			guar.name = "ShotgunGuard";
+			Guard NewG = guar.GetComponent<Guard>();
+			NewG.formationNode = target;
+			NewG.continueRunningDelay = runTime;
+			NewG.action = -2;
+			WaveMembers[MemberNumber] = guar;
 			if (delay > 0){
-			GameObject A2 = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
-			A2.GetComponent<ActivateAfterDelay>().Delay = delay;
-			A2.GetComponent<ActivateAfterDelay>().Target = gdog.gameObject;
-			gdog.SetActive(false);
+			GameObject unfreezer = Instantiate(SpawnUnfreezer, spawnNode.position+Vector3.up*SkyHeight, spawnNode.rotation) as GameObject;
+			unfreezer.GetComponent<ActivateAfterDelay>().Delay = delay;
+			unfreezer.GetComponent<ActivateAfterDelay>().Target = guar.gameObject;
+			guar.SetActive(false);
 			}
 			else{
 			MakeNoise(spawnNode.position, true, 1f, pcscr.sounds[10],50,500);
@@ -1053,8 +1053,7 @@ public class WaveMaster : MonoBehaviour {
 	public void SpawnTeleportEffect(Transform node)
 	{
 		if (TeleportEffect != null){
-		GameObject telep2 = Instantiate(TeleportEffect, node.position, node.rotation) as GameObject;
-		SpawnedTeleportEffect2 = telep2;
+		SpawnedTeleportEffect2 = Instantiate(TeleportEffect, node.position, node.rotation) as GameObject;
 		if (SpawnedTeleportEffect2.GetComponent<FadeOutParticle>() != null){
 		FadeOutParticle FOP = SpawnedTeleportEffect2.GetComponent<FadeOutParticle>();
 		FOP.lifeTime = 3;
@@ -1132,18 +1131,18 @@ public class WaveMaster : MonoBehaviour {
 	
 	void CheckWave()
 	{
-		bool isWaveComplete = false;
-		for(int i = 0; i < WaveMembers.Length && isWaveComplete == false; i++)
+		bool isEnemyLeft = false;
+		for(int i = 0; i < WaveMembers.Length && isEnemyLeft == false; i++)
 		{
 			if(WaveMembers[i] != null)
 			{
 				if (WaveMembers[i].GetComponent<Enemy>() != null){
-				isWaveComplete = true;
+				isEnemyLeft = true;
 				}
 			}
 		}
 		
-		if (!isWaveComplete)
+		if (!isEnemyLeft)
 		{
 			CurrentWave ++;
 			NextWaveDelay = 5;
