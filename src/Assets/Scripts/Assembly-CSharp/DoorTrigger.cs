@@ -12,19 +12,19 @@ public class DoorTrigger : MonoBehaviour
 
 	private void OnTriggerEnter(Collider hit)
 	{
-		Door component = base.transform.root.gameObject.GetComponent<Door>();
+		Door door = base.transform.root.gameObject.GetComponent<Door>();
 		if (hit.gameObject.GetComponent<PC1>() != null)
 		{
-			component.OnTheSide(true);
+			door.OnTheSide(true);
 		}
 	}
 
 	private void OnTriggerExit(Collider hit)
 	{
-		Door component = base.transform.root.gameObject.GetComponent<Door>();
+		Door door = base.transform.root.gameObject.GetComponent<Door>();
 		if (hit.gameObject.GetComponent<PC1>() != null)
 		{
-			component.OnTheSide(false);
+			door.OnTheSide(false);
 		}
 	}
 }
