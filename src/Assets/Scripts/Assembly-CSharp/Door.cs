@@ -91,8 +91,7 @@ public class Door : MonoBehaviour
 		}
 		if (mainDoor == base.gameObject)
 		{
-			Door[] componentsInChildren = transform.GetComponentsInChildren<Door>();
-			foreach (Door part in componentsInChildren)
+			foreach (Door part in transform.GetComponentsInChildren<Door>())
 			{
 				part.OpenDirection = OpenDirection;
 				part.min = min;
