@@ -121,7 +121,7 @@ public class Pickup : MonoBehaviour {
 					pcscr.health = pcscr.maxHealth;
 				}
 				if(sound != null){
-					var hit1 = Instantiate(sound, transform.position, transform.rotation);
+					Instantiate(sound, transform.position, transform.rotation);
 				}
 			}else{
 				return;
@@ -130,7 +130,7 @@ public class Pickup : MonoBehaviour {
 			pcscr.MakeNoise(transform.position, false, 0.5f, pcscr.sounds[20], false);
 			pcscr.ammo[AmmoType] += power;
 			if(sound != null){
-				var hit2 = Instantiate(sound, transform.position, transform.rotation);
+				Instantiate(sound, transform.position, transform.rotation);
 			}
 			pcscr.makeWords(4, 8);
 			if(AmmoType == 2 && pcscr.CurrentLevel >= 0){
