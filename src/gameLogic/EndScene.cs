@@ -36,8 +36,6 @@ public class EndScene : MonoBehaviour {
 	
 	void GuardFire(Transform barrel){
 		
-		Transform Barrel = barrel;
-		
 		pcscr.MakeNoise(barrel.position, true, 0.4f, Sounds[0], false);
 		
 		RaycastHit hit;
@@ -45,7 +43,7 @@ public class EndScene : MonoBehaviour {
 		if (Physics.Raycast(barrel.position, barrel.forward, out hit, 1000, MostThingsMask)){
 			
 			GameObject efab = Instantiate(EnemyLine, barrel.position, barrel.rotation) as GameObject;
-			efab.GetComponent<LineRenderer>().SetPosition(0, Barrel.position);
+			efab.GetComponent<LineRenderer>().SetPosition(0, barrel.position);
 			efab.GetComponent<LineRenderer>().SetPosition(1, hit.point);
 			SpawnHitEffect(hit.point, hit.normal, 5, true, barrel.position);
 			
