@@ -106,7 +106,7 @@ public class Door : MonoBehaviour
 
 	private void Update()
 	{
-		if (DoorRend != null && wasLocked && !isLocked && !(DoorRend.material == UnlockedMat))
+		if (DoorRend != null && wasLocked && !isLocked && DoorRend.material != UnlockedMat)
 		{
 			DoorRend.material = UnlockedMat;
 		}
@@ -150,11 +150,11 @@ public class Door : MonoBehaviour
 			{
 				if (OpenDirection == "Up")
 				{
-					door.Translate(Vector3.up * (0f - closeSpeed) * Time.deltaTime);
+					door.Translate(Vector3.up * -closeSpeed * Time.deltaTime);
 				}
 				else if (OpenDirection == "Right")
 				{
-					door.Translate(mainDoor.transform.right * (0f - closeSpeed) * Time.deltaTime);
+					door.Translate(mainDoor.transform.right * -closeSpeed * Time.deltaTime);
 				}
 				else if (OpenDirection == "Left")
 				{

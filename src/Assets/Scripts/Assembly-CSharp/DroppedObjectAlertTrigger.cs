@@ -50,7 +50,7 @@ public class DroppedObjectAlertTrigger : MonoBehaviour
 		GameObject soundNode = Object.Instantiate(navTemp, base.transform.position, Quaternion.identity) as GameObject;
 		for (int i = 0; i < hits.Length; i++)
 		{
-			if (!(hits[i].transform.root.gameObject.GetComponent<Enemy>() != null))
+			if (hits[i].transform.root.gameObject.GetComponent<Enemy>() == null)
 			{
 				continue;
 			}
