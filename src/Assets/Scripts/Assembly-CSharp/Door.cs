@@ -35,7 +35,7 @@ public class Door : MonoBehaviour
 
 	public GameObject mainDoor;
 
-	private Door[] script;
+	private Door[] doorParts;
 
 	private PC1 playerScr;
 
@@ -65,7 +65,7 @@ public class Door : MonoBehaviour
 
 	private void Start()
 	{
-		script = mainDoor.GetComponentsInChildren<Door>();
+		doorParts = mainDoor.GetComponentsInChildren<Door>();
 		float range = max - min;
 		if (OpenDirection == "Up")
 		{
@@ -136,8 +136,8 @@ public class Door : MonoBehaviour
 					mainDoor.GetComponent<Door>().isOpening = true;
 					for (int i = 0; i < parts; i++)
 					{
-						script[i].isOpen = true;
-						script[i].isOpening = false;
+						doorParts[i].isOpen = true;
+						doorParts[i].isOpening = false;
 					}
 					isOpen = true;
 					isOpening = false;
@@ -166,8 +166,8 @@ public class Door : MonoBehaviour
 					mainDoor.GetComponent<Door>().isClosing = false;
 					for (int i = 0; i < parts; i++)
 					{
-						script[i].isOpen = false;
-						script[i].isClosing = false;
+						doorParts[i].isOpen = false;
+						doorParts[i].isClosing = false;
 					}
 					isOpen = false;
 					isClosing = false;
@@ -192,8 +192,8 @@ public class Door : MonoBehaviour
 				mainDoor.GetComponent<Door>().isClosing = true;
 				for (int i = 0; i < parts; i++)
 				{
-					script[i].isOpen = false;
-					script[i].isClosing = true;
+					doorParts[i].isOpen = false;
+					doorParts[i].isClosing = true;
 				}
 				isOpen = false;
 				isClosing = true;
@@ -233,19 +233,19 @@ public class Door : MonoBehaviour
 		{
 			return;
 		}
-		Door[] componentsInChildren = mainDoor.GetComponentsInChildren<Door>();
+		Door[] doors = mainDoor.GetComponentsInChildren<Door>();
 		mainDoor.GetComponent<Door>().isOpening = true;
 		mainDoor.GetComponent<Door>().isClosing = false;
 		for (int i = 0; i < parts; i++)
 		{
-			componentsInChildren[i].isOpening = true;
-			componentsInChildren[i].isClosing = false;
+			doors[i].isOpening = true;
+			doors[i].isClosing = false;
 		}
 	}
 
 	public void Lock()
 	{
-		Door[] componentsInChildren = mainDoor.GetComponentsInChildren<Door>();
+		Door[] doors = mainDoor.GetComponentsInChildren<Door>();
 		mainDoor.GetComponent<Door>().isLocked = true;
 		mainDoor.GetComponent<Door>().lockType = 8;
 		if (LockedMat != null)
@@ -254,18 +254,18 @@ public class Door : MonoBehaviour
 		}
 		for (int i = 0; i < parts; i++)
 		{
-			componentsInChildren[i].isLocked = true;
-			componentsInChildren[i].lockType = 8;
-			if (componentsInChildren[i].LockedMat != null)
+			doors[i].isLocked = true;
+			doors[i].lockType = 8;
+			if (doors[i].LockedMat != null)
 			{
-				componentsInChildren[i].DoorRend.material = componentsInChildren[i].LockedMat;
+				doors[i].DoorRend.material = doors[i].LockedMat;
 			}
 		}
 	}
 
 	public void Unlock()
 	{
-		Door[] componentsInChildren = mainDoor.GetComponentsInChildren<Door>();
+		Door[] doors = mainDoor.GetComponentsInChildren<Door>();
 		mainDoor.GetComponent<Door>().isLocked = false;
 		if (UnlockedMat != null)
 		{
@@ -273,11 +273,11 @@ public class Door : MonoBehaviour
 		}
 		for (int i = 0; i < parts; i++)
 		{
-			componentsInChildren[i].isLocked = false;
-			componentsInChildren[i].FightToOpen = false;
-			if (componentsInChildren[i].UnlockedMat != null)
+			doors[i].isLocked = false;
+			doors[i].FightToOpen = false;
+			if (doors[i].UnlockedMat != null)
 			{
-				componentsInChildren[i].DoorRend.material = componentsInChildren[i].UnlockedMat;
+				doors[i].DoorRend.material = doors[i].UnlockedMat;
 			}
 		}
 	}
@@ -289,7 +289,7 @@ public class Door : MonoBehaviour
 			playerScr.DestroyVent(base.transform.root.gameObject, playerScr.aimNode.forward);
 			return;
 		}
-		Door[] componentsInChildren = mainDoor.GetComponentsInChildren<Door>();
+		Door[] doors = mainDoor.GetComponentsInChildren<Door>();
 		if (oneSide && !sideUnlocked)
 		{
 			if (onTheSide)
@@ -298,7 +298,7 @@ public class Door : MonoBehaviour
 				mainDoor.GetComponent<Door>().sideUnlocked = true;
 				for (int i = 0; i < parts; i++)
 				{
-					componentsInChildren[i].sideUnlocked = true;
+					doors[i].sideUnlocked = true;
 				}
 				playerScr.makeWords(5f, 3);
 			}
@@ -325,10 +325,10 @@ public class Door : MonoBehaviour
 				{
 					playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[9]);
 				}
-				for (int j = 0; j < componentsInChildren.Length - 1; j++)
+				for (int j = 0; j < doors.Length - 1; j++)
 				{
-					componentsInChildren[j].isOpening = true;
-					componentsInChildren[j].isClosing = false;
+					doors[j].isOpening = true;
+					doors[j].isClosing = false;
 				}
 			}
 		}
@@ -346,8 +346,8 @@ public class Door : MonoBehaviour
 			}
 			for (int k = 0; k < parts; k++)
 			{
-				componentsInChildren[k].isOpening = false;
-				componentsInChildren[k].isClosing = true;
+				doors[k].isOpening = false;
+				doors[k].isClosing = true;
 			}
 		}
 		else if (isOpen)
@@ -365,9 +365,9 @@ public class Door : MonoBehaviour
 			}
 			for (int l = 0; l < parts; l++)
 			{
-				componentsInChildren[l].isOpening = false;
-				componentsInChildren[l].isClosing = true;
-				componentsInChildren[l].isOpen = false;
+				doors[l].isOpening = false;
+				doors[l].isClosing = true;
+				doors[l].isOpen = false;
 			}
 		}
 	}
@@ -375,11 +375,11 @@ public class Door : MonoBehaviour
 	public void OnTheSide(bool isTrue)
 	{
 		onTheSide = isTrue;
-		Door[] componentsInChildren = mainDoor.GetComponentsInChildren<Door>();
+		Door[] doors = mainDoor.GetComponentsInChildren<Door>();
 		mainDoor.GetComponent<Door>().onTheSide = isTrue;
 		for (int i = 0; i < parts; i++)
 		{
-			componentsInChildren[i].onTheSide = isTrue;
+			doors[i].onTheSide = isTrue;
 		}
 	}
 }
