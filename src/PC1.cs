@@ -15,7 +15,7 @@ public partial class PC1 : MonoBehaviour
 		}
 		HUDMaster.transform.parent = null;
 		ConfigMaster.transform.SetParent(null);
-		ConfigMaster.SetActive(value: false);
+		ConfigMaster.SetActive(false);
 		lookScr = look.gameObject.GetComponent<Look>();
 		if (PlayerPrefs.GetInt("loadLevel") == 1 && !Testing)
 		{
@@ -126,14 +126,14 @@ public partial class PC1 : MonoBehaviour
 			SetKeybindsToCurrentSettings();
 			ApplyKeybinds();
 		}
-		OriginalRotation = base.transform.localRotation;
+		OriginalRotation = transform.localRotation;
 		Screen.lockCursor = true;
-		Player = base.transform;
+		Player = transform;
 		Time.timeScale = 1f;
 		if (CurrentLevel == 2 && InaccDoor != null && NormDoor != null && dialogue == 0)
 		{
-			NormDoor.SetActive(value: true);
-			InaccDoor.SetActive(value: false);
+			NormDoor.SetActive(true);
+			InaccDoor.SetActive(false);
 		}
 		if (CurrentLevel == 6 && PlayerPrefs.GetInt("AtWraith1") == 1)
 		{
@@ -203,8 +203,8 @@ public partial class PC1 : MonoBehaviour
 		{
 			if (!talkAtStart || dialogue == 0)
 			{
-				UnityEngine.Object.Destroy(GameObject.Find("TalkTrigger0"));
-				UnityEngine.Object.Destroy(GameObject.Find("LockDoorTrigger"));
+				Destroy(GameObject.Find("TalkTrigger0"));
+				Destroy(GameObject.Find("LockDoorTrigger"));
 				Door beginningDoor = GameObject.Find("BeginningDoor").GetComponent<Door>();
 				beginningDoor.oneSide = true;
 				Door[] childDoors = beginningDoor.transform.GetComponentsInChildren<Door>();
@@ -212,10 +212,10 @@ public partial class PC1 : MonoBehaviour
 				{
 					door.oneSide = true;
 				}
-				base.transform.position = new Vector3(-104f, base.transform.position.y, base.transform.position.z);
+				transform.position = new Vector3(-104f, transform.position.y, transform.position.z);
 			}
 		}
-		ConfigMaster.SetActive(value: true);
+		ConfigMaster.SetActive(true);
 		GUIscr.LoadDelay();
 		if (theme == 1)
 		{

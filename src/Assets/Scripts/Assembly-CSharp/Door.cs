@@ -84,12 +84,12 @@ public class Door : MonoBehaviour
 			max = min - range;
 		}
 		playerScr = GameObject.Find("Player").GetComponent<PC1>();
-		if (base.transform.root.gameObject.name == "Vent Cover")
+		if (transform.root.gameObject.name == "Vent Cover")
 		{
 			isVent = true;
 			openTime = 4f;
 		}
-		if (mainDoor == base.gameObject)
+		if (mainDoor == gameObject)
 		{
 			foreach (Door part in transform.GetComponentsInChildren<Door>())
 			{
@@ -98,9 +98,9 @@ public class Door : MonoBehaviour
 				part.max = max;
 			}
 		}
-		if (DoorRend == null && base.gameObject.GetComponent<Renderer>() != null)
+		if (DoorRend == null && gameObject.GetComponent<Renderer>() != null)
 		{
-			DoorRend = base.gameObject.GetComponent<Renderer>();
+			DoorRend = gameObject.GetComponent<Renderer>();
 		}
 	}
 
@@ -181,11 +181,11 @@ public class Door : MonoBehaviour
 			{
 				if (!isVent)
 				{
-					playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[7]);
+					playerScr.MakeNoise(transform.position, true, 0.4f, playerScr.sounds[7]);
 				}
 				else
 				{
-					playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[9]);
+					playerScr.MakeNoise(transform.position, true, 0.4f, playerScr.sounds[9]);
 				}
 				closeTimer = openTime;
 				mainDoor.GetComponent<Door>().isOpen = false;
@@ -286,7 +286,7 @@ public class Door : MonoBehaviour
 	{
 		if (CeilingVent)
 		{
-			playerScr.DestroyVent(base.transform.root.gameObject, playerScr.aimNode.forward);
+			playerScr.DestroyVent(transform.root.gameObject, playerScr.aimNode.forward);
 			return;
 		}
 		Door[] doors = mainDoor.GetComponentsInChildren<Door>();
@@ -319,11 +319,11 @@ public class Door : MonoBehaviour
 				mainDoor.GetComponent<Door>().isClosing = false;
 				if (!isVent)
 				{
-					playerScr.MakeNoise(base.transform.position, true, 0.5f, playerScr.sounds[8]);
+					playerScr.MakeNoise(transform.position, true, 0.5f, playerScr.sounds[8]);
 				}
 				else
 				{
-					playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[9]);
+					playerScr.MakeNoise(transform.position, true, 0.4f, playerScr.sounds[9]);
 				}
 				for (int j = 0; j < doors.Length - 1; j++)
 				{
@@ -338,11 +338,11 @@ public class Door : MonoBehaviour
 			mainDoor.GetComponent<Door>().isClosing = true;
 			if (!isVent)
 			{
-				playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[7]);
+				playerScr.MakeNoise(transform.position, true, 0.4f, playerScr.sounds[7]);
 			}
 			else
 			{
-				playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[9]);
+				playerScr.MakeNoise(transform.position, true, 0.4f, playerScr.sounds[9]);
 			}
 			for (int k = 0; k < parts; k++)
 			{
@@ -357,11 +357,11 @@ public class Door : MonoBehaviour
 			mainDoor.GetComponent<Door>().isOpen = false;
 			if (!isVent)
 			{
-				playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[7]);
+				playerScr.MakeNoise(transform.position, true, 0.4f, playerScr.sounds[7]);
 			}
 			else
 			{
-				playerScr.MakeNoise(base.transform.position, true, 0.4f, playerScr.sounds[9]);
+				playerScr.MakeNoise(transform.position, true, 0.4f, playerScr.sounds[9]);
 			}
 			for (int l = 0; l < parts; l++)
 			{

@@ -12,7 +12,7 @@ public class DoorTrigger : MonoBehaviour
 
 	private void OnTriggerEnter(Collider hit)
 	{
-		Door door = base.transform.root.gameObject.GetComponent<Door>();
+		Door door = transform.root.gameObject.GetComponent<Door>();
 		if (hit.gameObject.GetComponent<PC1>() != null)
 		{
 			door.OnTheSide(true);
@@ -21,7 +21,7 @@ public class DoorTrigger : MonoBehaviour
 
 	private void OnTriggerExit(Collider hit)
 	{
-		Door door = base.transform.root.gameObject.GetComponent<Door>();
+		Door door = transform.root.gameObject.GetComponent<Door>();
 		if (hit.gameObject.GetComponent<PC1>() != null)
 		{
 			door.OnTheSide(false);

@@ -11,6 +11,6 @@ public class DropExtinguisher : MonoBehaviour
 	private void OnTriggerEnter()
 	{
 		Target.SetActive(true);
-		Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 }

@@ -47,7 +47,7 @@ public class DroppedObjectAlertTrigger : MonoBehaviour
 	public void MakeSound(Transform place, float radius)
 	{
 		Collider[] hits = Physics.OverlapSphere(place.position, radius, EnemyMask);
-		GameObject soundNode = Object.Instantiate(navTemp, base.transform.position, Quaternion.identity) as GameObject;
+		GameObject soundNode = Instantiate(navTemp, transform.position, Quaternion.identity) as GameObject;
 		for (int i = 0; i < hits.Length; i++)
 		{
 			if (hits[i].transform.root.gameObject.GetComponent<Enemy>() == null)

@@ -43,7 +43,7 @@ public class Elevator : MonoBehaviour
 	{
 		Player = GameObject.Find("Player");
 		pcscr = Player.GetComponent<PC1>();
-		elscr = base.gameObject.GetComponent<Elevator>();
+		elscr = gameObject.GetComponent<Elevator>();
 		anim.GetComponent<Animation>().Play("StayClosed");
 	}
 
@@ -284,7 +284,7 @@ public class Elevator : MonoBehaviour
 			}
 			else if (timer <= 0f && wordsFirst && !pcscr.isShellTalking)
 			{
-				pcscr.elscr = base.gameObject.GetComponent<Elevator>();
+				pcscr.elscr = gameObject.GetComponent<Elevator>();
 				pcscr.BeginShellTalk(wordSet, wordGroupSet);
 				pcscr.SetByElevator = true;
 			}
@@ -305,7 +305,7 @@ public class Elevator : MonoBehaviour
 				}
 				if (pcscr != null)
 				{
-					pcscr.MakeNoise(base.transform.position, true, 0.7f, pcscr.sounds[22]);
+					pcscr.MakeNoise(transform.position, true, 0.7f, pcscr.sounds[22]);
 				}
 			}
 			triggered = false;
@@ -318,7 +318,7 @@ public class Elevator : MonoBehaviour
 		{
 			anim.GetComponent<Animation>().Play("Open");
 			startedOpening = true;
-			pcscr.MakeNoise(base.transform.position, true, 0.7f, pcscr.sounds[21]);
+			pcscr.MakeNoise(transform.position, true, 0.7f, pcscr.sounds[21]);
 		}
 	}
 
@@ -345,7 +345,7 @@ public class Elevator : MonoBehaviour
 				}
 				if (pcscr != null)
 				{
-					pcscr.MakeNoise(base.transform.position, true, 0.7f, pcscr.sounds[22]);
+					pcscr.MakeNoise(transform.position, true, 0.7f, pcscr.sounds[22]);
 				}
 			}
 			triggered = false;
