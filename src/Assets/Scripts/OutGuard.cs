@@ -189,13 +189,13 @@ public class OutGuard : MonoBehaviour {
 		if(newColor == "Red"){
 			for (int  i = 0; i < MeshRends.Length; i++){
 				if(MeshRends[i] != null && RedMats[i] != null){
-					bool hasHelmet = false;
+					bool isHelmetMesh = false;
 					if(i == 12 || i == 13){
 						if(lostHelmet){
-							hasHelmet = true;
+							isHelmetMesh = true;
 						}
 					}
-					if(!hasHelmet){
+					if(!isHelmetMesh){
 						MeshRends[i].material = RedMats[i];
 					}
 				}
@@ -203,13 +203,13 @@ public class OutGuard : MonoBehaviour {
 		}else if(newColor == "Yellow"){
 			for (int  i = 0; i < MeshRends.Length; i++){
 				if(MeshRends[i] != null && YellowMats[i] != null){
-					bool hasHelmet = false;
+					bool isHelmetMesh = false;
 					if(i == 12 || i == 13){
 						if(lostHelmet){
-							hasHelmet = true;
+							isHelmetMesh = true;
 						}
 					}
-					if(!hasHelmet){
+					if(!isHelmetMesh){
 						MeshRends[i].material = YellowMats[i];
 					}
 				}
@@ -217,13 +217,13 @@ public class OutGuard : MonoBehaviour {
 		}else if(newColor == "White"){
 			for (int  i = 0; i < MeshRends.Length; i++){
 				if(MeshRends[i] != null && WhiteMats[i] != null){
-					bool hasHelmet = false;
+					bool isHelmetMesh = false;
 					if(i == 12 || i == 13){
 						if(lostHelmet){
-							hasHelmet = true;
+							isHelmetMesh = true;
 						}
 					}
-					if(!hasHelmet){
+					if(!isHelmetMesh){
 						MeshRends[i].material = WhiteMats[i];
 					}
 				}
