@@ -33,12 +33,12 @@ public class SimpleAI : MonoBehaviour {
 		if(setTriggers){
 			
 			CullAI[] tempCulls = gameObject.GetComponent<Enemy>().UnCullTriggers;
-			for(int var = 0; var < tempCulls.Length; var++){
-				if(tempCulls[var] != null){
-					for(int var2 = 0; var2 < tempCulls[var].UnCull.Length; var2++){
-						if(tempCulls[var].UnCull[var2] == null){
-							tempCulls[var].UnCull[var2] = gameObject.GetComponent<Enemy>();
-							var2 = tempCulls[var].UnCull.Length;
+			for(int i = 0; i < tempCulls.Length; i++){
+				if(tempCulls[i] != null){
+					for(int j = 0; j < tempCulls[i].UnCull.Length; j++){
+						if(tempCulls[i].UnCull[j] == null){
+							tempCulls[i].UnCull[j] = gameObject.GetComponent<Enemy>();
+							j = tempCulls[i].UnCull.Length;
 						}
 					}
 				}
