@@ -3050,9 +3050,9 @@ public class Guard : MonoBehaviour
         HelmetCol.gameObject.layer = 31;
         HelmetCol.GetComponent< Rigidbody >().AddForce(direction * 4000);
         HelmetCol.GetComponent< Rigidbody >().AddForce(transform.up * 12000);
-        float rand1 = (float)Random.Range(-1f, 1f);
-        float rand2 = (float)Random.Range(-1f, 1f);
-        float rand3 = (float)Random.Range(-1f, 1f);
+        float rand1 = Random.Range(-1f, 1f);
+        float rand2 = Random.Range(-1f, 1f);
+        float rand3 = Random.Range(-1f, 1f);
         HelmetCol.GetComponent< Rigidbody >().AddTorque(new Vector3(rand1, rand2, rand3) * 5000);
         HelmetCol.gameObject.AddComponent<BecomeTransPhys>();
         HelmetCol.gameObject.AddComponent<Destroy>();
