@@ -2407,11 +2407,9 @@ public class Guard : MonoBehaviour
     {
         if(TeleportEffect != null && route.Length > 0)
         {
-            GameObject fastEffect;
             Vector3 spotHolder = CastDown(route[0]);
             Vector3 newSpot = new Vector3(spotHolder.x, spotHolder.y + 0.2f, spotHolder.z);
-            fastEffect = ((GameObject)Instantiate(TeleportEffect, newSpot, transform.rotation));
-            SpawnedTeleportEffect2 = fastEffect;
+            SpawnedTeleportEffect2 = (GameObject)Instantiate(TeleportEffect, newSpot, transform.rotation);
             if (SpawnedTeleportEffect2.GetComponent<FadeOutParticle>() != null)
             {
                 FadeOutParticle fadeScr = SpawnedTeleportEffect2.GetComponent<FadeOutParticle>();
@@ -2428,8 +2426,7 @@ public class Guard : MonoBehaviour
     {
         if(TeleportEffect != null)
         {
-            GameObject Effect1 = ((GameObject)Instantiate(TeleportEffect, transform.position, transform.rotation));
-            SpawnedTeleportEffect1 = Effect1;
+            SpawnedTeleportEffect1 = (GameObject)Instantiate(TeleportEffect, transform.position, transform.rotation);
         }
     }
 

@@ -2201,11 +2201,9 @@ public class Orc : MonoBehaviour {
 	public void SpawnTeleportEffect()
 	{
 		if (TeleportEffect != null && route.Length > 0) {
-			GameObject theFog;
 			Vector3 newPos1 = CastDown(route[0]);
 			Vector3 newPos2 = new Vector3(newPos1.x, newPos1.y + 0.2f, newPos1.z);
-			theFog = Instantiate(TeleportEffect, newPos2, transform.rotation) as GameObject;
-			SpawnedTeleportEffect2 = theFog;
+			SpawnedTeleportEffect2 = Instantiate(TeleportEffect, newPos2, transform.rotation) as GameObject;
 			if (SpawnedTeleportEffect2.GetComponent<FadeOutParticle>() != null) {
 				FadeOutParticle tempFade = SpawnedTeleportEffect2.GetComponent<FadeOutParticle>();
 				if (!isMelee) {
@@ -2223,8 +2221,7 @@ public class Orc : MonoBehaviour {
 	public void SpawnFinalTeleportEffect()
 	{
 		if (TeleportEffect != null) {
-			GameObject theFog = Instantiate(TeleportEffect, transform.position, transform.rotation) as GameObject;
-			SpawnedTeleportEffect1 = theFog;
+			SpawnedTeleportEffect1 = Instantiate(TeleportEffect, transform.position, transform.rotation) as GameObject;
 		}		
 	}
 

@@ -1696,11 +1696,9 @@ public class Warden : MonoBehaviour {
 	public void SpawnTeleportEffect(){
 		if(TeleportEffect!=null && route.Length>0){
 			Vector3 routePos = CastDown(route[0]);
-			GameObject temp = Instantiate(TeleportEffect,new Vector3(routePos.x,routePos.y + 0.2f,routePos.z),transform.rotation) as GameObject;
+			SpawnedTeleportEffect2 = Instantiate(TeleportEffect,new Vector3(routePos.x,routePos.y + 0.2f,routePos.z),transform.rotation) as GameObject;
 
 			FadeOutParticle teleportEffectScript;
-
-			SpawnedTeleportEffect2 = temp;
 
 			if(SpawnedTeleportEffect2.GetComponent<FadeOutParticle>()!=null){
 				teleportEffectScript = SpawnedTeleportEffect2.GetComponent<FadeOutParticle>();
@@ -1714,9 +1712,7 @@ public class Warden : MonoBehaviour {
 
 	public void SpawnFinalTeleportEffect(){
 		if(TeleportEffect!=null){
-			GameObject temp = Instantiate(TeleportEffect,transform.position,transform.rotation) as GameObject;
-			
-			SpawnedTeleportEffect1 = temp;
+			SpawnedTeleportEffect1 = Instantiate(TeleportEffect,transform.position,transform.rotation) as GameObject;
 		}
 	}
 
