@@ -376,8 +376,8 @@ public class Guard : MonoBehaviour
             }
             else
             {
-                Vector3 flatBeast = new Vector3(NPTarget.position.x, transform.position.y, NPTarget.position.z);
-                targetDistance = Vector3.Distance(flatBeast, transform.position);
+                Vector3 flatTarget = new Vector3(NPTarget.position.x, transform.position.y, NPTarget.position.z);
+                targetDistance = Vector3.Distance(flatTarget, transform.position);
             }
         }
         PCAngle = Quaternion.Angle(Pointer.transform.rotation, HeadForward.rotation);
@@ -760,7 +760,7 @@ public class Guard : MonoBehaviour
                             isInvestigating = false;
                             if (targetDistance < 0.25f)
                             {
-                                int posHold = currentPoint;
+                                int prevPoint = currentPoint;
                                 if (routeDir == 1)
                                 {
                                     if (currentPoint < route.Length - 1)
@@ -777,7 +777,7 @@ public class Guard : MonoBehaviour
                                         {
                                             routeDir = 2;
                                             currentPoint = currentPoint > 0 ? currentPoint - 1 : 0;
-                                            if( GuardPostTime[posHold] <= 0)
+                                            if( GuardPostTime[prevPoint] <= 0)
                                             {
                                                 if(weapon != 3)
                                                 {
@@ -814,7 +814,7 @@ public class Guard : MonoBehaviour
                                         {
                                             routeDir = 1;
                                             currentPoint = Mathf.Min(currentPoint + 1, route.Length - 1);
-                                            if (GuardPostTime[posHold] <= 0)
+                                            if (GuardPostTime[prevPoint] <= 0)
                                             {
                                                 if (weapon != 3)
                                                 {
@@ -1409,8 +1409,8 @@ public class Guard : MonoBehaviour
         Destroy(gameObject.GetComponent< Animation >());
 
         OutGuard outscr = PelvisCol.gameObject.AddComponent<OutGuard>();
-        Enemy enscr = PelvisCol.gameObject.AddComponent<Enemy>();
-        enscr.health = 0;
+        Enemy outEnemy = PelvisCol.gameObject.AddComponent<Enemy>();
+        outEnemy.health = 0;
         outscr.EnemyName = EnemyName;
         outscr.YellowMats = YellowMats;
         outscr.RedMats = RedMats;
@@ -2503,9 +2503,8 @@ public class Guard : MonoBehaviour
         {
             if (pathHit.transform.gameObject.GetComponent< Door >() != null)
             {
-                int fullHolder;
-                fullHolder = OpenDoor(pathHit.transform.gameObject);
-                if (fullHolder == 1)
+                int doorStatus = OpenDoor(pathHit.transform.gameObject);
+                if (doorStatus == 1)
                 {
                     if ((action == 1 || action == 4) && (pointAngle < 5 && HasLeftRoute))
                     {
@@ -2515,7 +2514,7 @@ public class Guard : MonoBehaviour
                         dontMove = true;
                     }
                 }
-                else if(fullHolder == 2 || fullHolder == 3)
+                else if(doorStatus == 2 || doorStatus == 3)
                 {
                     dontMove = false;
                 }
@@ -2644,24 +2643,24 @@ public class Guard : MonoBehaviour
         {
             if (cols[i].transform.root.gameObject.GetComponent< Enemy >() != null)
             {
-                Enemy enscr = cols[i].transform.root.gameObject.GetComponent< Enemy >();
+                Enemy enemy = cols[i].transform.root.gameObject.GetComponent< Enemy >();
                 float rand = 0.5f;
-                if (!enscr.soundHeard)
+                if (!enemy.soundHeard)
                 {
-                    if (enscr.distance < 20f)
+                    if (enemy.distance < 20f)
                     {
                         rand = Random.Range(0.1f, 0.5f);
                     }
-                    else if (enscr.distance >= 20f && enscr.distance < 40f)
+                    else if (enemy.distance >= 20f && enemy.distance < 40f)
                     {
                         rand = Random.Range(0.5f, 1.5f);
                     }
-                    else if (enscr.distance >= 40f)
+                    else if (enemy.distance >= 40f)
                     {
                         rand = Random.Range(2.5f, 5.5f);
                     }
                 }
-                enscr.DetectSound(place.position, navHolder, rand);
+                enemy.DetectSound(place.position, navHolder, rand);
             }
         }
     }
