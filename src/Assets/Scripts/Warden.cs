@@ -300,8 +300,8 @@ public class Warden : MonoBehaviour {
 		GetComponent<Animation>()["LostHim"].layer=1;
 
 		if(PlayerPrefs.GetInt("SetDifficulty")==1){
-			int PCHold = PlayerPrefs.GetInt("GameDifficulty");
-			if(PCHold==1){
+			int gameDifficulty = PlayerPrefs.GetInt("GameDifficulty");
+			if(gameDifficulty==1){
 				if(!isTough){
 					if(health==maxHealth){
 						health = EasyHealth;
@@ -353,27 +353,27 @@ public class Warden : MonoBehaviour {
 		GetComponent<Animation> ().GetClip ("Sweep").AddEvent(evt3);
 
 		//path
-		GameObject treeObject = (GameObject)Instantiate(NavPrefab, transform.position, transform.rotation);
-		agent = treeObject.GetComponent<NavMeshAgent>();
+		GameObject navObject = (GameObject)Instantiate(NavPrefab, transform.position, transform.rotation);
+		agent = navObject.GetComponent<NavMeshAgent>();
 
 		agent.gameObject.SetActive(false);
 
 		if(route.Length==0 && action==6){
-			Transform[] temp = new Transform[1];
+			Transform[] newRoute = new Transform[1];
 			GameObject newNode = Instantiate(StartHold, transform.position, transform.rotation) as GameObject;
-			temp[0] = newNode.transform;
-			route = temp;
+			newRoute[0] = newNode.transform;
+			route = newRoute;
 		}
 
 		if (route.Length > GuardPostTime.Length) {
 			GuardPostTime = new float[route.Length];
 		}
 
-		Renderer[] enemiesWithLayers = gameObject.GetComponentsInChildren<Renderer>();
-		for (int i = 0; i < enemiesWithLayers.Length; i++) {
-			if (enemiesWithLayers[i].gameObject.GetComponent<RenderSet>() == null){
-				enemiesWithLayers[i].gameObject.AddComponent<RenderSet>();
-				enemiesWithLayers[i].gameObject.GetComponent<RenderSet>().RenderLayer=1;
+		Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
+		for (int i = 0; i < renderers.Length; i++) {
+			if (renderers[i].gameObject.GetComponent<RenderSet>() == null){
+				renderers[i].gameObject.AddComponent<RenderSet>();
+				renderers[i].gameObject.GetComponent<RenderSet>().RenderLayer=1;
 			}
 		}
 	}
@@ -389,8 +389,8 @@ public class Warden : MonoBehaviour {
 		moveDirection3 = transform.TransformDirection(moveDirection3);
 
 		if (Player != null) {
-			Vector3 pcTransform = new Vector3(Player.position.x,transform.position.y,Player.position.z);
-			distance = Vector3.Distance(pcTransform, transform.position);
+			Vector3 flatPlayerPos = new Vector3(Player.position.x,transform.position.y,Player.position.z);
+			distance = Vector3.Distance(flatPlayerPos, transform.position);
 		}
 
 		if (route.Length > 0) {
@@ -529,7 +529,7 @@ public class Warden : MonoBehaviour {
 
 						bool NotHidden=true;
 
-						bool IsStill=false;
+						bool shouldDetect=false;
 
 						if(PCAngle<100 && PCAngle >=80){
 							float Dis1=1f;
@@ -553,29 +553,29 @@ public class Warden : MonoBehaviour {
 							}
 
 							if(Dis1+PcWeight>=1){
-								IsStill=true;
+								shouldDetect=true;
 							}
 							else{
-								IsStill=false;
+								shouldDetect=false;
 							}
 
 							if(pcscript.transform.position.y - transform.position.y > 4){
-								IsStill=false;
+								shouldDetect=false;
 							}
 						}
 
-						if(PCAngle<80 || IsStill){
+						if(PCAngle<80 || shouldDetect){
 							NotHidden=true;
-							float higherWeight=pcscript.transform.position.y - transform.position.y;
+							float heightDif=pcscript.transform.position.y - transform.position.y;
 							if(distance<8 && pcscript.speed==5 && (pcscript.moving || pcscript.jumping)){
 							}else{
-								if(distance<=5 && higherWeight>3.5f){
+								if(distance<=5 && heightDif>3.5f){
 									NotHidden=false;
 								}
-								else if(distance>5 && distance <= 8 && higherWeight>4.5f){
+								else if(distance>5 && distance <= 8 && heightDif>4.5f){
 									NotHidden=false;
 								}
-								else if (distance>8 && higherWeight>5.5f){
+								else if (distance>8 && heightDif>5.5f){
 									NotHidden=false;
 								}
 							}
@@ -921,7 +921,7 @@ public class Warden : MonoBehaviour {
 						if(targetDistance < 0.25f){
 							//normal route
 
-							int nextPoint = currentPoint;
+							int prevPoint = currentPoint;
 
 							if(routeDir==1){
 								if (currentPoint < route.Length - 1) {
@@ -935,7 +935,7 @@ public class Warden : MonoBehaviour {
 										routeDir=2;
 										currentPoint = currentPoint > 0 ? currentPoint - 1 : 0;
 										
-										if(GuardPostTime[nextPoint]<=0){
+										if(GuardPostTime[prevPoint]<=0){
 											GetComponent<Animation>()["EndOfRoute"].AddMixingTransform(Pelvis, true);
 											GetComponent<Animation>().CrossFade("EndOfRoute",0.5f);
 										}
@@ -960,7 +960,7 @@ public class Warden : MonoBehaviour {
 										routeDir=1;
 										currentPoint = Mathf.Min(currentPoint + 1, route.Length - 1);
 										
-										if(GuardPostTime[nextPoint]<=0){
+										if(GuardPostTime[prevPoint]<=0){
 											GetComponent<Animation>()["EndOfRoute"].AddMixingTransform(Pelvis, true);
 											GetComponent<Animation>().CrossFade("EndOfRoute",0.5f);
 										}
@@ -974,19 +974,19 @@ public class Warden : MonoBehaviour {
 								}
 							}
 
-							if(GuardPostTime[nextPoint]>0 ){
+							if(GuardPostTime[prevPoint]>0 ){
 								if(pcscript.GameDifficulty==2){//Normal
-									postTimer = GuardPostTime[nextPoint];
+									postTimer = GuardPostTime[prevPoint];
 								}
 								else if(pcscript.GameDifficulty==1){//Easy
-									postTimer = GuardPostTime[nextPoint]+2;
+									postTimer = GuardPostTime[prevPoint]+2;
 								}
 								else if(pcscript.GameDifficulty==3){
-									if(GuardPostTime[nextPoint]>2){//Hard or Hardest
+									if(GuardPostTime[prevPoint]>2){//Hard or Hardest
 										postTimer = 2;
 									}
 									else{
-										postTimer = GuardPostTime[nextPoint];
+										postTimer = GuardPostTime[prevPoint];
 									}
 									
 								}
@@ -1301,24 +1301,24 @@ public class Warden : MonoBehaviour {
 						pointPointer.LookAt(searchRoute[searchPoint]);
 						pointPointer.eulerAngles = new Vector3 (0f, pointPointer.eulerAngles.y, 0f);
 
-						float temp3=0;
+						float extraTurnSpeed=0;
 						if(isChasingAroundTable){
-							temp3=3;
+							extraTurnSpeed=3;
 						}
 
 						Quaternion targetRotation = Quaternion.LookRotation(searchRoute[searchPoint] - transform.position);
 						targetRotation. x = 0;
 						targetRotation. z = 0;
 						//wandering speed
-						transform.rotation =   Quaternion.Slerp(transform.rotation,targetRotation, (10+temp3)*Time.deltaTime);
+						transform.rotation =   Quaternion.Slerp(transform.rotation,targetRotation, (10+extraTurnSpeed)*Time.deltaTime);
 
 						//pause before walking
 						if(pointAngle<10){
-							float temp=0;
+							float extraSpeed=0;
 							if(isChasingAroundTable){
-								temp=2;
+								extraSpeed=2;
 							}
-							controller.Move(moveDirection* (speed + temp)  * Time.deltaTime);
+							controller.Move(moveDirection* (speed + extraSpeed)  * Time.deltaTime);
 							GetComponent<Animation>()["Run"].AddMixingTransform(Pelvis, true);
 							GetComponent<Animation>().CrossFade("Run",0.3f);
 
@@ -1637,7 +1637,7 @@ public class Warden : MonoBehaviour {
 		//Check Enemies within radius and play hear sound
 		Collider[] enemiesInSoundRadius = Physics.OverlapSphere(place.position,radius,EnemyMask);
 
-		GameObject tree = (GameObject)Instantiate(navTemp, transform.position, Quaternion.identity);
+		GameObject navHolder = (GameObject)Instantiate(navTemp, transform.position, Quaternion.identity);
 
 		for(int a=0;a<enemiesInSoundRadius.Length;a++){
 			if(enemiesInSoundRadius[a].transform.root.gameObject.GetComponent<Guard>()!=null){
@@ -1660,7 +1660,7 @@ public class Warden : MonoBehaviour {
 						}
 						
 						guardRef.soundPos = place.position;
-						guardRef.soundNav = tree;
+						guardRef.soundNav = navHolder;
 						guardRef.soundHeard = true;
 					}
 				}
@@ -1685,7 +1685,7 @@ public class Warden : MonoBehaviour {
 						}
 						
 						guardRef.soundPos = place.position;
-						guardRef.soundNav = tree;
+						guardRef.soundNav = navHolder;
 						guardRef.soundHeard = true;
 					}
 				}
@@ -1723,16 +1723,16 @@ public class Warden : MonoBehaviour {
 			if(TeleportEffect!=null){
 				if(SpawnedTeleportEffect1 != null){
 					FadeOutParticle[] particlesWithFading = SpawnedTeleportEffect1.GetComponentsInChildren<FadeOutParticle>();
-					foreach(FadeOutParticle wi in particlesWithFading){
-						wi.fadingIn = false;
-						wi.fadingOut = true;
+					foreach(FadeOutParticle fade in particlesWithFading){
+						fade.fadingIn = false;
+						fade.fadingOut = true;
 					} 
 				}
 				if(SpawnedTeleportEffect2 != null){
 					FadeOutParticle[] particlesWithFading = SpawnedTeleportEffect2.GetComponentsInChildren<FadeOutParticle>();
-					foreach(FadeOutParticle wi in particlesWithFading){
-						wi.fadingIn = false;
-						wi.fadingOut = true;
+					foreach(FadeOutParticle fade in particlesWithFading){
+						fade.fadingIn = false;
+						fade.fadingOut = true;
 					}
 				}
 			}
