@@ -348,8 +348,8 @@ public class Orc : MonoBehaviour {
 		moveDirection3 = new Vector3 (0, -10, 0);
 		moveDirection3 = transform.TransformDirection(moveDirection3);
 		if (Player != null) {
-			Vector3 theCenterNode = new Vector3(Player.position.x, transform.position.y, Player.position.z);
-			distance = Vector3.Distance(theCenterNode, transform.position);
+			Vector3 flatPlayerPos = new Vector3(Player.position.x, transform.position.y, Player.position.z);
+			distance = Vector3.Distance(flatPlayerPos, transform.position);
 		}
 		if (route.Length > 0) {
 			if (action != 3) {
@@ -460,24 +460,24 @@ public class Orc : MonoBehaviour {
 							bool detected = true;
 							bool shouldDetect = false;
 							if (PCAngle < 100f && PCAngle >= 80f) {
-								float angleVal = 1f;
+								float distVal = 1f;
 								if (distance < 20f) {
-									angleVal = 1f - (distance / 20f);
+									distVal = 1f - (distance / 20f);
 								} else {
-									angleVal = 0f;
+									distVal = 0f;
 								}
-								float speedVal = 1f;
+								float angleVal = 1f;
 								if (PCAngle < 100f) {
-									speedVal = 1f - ((PCAngle - 80f) / 20f);
+									angleVal = 1f - ((PCAngle - 80f) / 20f);
 								} else {
-									angleVal = 0f;
+									distVal = 0f;
 								}
 								if (pcscript.speed == 5f) {
 									if (pcscript.moving || pcscript.jumping) {
-										speedVal *= 1.5f;
+										angleVal *= 1.5f;
 									}
 								}
-								if (angleVal + speedVal >= 1f) {
+								if (distVal + angleVal >= 1f) {
 									shouldDetect = true;
 								} else {
 									shouldDetect = false;
@@ -893,20 +893,20 @@ public class Orc : MonoBehaviour {
 										shootingBreakTimer = Random.Range(1.2f, 3f);
 										justShot = true;
 									} else if (distance <= 4.5 && distance > 2.5f && PCAngle < 20f) {
-										int ranlmao1 = Random.Range(1, 4);
-										if (ranlmao1 == 1) {
+										int leapRand = Random.Range(1, 4);
+										if (leapRand == 1) {
 											GetComponent<Animation>().CrossFade("Leap", 0.25f);
 											if (!hasTaunted && nextTaunt == 3) {
 												MakeNoise(transform.position, true, false, 1f, clips[10], 2f, 15f, true);
 												hasTaunted = true;
 											}
-										} else if (ranlmao1 == 2) {
+										} else if (leapRand == 2) {
 											GetComponent<Animation>().CrossFade("LeapHor", 0.25f);
 											if (!hasTaunted && nextTaunt == 3) {
 												MakeNoise(transform.position, true, false, 1f, clips[10], 2f, 15f, true);
 												hasTaunted = true;
 											}
-										} else if (ranlmao1 == 3) {
+										} else if (leapRand == 3) {
 											fireDelay = 0f;
 											quickfireLimit = 4;
 											GetComponent<Animation>().CrossFade("Quickshot", 0.25f);
@@ -915,10 +915,10 @@ public class Orc : MonoBehaviour {
 										closedTheDistance = true;
 									} else if (distance <= 2.5f) {
 										slowTurn = 0.16f;
-										int ranlmao = Random.Range(1, 4);
-										if (ranlmao == 2) {
+										int swingRand = Random.Range(1, 4);
+										if (swingRand == 2) {
 											GetComponent<Animation>().CrossFade("VertSwing", 0.2f);
-										} else if (ranlmao == 3) {
+										} else if (swingRand == 3) {
 											GetComponent<Animation>().CrossFade("Stab", 0.2f);
 										}
 										justShot = false;
@@ -1134,8 +1134,8 @@ public class Orc : MonoBehaviour {
 									lastSpot = transform.position;
 									checkIfMovingTimer = 5f;
 								} else if (timesDistChecked == 0) {
-									Vector3 pointa = new Vector3(transform.position.x, lastSpot.y, transform.position.z);
-									float theDistance = Vector3.Distance(lastSpot, pointa);
+									Vector3 flatPos = new Vector3(transform.position.x, lastSpot.y, transform.position.z);
+									float theDistance = Vector3.Distance(lastSpot, flatPos);
 									if (theDistance < 1f) {
 										checkIfMovingTimer = 2f;
 										timesDistChecked = 1;
@@ -1145,8 +1145,8 @@ public class Orc : MonoBehaviour {
 										lastSpot = transform.position;
 									}
 								} else {
-									Vector3 pointa = new Vector3(transform.position.x, lastSpot.y, transform.position.z);
-									float theDistance = Vector3.Distance(lastSpot, pointa);
+									Vector3 flatPos = new Vector3(transform.position.x, lastSpot.y, transform.position.z);
+									float theDistance = Vector3.Distance(lastSpot, flatPos);
 									if (theDistance < 1f) {
 										checkIfMovingTimer = 5f;
 										timesDistChecked = 0;
@@ -1190,8 +1190,8 @@ public class Orc : MonoBehaviour {
 									startedSearch = true;
 								}
 							} else if (searchPoint >= searchRoute.Length - 1 && targetDistance < 4f && investigateCheckTimer <= 0f) {
-								bool onTop2 = GuardCheckFront();
-								if (onTop2) {
+								bool isBlocked = GuardCheckFront();
+								if (isBlocked) {
 									searchStage = 2;
 									isLooking = true;
 									SearchAnim();
@@ -1507,10 +1507,10 @@ public class Orc : MonoBehaviour {
 				GetComponent<Animation>().CrossFade("SidestepR", 0.2f);
 			}
 			if (leftCheck && rightCheck) {
-				int rangoos = Random.Range(1, 3);
-				if (rangoos == 1) {
+				int sideRand = Random.Range(1, 3);
+				if (sideRand == 1) {
 					GetComponent<Animation>().CrossFade("SidestepL", 0.2f);
-				} else if (rangoos > 1) {
+				} else if (sideRand > 1) {
 					GetComponent<Animation>().CrossFade("SidestepR", 0.2f);
 				}
 			}
@@ -1588,12 +1588,12 @@ public class Orc : MonoBehaviour {
 		RaycastHit hit;
 		if (Physics.CapsuleCast(PathCheck.position, PathCheck.position + Vector3.up * 0.8f, 0.6f, transform.forward , out hit, 0.4f, InTheWayMask)) {
 			if (hit.transform.gameObject.GetComponent<Door>() != null) {
-				int isOpened = OpenDoor(hit.transform.gameObject);
-				if (isOpened == 1) {
+				int doorStatus = OpenDoor(hit.transform.gameObject);
+				if (doorStatus == 1) {
 					if (action == 2 || action == 3 || action == 5) {
 						dontMove = true;
 					}
-				} else if (isOpened == 2 || isOpened == 3) {
+				} else if (doorStatus == 2 || doorStatus == 3) {
 					dontMove = false;
 				}
 			}
@@ -1693,8 +1693,8 @@ public class Orc : MonoBehaviour {
 
 	void SpawnPlaceHolder(Vector3 spawnPlace, string placeName)
 	{
-		GameObject placeCau = Instantiate(PointHolder, spawnPlace, Quaternion.identity) as GameObject;
-		placeCau.name = placeName;
+		GameObject holder = Instantiate(PointHolder, spawnPlace, Quaternion.identity) as GameObject;
+		holder.name = placeName;
 	}
 
 	int OpenDoor(GameObject theDoor)
@@ -1810,13 +1810,13 @@ public class Orc : MonoBehaviour {
 	{
 		vol *= pcscript.soundvol * pcscript.mastervol;
 		if (is3D == false) {
-			GameObject theCauldron = Instantiate(Sound2D, spot, transform.rotation) as GameObject;
-			theCauldron.GetComponent<AudioSource>().clip = theSound;
-			theCauldron.GetComponent<AudioSource>().volume = vol;
-			theCauldron.GetComponent<AudioSource>().Play();
+			GameObject newNoise = Instantiate(Sound2D, spot, transform.rotation) as GameObject;
+			newNoise.GetComponent<AudioSource>().clip = theSound;
+			newNoise.GetComponent<AudioSource>().volume = vol;
+			newNoise.GetComponent<AudioSource>().Play();
 		} else {
-			GameObject theCauldron = Instantiate(Sound3D, spot, transform.rotation) as GameObject;
-			AudioSource newSound = theCauldron.GetComponent<AudioSource>();
+			GameObject newNoise = Instantiate(Sound3D, spot, transform.rotation) as GameObject;
+			AudioSource newSound = newNoise.GetComponent<AudioSource>();
 			newSound.clip = theSound;
 			if (isStep) {
 				newSound.minDistance = stepSoundMin;
@@ -1829,8 +1829,8 @@ public class Orc : MonoBehaviour {
 			newSound.volume = vol;
 			newSound.Play();
 			if (soundFollow) {
-				theCauldron.transform.parent = gameObject.transform;
-				theCauldron.GetComponent<Destroy>().timer = 22f;
+				newNoise.transform.parent = gameObject.transform;
+				newNoise.GetComponent<Destroy>().timer = 22f;
 			}
 			if (theSound == clips[5]) {
 				laughing = newSound;
@@ -2284,9 +2284,9 @@ public class Orc : MonoBehaviour {
 
 	Vector3 CastDown(Transform pos)
 	{
-		RaycastHit hit4;
-		if (Physics.Raycast(pos.position, transform.up * -1f, out hit4, 10f, InTheWayMask)) {
-			return hit4.point;
+		RaycastHit hit;
+		if (Physics.Raycast(pos.position, transform.up * -1f, out hit, 10f, InTheWayMask)) {
+			return hit.point;
 		} else {
 			return pos.position;
 		}
@@ -2315,22 +2315,22 @@ public class Orc : MonoBehaviour {
 	{
 		if (GetComponent<Animation>().IsPlaying("Quickshot") == false || quickfireLimit > 0) {
 			if (PCAngle <= 20f && distance <= 3.75f) {
-				int checkRguess = Random.Range(1, 4);
-				if (checkRguess <= 2) {
+				int hitRand = Random.Range(1, 4);
+				if (hitRand <= 2) {
 					pcscript.GetHit(5f, 0);
 				}
 			} else {
-				GameObject theCauldron = Instantiate(ProjectileAttack, ProjectileSpawn.position, ProjectileSpawn.rotation) as GameObject;
+				GameObject newProjectile = Instantiate(ProjectileAttack, ProjectileSpawn.position, ProjectileSpawn.rotation) as GameObject;
 				if (PCAngle < 20f && !isLowBlocked || pcscript.GetComponent<CharacterController>().height != pcscript.normalHeight) {
-					theCauldron.transform.LookAt(Player.position);
+					newProjectile.transform.LookAt(Player.position);
 				} else if (PCAngle < 20f) {
-					theCauldron.transform.LookAt(highPlayer.position);
+					newProjectile.transform.LookAt(highPlayer.position);
 				}
-				float acci = Random.Range(accx * -1f, accx);
-				float acc = Random.Range(accy * -1f, accy);
-				theCauldron.transform.Rotate(new Vector3(acci, acc, 0f));
+				float spreadX = Random.Range(accx * -1f, accx);
+				float spreadY = Random.Range(accy * -1f, accy);
+				newProjectile.transform.Rotate(new Vector3(spreadX, spreadY, 0f));
 				if (pcscript.GameDifficulty == 1) {
-					theCauldron.GetComponent<Projectile>().damage = EasyDamage;
+					newProjectile.GetComponent<Projectile>().damage = EasyDamage;
 				}
 			}
 			MakeNoise(ProjectileSpawn.position, true, false, 0.4f, clips[0], 8f, 40f, false);
