@@ -532,27 +532,27 @@ public class Warden : MonoBehaviour {
 						bool shouldDetect=false;
 
 						if(PCAngle<100 && PCAngle >=80){
-							float Dis1=1f;
+							float distVal=1f;
 							if(distance<20){
-								Dis1 = 1f - (distance/20);
+								distVal = 1f - (distance/20);
 							}else{
-								Dis1=0f;
+								distVal=0f;
 							}
 
-							float PcWeight=1;
+							float angleVal=1;
 							if(PCAngle<100){
-								PcWeight=1-((PCAngle-80)/20);
+								angleVal=1-((PCAngle-80)/20);
 							}else{
-								Dis1=0f;
+								distVal=0f;
 							}
 
 							if(pcscript.speed==5){
 								if(pcscript.moving || pcscript.jumping){
-									PcWeight*=1.5f;
+									angleVal*=1.5f;
 								}
 							}
 
-							if(Dis1+PcWeight>=1){
+							if(distVal+angleVal>=1){
 								shouldDetect=true;
 							}
 							else{
