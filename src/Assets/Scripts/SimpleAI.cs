@@ -121,12 +121,12 @@ public class SimpleAI : MonoBehaviour {
 			tempscr.routeDir = routeDir;
 			tempscr.circularRoute = circularRoute;
 			tempscr.willPoint = WillPoint;
-			Enemy tempscr2 = temp.GetComponent<Enemy>();
-			tempscr2.CullWhenPossible = true;
+			Enemy tempEnemy = temp.GetComponent<Enemy>();
+			tempEnemy.CullWhenPossible = true;
 			tempscr.GetComponent<Enemy>().CanCull = false;
-			tempscr2.CullTriggers = gameObject.GetComponent<Enemy>().CullTriggers;
-			tempscr2.UnCullTriggers = gameObject.GetComponent<Enemy>().UnCullTriggers;
-			tempscr2.setTriggers = true;
+			tempEnemy.CullTriggers = gameObject.GetComponent<Enemy>().CullTriggers;
+			tempEnemy.UnCullTriggers = gameObject.GetComponent<Enemy>().UnCullTriggers;
+			tempEnemy.setTriggers = true;
 			
 			Destroy(gameObject);
 		}
@@ -143,12 +143,12 @@ public class SimpleAI : MonoBehaviour {
 			tempscr.currentPoint = currentPoint;
 			tempscr.routeDir = routeDir;
 			tempscr.circularRoute = circularRoute;
-			Enemy tempscr2 = temp.GetComponent<Enemy>();
-			tempscr2.CullWhenPossible = true;
+			Enemy tempEnemy = temp.GetComponent<Enemy>();
+			tempEnemy.CullWhenPossible = true;
 			tempscr.GetComponent<Enemy>().CanCull = false;
-			tempscr2.CullTriggers = gameObject.GetComponent<Enemy>().CullTriggers;
-			tempscr2.UnCullTriggers = gameObject.GetComponent<Enemy>().UnCullTriggers;
-			tempscr2.setTriggers = true;
+			tempEnemy.CullTriggers = gameObject.GetComponent<Enemy>().CullTriggers;
+			tempEnemy.UnCullTriggers = gameObject.GetComponent<Enemy>().UnCullTriggers;
+			tempEnemy.setTriggers = true;
 			
 			Destroy(gameObject);
 		}
@@ -164,12 +164,12 @@ public class SimpleAI : MonoBehaviour {
 			tempscr.currentPoint = currentPoint;
 			tempscr.routeDir = routeDir;
 			tempscr.circularRoute = circularRoute;
-			Enemy tempscr2 = temp.GetComponent<Enemy>();
-			tempscr2.CullWhenPossible = true;
+			Enemy tempEnemy = temp.GetComponent<Enemy>();
+			tempEnemy.CullWhenPossible = true;
 			tempscr.GetComponent<Enemy>().CanCull = false;
-			tempscr2.CullTriggers = gameObject.GetComponent<Enemy>().CullTriggers;
-			tempscr2.UnCullTriggers = gameObject.GetComponent<Enemy>().UnCullTriggers;
-			tempscr2.setTriggers = true;
+			tempEnemy.CullTriggers = gameObject.GetComponent<Enemy>().CullTriggers;
+			tempEnemy.UnCullTriggers = gameObject.GetComponent<Enemy>().UnCullTriggers;
+			tempEnemy.setTriggers = true;
 			
 			Destroy(gameObject);
 		}
@@ -205,12 +205,12 @@ public class SimpleAI : MonoBehaviour {
 			tempscr.soundNav = soundNav;
 			tempscr.soundReactTimer = soundReactTimer;
 			tempscr.soundHeard = true;
-			Enemy tempscr2 = temp.GetComponent<Enemy>();
-			tempscr2.CullWhenPossible = true;
-			tempscr2.GetComponent<Enemy>().CanCull = true;
-			tempscr2.CullTriggers = gameObject.GetComponent<Enemy>().CullTriggers;
-			tempscr2.UnCullTriggers = gameObject.GetComponent<Enemy>().UnCullTriggers;
-			tempscr2.setTriggers = true;
+			Enemy tempEnemy = temp.GetComponent<Enemy>();
+			tempEnemy.CullWhenPossible = true;
+			tempEnemy.GetComponent<Enemy>().CanCull = true;
+			tempEnemy.CullTriggers = gameObject.GetComponent<Enemy>().CullTriggers;
+			tempEnemy.UnCullTriggers = gameObject.GetComponent<Enemy>().UnCullTriggers;
+			tempEnemy.setTriggers = true;
 			
 			Destroy(gameObject);
 		}
@@ -232,12 +232,12 @@ public class SimpleAI : MonoBehaviour {
 			tempscr.soundPos = soundPos;
 			tempscr.soundNav = soundNav;
 			tempscr.soundReactTimer = soundReactTimer;
-			Enemy tempscr2 = temp.GetComponent<Enemy>();
-			tempscr2.CullWhenPossible = true;
+			Enemy tempEnemy = temp.GetComponent<Enemy>();
+			tempEnemy.CullWhenPossible = true;
 			tempscr.GetComponent<Enemy>().CanCull = true;
-			tempscr2.CullTriggers = gameObject.GetComponent<Enemy>().CullTriggers;
-			tempscr2.UnCullTriggers = gameObject.GetComponent<Enemy>().UnCullTriggers;
-			tempscr2.setTriggers = true;
+			tempEnemy.CullTriggers = gameObject.GetComponent<Enemy>().CullTriggers;
+			tempEnemy.UnCullTriggers = gameObject.GetComponent<Enemy>().UnCullTriggers;
+			tempEnemy.setTriggers = true;
 			
 			Destroy(gameObject);
 		}
