@@ -376,8 +376,8 @@ public class Guard : MonoBehaviour
             }
             else
             {
-                Vector3 flatBeast = new Vector3(NPTarget.position.x, transform.position.y, NPTarget.position.z);
-                targetDistance = Vector3.Distance(flatBeast, transform.position);
+                Vector3 flatTarget = new Vector3(NPTarget.position.x, transform.position.y, NPTarget.position.z);
+                targetDistance = Vector3.Distance(flatTarget, transform.position);
             }
         }
         PCAngle = Quaternion.Angle(Pointer.transform.rotation, HeadForward.rotation);
@@ -760,7 +760,7 @@ public class Guard : MonoBehaviour
                             isInvestigating = false;
                             if (targetDistance < 0.25f)
                             {
-                                int posHold = currentPoint;
+                                int prevPoint = currentPoint;
                                 if (routeDir == 1)
                                 {
                                     if (currentPoint < route.Length - 1)
@@ -777,7 +777,7 @@ public class Guard : MonoBehaviour
                                         {
                                             routeDir = 2;
                                             currentPoint = currentPoint > 0 ? currentPoint - 1 : 0;
-                                            if( GuardPostTime[posHold] <= 0)
+                                            if( GuardPostTime[prevPoint] <= 0)
                                             {
                                                 if(weapon != 3)
                                                 {
@@ -814,7 +814,7 @@ public class Guard : MonoBehaviour
                                         {
                                             routeDir = 1;
                                             currentPoint = Mathf.Min(currentPoint + 1, route.Length - 1);
-                                            if (GuardPostTime[posHold] <= 0)
+                                            if (GuardPostTime[prevPoint] <= 0)
                                             {
                                                 if (weapon != 3)
                                                 {
@@ -1409,8 +1409,8 @@ public class Guard : MonoBehaviour
         Destroy(gameObject.GetComponent< Animation >());
 
         OutGuard outscr = PelvisCol.gameObject.AddComponent<OutGuard>();
-        Enemy enscr = PelvisCol.gameObject.AddComponent<Enemy>();
-        enscr.health = 0;
+        Enemy outEnemy = PelvisCol.gameObject.AddComponent<Enemy>();
+        outEnemy.health = 0;
         outscr.EnemyName = EnemyName;
         outscr.YellowMats = YellowMats;
         outscr.RedMats = RedMats;
@@ -2407,11 +2407,9 @@ public class Guard : MonoBehaviour
     {
         if(TeleportEffect != null && route.Length > 0)
         {
-            GameObject fastEffect;
             Vector3 spotHolder = CastDown(route[0]);
             Vector3 newSpot = new Vector3(spotHolder.x, spotHolder.y + 0.2f, spotHolder.z);
-            fastEffect = ((GameObject)Instantiate(TeleportEffect, newSpot, transform.rotation));
-            SpawnedTeleportEffect2 = fastEffect;
+            SpawnedTeleportEffect2 = (GameObject)Instantiate(TeleportEffect, newSpot, transform.rotation);
             if (SpawnedTeleportEffect2.GetComponent<FadeOutParticle>() != null)
             {
                 FadeOutParticle fadeScr = SpawnedTeleportEffect2.GetComponent<FadeOutParticle>();
@@ -2428,8 +2426,7 @@ public class Guard : MonoBehaviour
     {
         if(TeleportEffect != null)
         {
-            GameObject Effect1 = ((GameObject)Instantiate(TeleportEffect, transform.position, transform.rotation));
-            SpawnedTeleportEffect1 = Effect1;
+            SpawnedTeleportEffect1 = (GameObject)Instantiate(TeleportEffect, transform.position, transform.rotation);
         }
     }
 
@@ -2506,9 +2503,8 @@ public class Guard : MonoBehaviour
         {
             if (pathHit.transform.gameObject.GetComponent< Door >() != null)
             {
-                int fullHolder;
-                fullHolder = OpenDoor(pathHit.transform.gameObject);
-                if (fullHolder == 1)
+                int doorStatus = OpenDoor(pathHit.transform.gameObject);
+                if (doorStatus == 1)
                 {
                     if ((action == 1 || action == 4) && (pointAngle < 5 && HasLeftRoute))
                     {
@@ -2518,7 +2514,7 @@ public class Guard : MonoBehaviour
                         dontMove = true;
                     }
                 }
-                else if(fullHolder == 2 || fullHolder == 3)
+                else if(doorStatus == 2 || doorStatus == 3)
                 {
                     dontMove = false;
                 }
@@ -2647,24 +2643,24 @@ public class Guard : MonoBehaviour
         {
             if (cols[i].transform.root.gameObject.GetComponent< Enemy >() != null)
             {
-                Enemy enscr = cols[i].transform.root.gameObject.GetComponent< Enemy >();
+                Enemy enemy = cols[i].transform.root.gameObject.GetComponent< Enemy >();
                 float rand = 0.5f;
-                if (!enscr.soundHeard)
+                if (!enemy.soundHeard)
                 {
-                    if (enscr.distance < 20f)
+                    if (enemy.distance < 20f)
                     {
                         rand = Random.Range(0.1f, 0.5f);
                     }
-                    else if (enscr.distance >= 20f && enscr.distance < 40f)
+                    else if (enemy.distance >= 20f && enemy.distance < 40f)
                     {
                         rand = Random.Range(0.5f, 1.5f);
                     }
-                    else if (enscr.distance >= 40f)
+                    else if (enemy.distance >= 40f)
                     {
                         rand = Random.Range(2.5f, 5.5f);
                     }
                 }
-                enscr.DetectSound(place.position, navHolder, rand);
+                enemy.DetectSound(place.position, navHolder, rand);
             }
         }
     }
@@ -3050,9 +3046,9 @@ public class Guard : MonoBehaviour
         HelmetCol.gameObject.layer = 31;
         HelmetCol.GetComponent< Rigidbody >().AddForce(direction * 4000);
         HelmetCol.GetComponent< Rigidbody >().AddForce(transform.up * 12000);
-        float rand1 = (float)Random.Range(-1f, 1f);
-        float rand2 = (float)Random.Range(-1f, 1f);
-        float rand3 = (float)Random.Range(-1f, 1f);
+        float rand1 = Random.Range(-1f, 1f);
+        float rand2 = Random.Range(-1f, 1f);
+        float rand3 = Random.Range(-1f, 1f);
         HelmetCol.GetComponent< Rigidbody >().AddTorque(new Vector3(rand1, rand2, rand3) * 5000);
         HelmetCol.gameObject.AddComponent<BecomeTransPhys>();
         HelmetCol.gameObject.AddComponent<Destroy>();
